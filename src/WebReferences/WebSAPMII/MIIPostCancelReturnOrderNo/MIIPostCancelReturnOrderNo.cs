@@ -1,0 +1,230 @@
+#pragma warning disable 1591
+
+namespace FenreZa.MIIPostCancelReturnOrderNo {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.sap.com/xMII")]
+    public partial class Row : object, System.ComponentModel.INotifyPropertyChanged {
+        
+        private string mESSGField;
+        
+        private string oFLAGField;
+        
+        private System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public string MESSG {
+            get {
+                return this.mESSGField;
+            }
+            set {
+                this.mESSGField = value;
+                this.RaisePropertyChanged("MESSG");
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        public string OFLAG {
+            get {
+                return this.oFLAGField;
+            }
+            set {
+                this.oFLAGField = value;
+                this.RaisePropertyChanged("OFLAG");
+            }
+        }
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
+            add {
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged2 = this.propertyChanged;
+                do {
+                    propertyChanged = propertyChanged2;
+                    System.ComponentModel.PropertyChangedEventHandler value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(propertyChanged, value);
+                    propertyChanged2 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChanged, value2, propertyChanged);
+                }
+                while ((object)propertyChanged2 != propertyChanged);
+            }
+            remove {
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged2 = this.propertyChanged;
+                do {
+                    propertyChanged = propertyChanged2;
+                    System.ComponentModel.PropertyChangedEventHandler value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(propertyChanged, value);
+                    propertyChanged2 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChanged, value2, propertyChanged);
+                }
+                while ((object)propertyChanged2 != propertyChanged);
+            }
+        }
+
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.propertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.sap.com/xMII")]
+    public partial class Rowset : object, System.ComponentModel.INotifyPropertyChanged {
+        
+        private Row[] rowField;
+        
+        private string messageField;
+        
+        private System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+
+        [System.Xml.Serialization.XmlElementAttribute("Row", Order=0)]
+        public Row[] Row {
+            get {
+                return this.rowField;
+            }
+            set {
+                this.rowField = value;
+                this.RaisePropertyChanged("Row");
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string Message {
+            get {
+                return this.messageField;
+            }
+            set {
+                this.messageField = value;
+                this.RaisePropertyChanged("Message");
+            }
+        }
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
+            add {
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged2 = this.propertyChanged;
+                do {
+                    propertyChanged = propertyChanged2;
+                    System.ComponentModel.PropertyChangedEventHandler value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(propertyChanged, value);
+                    propertyChanged2 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChanged, value2, propertyChanged);
+                }
+                while ((object)propertyChanged2 != propertyChanged);
+            }
+            remove {
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged2 = this.propertyChanged;
+                do {
+                    propertyChanged = propertyChanged2;
+                    System.ComponentModel.PropertyChangedEventHandler value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(propertyChanged, value);
+                    propertyChanged2 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChanged, value2, propertyChanged);
+                }
+                while ((object)propertyChanged2 != propertyChanged);
+            }
+        }
+
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.propertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThrough()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="XacuteRequest", WrapperNamespace="http://www.sap.com/xMII", IsWrapped=true)]
+    public partial class XacuteRequest {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.sap.com/xMII", Order=0)]
+        public string LoginName;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.sap.com/xMII", Order=1)]
+        public string LoginPassword;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.sap.com/xMII", Order=2)]
+        public InputParams InputParams;
+
+        public XacuteRequest() {
+        }
+
+        public XacuteRequest(string LoginName, string LoginPassword, InputParams InputParams) {
+            this.LoginName = LoginName;
+            this.LoginPassword = LoginPassword;
+            this.InputParams = InputParams;
+        }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThrough()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="XacuteResponse", WrapperNamespace="http://www.sap.com/xMII", IsWrapped=true)]
+    public partial class XacuteResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.sap.com/xMII", Order=0)]
+        public Rowset Rowset;
+
+        public XacuteResponse() {
+        }
+
+        public XacuteResponse(Rowset Rowset) {
+            this.Rowset = Rowset;
+        }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public partial class XacuteWSSoapClient : System.ServiceModel.ClientBase<XacuteWSSoap>, XacuteWSSoap {
+        
+        public XacuteWSSoapClient() {
+        }
+        
+        public XacuteWSSoapClient(string endpointConfigurationName) : 
+                base(endpointConfigurationName) {
+        }
+        
+        public XacuteWSSoapClient(string endpointConfigurationName, string remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress) {
+        }
+        
+        public XacuteWSSoapClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress) {
+        }
+        
+        public XacuteWSSoapClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(binding, remoteAddress) {
+        }
+
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        FenreZa.MIIPostCancelReturnOrderNo.XacuteResponse FenreZa.MIIPostCancelReturnOrderNo.XacuteWSSoap.Xacute(FenreZa.MIIPostCancelReturnOrderNo.XacuteRequest request) {
+            return base.Channel.Xacute(request);
+        }
+        
+        public Rowset Xacute(string LoginName, string LoginPassword, InputParams InputParams) {
+            FenreZa.MIIPostCancelReturnOrderNo.XacuteRequest inValue = new FenreZa.MIIPostCancelReturnOrderNo.XacuteRequest();
+            inValue.LoginName = LoginName;
+            inValue.LoginPassword = LoginPassword;
+            inValue.InputParams = InputParams;
+            FenreZa.MIIPostCancelReturnOrderNo.XacuteResponse retVal = ((FenreZa.MIIPostCancelReturnOrderNo.XacuteWSSoap)(this)).Xacute(inValue);
+            return retVal.Rowset;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        System.Threading.Tasks.Task<FenreZa.MIIPostCancelReturnOrderNo.XacuteResponse> FenreZa.MIIPostCancelReturnOrderNo.XacuteWSSoap.XacuteAsync(FenreZa.MIIPostCancelReturnOrderNo.XacuteRequest request) {
+            return base.Channel.XacuteAsync(request);
+        }
+        
+        public System.Threading.Tasks.Task<FenreZa.MIIPostCancelReturnOrderNo.XacuteResponse> XacuteAsync(string LoginName, string LoginPassword, InputParams InputParams) {
+            FenreZa.MIIPostCancelReturnOrderNo.XacuteRequest inValue = new FenreZa.MIIPostCancelReturnOrderNo.XacuteRequest();
+            inValue.LoginName = LoginName;
+            inValue.LoginPassword = LoginPassword;
+            inValue.InputParams = InputParams;
+            return ((FenreZa.MIIPostCancelReturnOrderNo.XacuteWSSoap)(this)).XacuteAsync(inValue);
+        }
+    }
+}
+
+#pragma warning restore 1591

@@ -1,0 +1,232 @@
+#pragma warning disable 1591
+
+namespace FenreZa.MIIPostDeliveryOrder {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.34209")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.sap.com/xMII")]
+    public partial class InputParams : object, System.ComponentModel.INotifyPropertyChanged {
+        
+        private string inputXMLField;
+        
+        private System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public string inputXML {
+            get {
+                return this.inputXMLField;
+            }
+            set {
+                this.inputXMLField = value;
+                this.RaisePropertyChanged("inputXML");
+            }
+        }
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
+            add {
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged2 = this.propertyChanged;
+                do {
+                    propertyChanged = propertyChanged2;
+                    System.ComponentModel.PropertyChangedEventHandler value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(propertyChanged, value);
+                    propertyChanged2 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChanged, value2, propertyChanged);
+                }
+                while ((object)propertyChanged2 != propertyChanged);
+            }
+            remove {
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged2 = this.propertyChanged;
+                do {
+                    propertyChanged = propertyChanged2;
+                    System.ComponentModel.PropertyChangedEventHandler value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(propertyChanged, value);
+                    propertyChanged2 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChanged, value2, propertyChanged);
+                }
+                while ((object)propertyChanged2 != propertyChanged);
+            }
+        }
+
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.propertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.34209")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.sap.com/xMII")]
+    public partial class Row : object, System.ComponentModel.INotifyPropertyChanged {
+        
+        private string messageField;
+        
+        private string oFlagField;
+        
+        private System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public string Message {
+            get {
+                return this.messageField;
+            }
+            set {
+                this.messageField = value;
+                this.RaisePropertyChanged("Message");
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        public string OFlag {
+            get {
+                return this.oFlagField;
+            }
+            set {
+                this.oFlagField = value;
+                this.RaisePropertyChanged("OFlag");
+            }
+        }
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
+            add {
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged2 = this.propertyChanged;
+                do {
+                    propertyChanged = propertyChanged2;
+                    System.ComponentModel.PropertyChangedEventHandler value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(propertyChanged, value);
+                    propertyChanged2 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChanged, value2, propertyChanged);
+                }
+                while ((object)propertyChanged2 != propertyChanged);
+            }
+            remove {
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged2 = this.propertyChanged;
+                do {
+                    propertyChanged = propertyChanged2;
+                    System.ComponentModel.PropertyChangedEventHandler value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(propertyChanged, value);
+                    propertyChanged2 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChanged, value2, propertyChanged);
+                }
+                while ((object)propertyChanged2 != propertyChanged);
+            }
+        }
+
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.propertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.34209")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.sap.com/xMII")]
+    public partial class Rowset : object, System.ComponentModel.INotifyPropertyChanged {
+        
+        private Row[] rowField;
+        
+        private string messageField;
+        
+        private System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+
+        [System.Xml.Serialization.XmlElementAttribute("Row", Order=0)]
+        public Row[] Row {
+            get {
+                return this.rowField;
+            }
+            set {
+                this.rowField = value;
+                this.RaisePropertyChanged("Row");
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string Message {
+            get {
+                return this.messageField;
+            }
+            set {
+                this.messageField = value;
+                this.RaisePropertyChanged("Message");
+            }
+        }
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
+            add {
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged2 = this.propertyChanged;
+                do {
+                    propertyChanged = propertyChanged2;
+                    System.ComponentModel.PropertyChangedEventHandler value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(propertyChanged, value);
+                    propertyChanged2 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChanged, value2, propertyChanged);
+                }
+                while ((object)propertyChanged2 != propertyChanged);
+            }
+            remove {
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged;
+                System.ComponentModel.PropertyChangedEventHandler propertyChanged2 = this.propertyChanged;
+                do {
+                    propertyChanged = propertyChanged2;
+                    System.ComponentModel.PropertyChangedEventHandler value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(propertyChanged, value);
+                    propertyChanged2 = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.propertyChanged, value2, propertyChanged);
+                }
+                while ((object)propertyChanged2 != propertyChanged);
+            }
+        }
+
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.propertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThrough()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="XacuteRequest", WrapperNamespace="http://www.sap.com/xMII", IsWrapped=true)]
+    public partial class XacuteRequest {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.sap.com/xMII", Order=0)]
+        public string LoginName;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.sap.com/xMII", Order=1)]
+        public string LoginPassword;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.sap.com/xMII", Order=2)]
+        public InputParams InputParams;
+
+        public XacuteRequest() {
+        }
+
+        public XacuteRequest(string LoginName, string LoginPassword, InputParams InputParams) {
+            this.LoginName = LoginName;
+            this.LoginPassword = LoginPassword;
+            this.InputParams = InputParams;
+        }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThrough()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="XacuteResponse", WrapperNamespace="http://www.sap.com/xMII", IsWrapped=true)]
+    public partial class XacuteResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.sap.com/xMII", Order=0)]
+        public Rowset Rowset;
+
+        public XacuteResponse() {
+        }
+
+        public XacuteResponse(Rowset Rowset) {
+            this.Rowset = Rowset;
+        }
+    }
+}
+
+#pragma warning restore 1591
