@@ -4,16 +4,30 @@ using System.ComponentModel;
 using System.Data;
 using System.Web;
 using System.Web.Services;
+#if WAREHOUSE_A
 using FenreZa.DepotPickPosting;
+#endif
 using FenreZa.Entity;
 using FenreZa.EntityClass;
+#if WAREHOUSE_A
 using FenreZa.Excess;
+#endif
+#if WAREHOUSE_B
 using FenreZa.InvaliDepotPick;
+#endif
+#if WAREHOUSE_B
 using FenreZa.Inventory;
+#endif
+#if WAREHOUSE_B
 using FenreZa.ProductionOrder;
+#endif
 using FenreZa.SCADA;
+#if WAREHOUSE_B
 using FenreZa.Stock;
+#endif
+#if WAREHOUSE_B
 using static FenreZa.ProductionOrder.GivePoOrder;
+#endif
 
 namespace FenreZa
 {
@@ -39,6 +53,7 @@ namespace FenreZa
         #region OA
 
         #region OA-MES   SAP回司MES                            
+#if MASTER_DATA
         /// <summary>
         ///  OA-MES     SAP回传MES 钣金生产部件不合格处理意见 
         /// </summary>
@@ -52,7 +67,9 @@ namespace FenreZa
             NGProductReport NGProductReport = new NGProductReport();
             NGProductReport.GetNG_Dispose(OACode, DisposeOpinion, out OFLAG, out MESSG);
         }
+#endif
 
+#if MASTER_DATA
         /// <summary>
         ///193 OA-MES     MES接收人员考勤记录
         /// </summary>
@@ -65,10 +82,12 @@ namespace FenreZa
             BD_MacCalendar BD_MacCalendar = new BD_MacCalendar();
             BD_MacCalendar.GetAttendance(Attendance, out oflag, out messg);
         }
+#endif
         #endregion
 
         #region MES-OA                          
 
+#if MASTER_DATA
         /// <summary>
         /// 169 MES-OA     MES发送SAP不合格品信息
         /// </summary>
@@ -81,6 +100,7 @@ namespace FenreZa
             NGProductReport NGProductReport = new NGProductReport();
             NGProductReport.SenNGReport(SenNGReportList, out OFLAG, out MESSG);
         }
+#endif
         #endregion
 
         #endregion
@@ -88,6 +108,7 @@ namespace FenreZa
         #region SAP
         #region MES-SAP                          
 
+#if MASTER_DATA
         /// <summary>
         /// Del MES-SAP    MES同步静态工艺
         /// </summary>
@@ -98,10 +119,12 @@ namespace FenreZa
             BD_Route BD_Route = new BD_Route();
             return BD_Route.SynBD_Route(PlanOrderMaterial);
         }
+#endif
         #endregion
 
         #region  SAP-MES                      
 
+#if MASTER_DATA
         /// <summary>
         /// SAP-MES    SAP推工作日
         /// </summary>
@@ -114,6 +137,8 @@ namespace FenreZa
             BD_MacCalendar BD_MacCalendarInterface = new BD_MacCalendar();
             BD_MacCalendarInterface.GETWorkingDay(BD_MacCalendar, ref OFLAG, ref MESSG);
         }
+#endif
+#if MASTER_DATA
         /// <summary>
         /// 007 SAP-MES    物料主数据
         /// </summary>
@@ -126,6 +151,8 @@ namespace FenreZa
             Material_Maindata Material_MaindataInterfac= new Material_Maindata();
             Material_MaindataInterfac.GETMaterial_Maindata(Material_Maindata, ref OFLAG, ref MESSG);
         }
+#endif
+#if MASTER_DATA
         /// <summary>
         /// 011 SAP-MES    SAP推静态工艺
         /// </summary>
@@ -138,6 +165,8 @@ namespace FenreZa
             BD_Route BD_RouteInterfac = new BD_Route();
             BD_RouteInterfac.GETBD_ROUTE(BD_route, ref OFLAG, ref MESSG);
         }
+#endif
+#if MASTER_DATA
         /// <summary>
         /// 012 SAP-MES    计划订单
         /// </summary>
@@ -148,6 +177,8 @@ namespace FenreZa
             PlanOrder PlanOrderInterface = new PlanOrder();
             return PlanOrderInterface.GetPlanOrderDetail(PlanOrder);
         }
+#endif
+#if MO_ORDER
         /// <summary>
         /// 013 SAP-MES    生产订单
         /// </summary>
@@ -162,6 +193,8 @@ namespace FenreZa
             MO_Order MO_OrderInterface = new MO_Order();
             MO_OrderInterface.GetMoOrderDetail(mo_head, mo_route, mo_bom, ref OFLAG, ref MESSG);
         }
+#endif
+#if MO_ORDER
         /// <summary>
         /// 150 SAP-MES    推送生产订单BOM修改信息
         /// </summary>
@@ -174,6 +207,8 @@ namespace FenreZa
             MO_Order MO_OrderInterface = new MO_Order();
             MO_OrderInterface.GetMorderBom(mo_bom, ref OFLAG, ref MESSG);
         }
+#endif
+#if MO_ORDER
         /// <summary>
         /// 189 SAP-MES    SAP传递生产订单客户信息
         /// </summary>
@@ -186,7 +221,9 @@ namespace FenreZa
             MO_Order MO_OrderInterface = new MO_Order();
             MO_OrderInterface.GetTeamDayPlan(TeamDayPlan, out oflag, out messg);
         }
+#endif
 
+#if MASTER_DATA
         /// <summary>
         /// 195 SAP_MES    获取发货通知单
         /// </summary>
@@ -199,6 +236,7 @@ namespace FenreZa
             Paperless_JJLegacyIssue Paperless_JJLegacyIssue = new Paperless_JJLegacyIssue();
             Paperless_JJLegacyIssue.GetDeliveryNote(DeliveryNoteClass, out OFLAG, out MESSG);
         }
+#endif
         #endregion
         #endregion
 
@@ -207,6 +245,7 @@ namespace FenreZa
 
         #region MES-SCADA  SCADA接口
 
+#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MES查询SCADA维保计划
         /// </summary>
@@ -221,7 +260,9 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.GetUpkeepPlanSel(MacCode, MacNGCode, ref OFLAG, ref MASSG, ref FORCEFLAG, ref SITE);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MES查询SCADA设备负荷
         /// </summary>
@@ -236,7 +277,9 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.GetMacLoadSel(MacCode, DateS, DateE, ref OFLAG, ref MASSG);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MES查询SCADA设备通电时间
         /// </summary>
@@ -251,7 +294,9 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.GetMacElectrifySel(MacCode, DateS, DateE, ref OFLAG, ref MASSG);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// 192   MES-SCADA  MES推送设备报修信息到OA
         /// </summary>
@@ -266,7 +311,9 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.SendRepairMacOA(MacCode, Userid, DateDay, DateTime, Remark, out OFLAG, out MESSG);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// 192   MES-SCADA  MES推送设备解除报修信息到OA
         /// </summary>
@@ -284,7 +331,9 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.SendEndRepairMacOA(RepairCode, RepairHour, RepairMinutes, RepairDateEnd, RepairTimeEnd, cDefine2, cDefine3, cDefine4, ProcessPerson, ProcessRemark, out OFLAG, out MESSG);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MES推送设备报修、解除报修信息到SCADA
         /// </summary>
@@ -297,7 +346,9 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.SendRepairMac(RepairCode,MacCode, RepairDate, ProcessState, ref OFLOG,  ref MASSG);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MES推送设备停机解除停机信息到SCADA
         /// </summary>
@@ -310,7 +361,9 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.SendShutMac(ShutMacCode,ShutMacDate,MacCode, ShutMacReason, ShutMacState, ref OFLOG,  ref MASSG);
         }
+#endif
 
+#if WINDCHILL
         /// <summary>
         /// MES-SCADA  MES推送NC程序到SCADA
         /// </summary>
@@ -326,7 +379,9 @@ namespace FenreZa
             MII_WindchillNCProgram WindchillNCProgram = new MII_WindchillNCProgram();
             WindchillNCProgram.SendNCProgram(WOCode, MacCode, NcUrl, PostprocessName, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MES推送订单准时交付到SCADA
         /// </summary>
@@ -349,7 +404,9 @@ namespace FenreZa
             SCADA.ProductionPlan ProductionPlan = new SCADA.ProductionPlan();
             ProductionPlan.SendOrderDeliverProgram(DispatcherUser, MoCode, EndDate, cInvCode, cInvName, Qty, cUnit, Progress, MOOpSeqCOUNT, WOOpSeqCOUNT, DayDate,  ref OFLAG, ref MESSG);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MESS推送精加工订单进度到CADA
         /// </summary>
@@ -366,10 +423,12 @@ namespace FenreZa
             SCADA.ProductionPlan ProductionPlan = new SCADA.ProductionPlan();
             ProductionPlan.SendOrderProcess(DispatcherUser, MoCode, cInvName, Qty, Progress, DayDate,  ref OFLAG, ref MESSG);
         }
+#endif
         #endregion
 
         #region SCADA-MES  MES接口
 
+#if SCADA_DB
         /// <summary>
         /// 02  SCADA-MES  SCADA推送设备开关机到MES接口
         /// </summary>
@@ -382,7 +441,9 @@ namespace FenreZa
             SCADA.MachineOFFNO MachineOFFNO = new SCADA.MachineOFFNO();
             MachineOFFNO.MachineErrOFFNO(_MachineOFFNOClass, ref OFLOG, ref MASSG);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// SCADA-MES  SCADA推送设备维保计划到MES
         /// </summary>
@@ -395,7 +456,9 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.GetUpkeepPlan(_BD_UpkeepPlanClass, ref OFLOG, ref MASSG);
         }
+#endif
 
+#if SCADA_DB
         /// <summary>
         /// SCADA-MES  SCADA推送后处理程序名到MES
         /// </summary>
@@ -408,7 +471,9 @@ namespace FenreZa
             SCADA.NCSYSRUN _NCSYSRUN = new SCADA.NCSYSRUN();
             _NCSYSRUN.GetNcNameTransmit(_NCSYSRUNNcClass, ref OFLOG, ref MASSG);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// SCADA-MES  SCADA获取MES工作中心效率
         /// </summary>
@@ -422,7 +487,9 @@ namespace FenreZa
             SCADA.ProductionPlan ProductionPlan = new SCADA.ProductionPlan();
             ProductionPlan.SendWorkCenterEfficiency(EfficiencyDate,ref OFLOG, ref MASSG,ref Send);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// SCADA-MES  SCADA获取MES订单完成信息
         /// </summary>
@@ -436,7 +503,9 @@ namespace FenreZa
             SCADA.ProductionPlan ProductionPlan = new SCADA.ProductionPlan();
             ProductionPlan.SendYesterdayOrderInfo(OrderDate, ref OFLOG, ref MASSG, ref Send);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// SCADA-MES  SCADA获取MES今日订单目标量信息
         /// </summary>
@@ -450,7 +519,9 @@ namespace FenreZa
             SCADA.ProductionPlan ProductionPlan = new SCADA.ProductionPlan();
             ProductionPlan.SendTodayOrderInfo(OrderDate, ref OFLOG, ref MASSG, ref Send);
         }
+#endif
 
+#if SCADA_MII
         /// <summary>
         /// SCADA-MES  SCADA获取MES生产订单准时交付率按当前季度
         /// </summary>
@@ -463,7 +534,9 @@ namespace FenreZa
             SCADA.ProductionPlan ProductionPlan = new SCADA.ProductionPlan();
             ProductionPlan.SendOrderOnTimeDeliveryRate( ref OFLOG, ref MASSG, ref Send);
         }
+#endif
 
+#if SCADA_DB
         /// <summary>
         /// SCADA-MES  NC程序运行时间接口
         /// </summary>
@@ -476,7 +549,9 @@ namespace FenreZa
             SCADA.NCSYSRUN _NCSYSRUN = new SCADA.NCSYSRUN();
             _NCSYSRUN.SetNCSYSRUN(_NCSYSRUNClass, ref OFLOG, ref MASSG);
         }
+#endif
 
+#if SCADA_DB
         /// <summary>
         /// SCADA-MES  生产负荷接口
         /// </summary>
@@ -490,25 +565,31 @@ namespace FenreZa
             SCADA.ProductionLoad ProductionLoad = new SCADA.ProductionLoad();
             ProductionLoad.GetProductionLoad(ProductionLoadDate, ref OFLOG, ref MASSG, ref PRODUCTIVITY);
         }
+#endif
 
+#if SCADA_DB
         [WebMethod(Description = "    SCADA-MES  检验一次合格率")]
         public void GetWorkOrderTranslation(ref string OFLOG, ref string MASSG, ref DataTable Red)
         {
             SCADA.ProductionLoad  ProductionLoad=new SCADA.ProductionLoad ();
             ProductionLoad.GetWorkOrderTranslation(ref OFLOG, ref MASSG, ref Red);
         }
+#endif
 
+#if SCADA_DB
         [WebMethod(Description = "    SCADA-MES  机加车间质量数据")]
         public void SelWorkOrderTranslation(string DateDay, ref string OFLOG, ref string MASSG, ref string Send)
         {
             SCADA.ProductionLoad ProductionLoad = new SCADA.ProductionLoad();
             ProductionLoad.SelWorkOrderTranslation(DateDay,ref OFLOG, ref MASSG, ref Send);
         }
+#endif
         #endregion
         #endregion
         #region SAP
 
         #region MES-SAP                        
+#if WINDCHILL
         /// <summary>
         /// MES-SAP    MES工单锁定时获取NC程序
         /// </summary>
@@ -524,7 +605,9 @@ namespace FenreZa
             MII_WindchillNCProgram WindchillNCProgram = new MII_WindchillNCProgram();
             return WindchillNCProgram.GetNCProgram(WOCode, cInvCode, SoCode, SoSortSeq);
         }
+#endif
 
+#if WINDCHILL
         /// <summary>
         /// MES-SAP    获取图纸
         /// </summary>
@@ -539,7 +622,9 @@ namespace FenreZa
             MII_WindchillDrawing MII_WindchillDrawing = new MII_WindchillDrawing();
             MII_WindchillDrawing.getDrawing(WoCode, cInvCodes, ref OFLOG, ref MASSG);
         }
+#endif
 
+#if PRODUCTION
         /// <summary>
         /// MES-SAP    取消报工
         /// </summary>
@@ -555,7 +640,9 @@ namespace FenreZa
             JobShop JobShopInterface = new JobShop();
             JobShopInterface.ReJobShop(SureNo, SureLine, ref OFLAG, ref MESSG, ref CancelNo, ref CancelLine);
         }
+#endif
 
+#if PRODUCTION
         /// <summary>
         /// MES-SAP    工序外协采购订单删除
         /// </summary>
@@ -569,9 +656,11 @@ namespace FenreZa
             PuRequestToPo PuRequestToPoInterface = new PuRequestToPo();
             PuRequestToPoInterface.del_PuRequestToPoCode(dt, ref OFLAG, ref MESSG, ref PODT);
         }
+#endif
         #endregion
 
         #region MES-SAP 回传结果页面
+#if WINDCHILL
         /// <summary>
         /// 001 MES-SAP    获取检验模型
         /// </summary>
@@ -587,7 +676,9 @@ namespace FenreZa
             MII_WindchillCheckMode MII_WindchillCheckMode = new MII_WindchillCheckMode();
             return MII_WindchillCheckMode.GetCheckMode(MOCODE, WOCode, OpSeq, cInvCode, SoCode, SoSortSeq);
         }
+#endif
 
+#if PRODUCTION
         /// <summary>
         /// 014 MES-SAP    报工
         /// </summary>
@@ -607,7 +698,9 @@ namespace FenreZa
             JobShop JobShopInterface = new JobShop();
             JobShopInterface.JonShop(MOCode, OpSeq, CL, FP, FG, GUID, ref OFLAG, ref MESSG, ref  SureNo, ref  SureLine);
         }
+#endif
 
+#if PRODUCTION
         /// <summary>
         /// 015 MES-SAP    SAP废品入库
         /// </summary>
@@ -626,7 +719,9 @@ namespace FenreZa
             Waste Waste = new Waste();
             Waste.Waste_In(guid, MoveText, MOCode, RptQty, OffGradeCode, ref OFLAG, ref MESSG, ref VoucherNo, ref Years);
         }
+#endif
 
+#if PRODUCTION
         /// <summary>
         ///  016 MES-SAP    SAP废品出库
         /// </summary>
@@ -644,7 +739,9 @@ namespace FenreZa
             Waste Waste = new Waste();
             Waste.Waste_Out(guid, MOCode, RptQty,CostCenter, ref OFLAG, ref MESSG, ref VoucherNo, ref Years);
         }
+#endif
 
+#if PRODUCTION
         /// <summary>
         ///  017 MES-SAP    取消物料凭证
         /// </summary>
@@ -660,7 +757,9 @@ namespace FenreZa
             Waste Waste = new Waste();
             Waste.cel_Material_Document(VoucherNo, Years, ref OFLAG, ref MESSG, ref SuccVoucherNo, ref SuccYears);
         }
+#endif
 
+#if MASTER_DATA
         /// <summary>
         /// 018 MES-SAP    订单状态管控
         /// </summary>
@@ -674,7 +773,9 @@ namespace FenreZa
             OrderStatus OrderStatus = new OrderStatus();
             OrderStatus.OrderStatusSubmit(dt, ref OFLAG, ref MESSG, ref Redt);
         }
+#endif
 
+#if PRODUCTION
         /// <summary>
         ///033 MES-SAP    收货提示接口(原叫 WMS-SAP   生产入库API接口)
         /// </summary>
@@ -695,7 +796,9 @@ namespace FenreZa
             ProductReceiving ProductReceiving = new ProductReceiving();
             ProductReceiving.MIIProductReceiving(MOCode,Werks, InWhCode, Qty, cUnit, GUID, ref OFLAG, ref MESSG, ref Belnr, ref Gjahr);
         }
+#endif
 
+#if PRODUCTION
         /// <summary>
         /// 082 MES-SAP    工序外协采购申请转采购订单
         /// </summary>
@@ -709,7 +812,9 @@ namespace FenreZa
             PuRequestToPo PuRequestToPoInterface = new PuRequestToPo();
             PuRequestToPoInterface.PuRequestToPoCode(dt, ref OFLAG, ref MESSG, ref PODT);
         }
+#endif
 
+#if PRODUCTION
         /// <summary>
         /// 083 MES-SAP    工序外协采购入库
         /// </summary>
@@ -727,7 +832,9 @@ namespace FenreZa
             ProcessPOReceipt ProcessPOReceipt = new ProcessPOReceipt();
             ProcessPOReceipt.ProcessPoOrderReceipt(GUID, POCode, POCodeOpSeq, Qty, ref OFLAG, ref MESSG, ref VoucherNo, ref Years);
         }
+#endif
 
+#if MASTER_DATA
         /// <summary>
         /// 191 MES_SAP    发送入库信息
         /// </summary>
@@ -743,8 +850,10 @@ namespace FenreZa
             Paperless_JJLegacyIssue Paperless_JJLegacyIssue = new Paperless_JJLegacyIssue();
             Paperless_JJLegacyIssue.FINAL_WAREHOUSE(RKCode, MoCode, MaterialCode, SerialCode, out OFLAG, out MESSG);
         }
+#endif
 
 
+#if PRODUCTION
         /// <summary>
         ///194 MES_SAP    MES查询缺料信息
         /// </summary>
@@ -758,12 +867,14 @@ namespace FenreZa
             MaterialGetPrdoLack MaterialGetPrdoLack = new MaterialGetPrdoLack();
             MaterialGetPrdoLack.GetPrdoLack(aufnr, out oflag, out messg, out outputXML);
         }
+#endif
         #endregion
         #endregion
 
         #region EWMS
         #region MES-EWMS                                      
 
+#if PRODUCTION
         /// <summary>
         /// 031 MES-EWMS   入库信息反馈发送EWMS
         /// </summary>
@@ -777,6 +888,8 @@ namespace FenreZa
             WarehousingInfoSend WarehousingInfoSend = new WarehousingInfoSend();
             WarehousingInfoSend.SendWarehousingInfo(dtSend, ref OFLAG, ref MESSG, ref dtReceive);
         }
+#endif
+#if WAREHOUSE_A
         /// <summary>
         /// 042 MES-EWMS   配料订单推送
         /// </summary>
@@ -789,7 +902,9 @@ namespace FenreZa
             FenreZa.Feeding.FeedingOrder FeedingOrder = new Feeding.FeedingOrder();
             FeedingOrder.PostFeedingOrder(dtSend, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_A
         /// <summary>
         /// 050 MES-EWMS   推送回库任务(生产退库)
         /// </summary>
@@ -802,7 +917,9 @@ namespace FenreZa
             FenreZa.Feeding.ReturnFeedingOrder ReturnFeedingOrder = new FenreZa.Feeding.ReturnFeedingOrder();
             ReturnFeedingOrder.PostReturnFeedingOrder(dtSend, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_A
         /// <summary>
         /// 180 MES-WMS 推送回库任务（生产退库）
         /// </summary>
@@ -815,7 +932,9 @@ namespace FenreZa
             FenreZa.Feeding.ReturnFeedingOrder ReturnFeedingOrder = new Feeding.ReturnFeedingOrder();
             ReturnFeedingOrder.PostReturnFeedingOrderWMS(dtSend, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_A
         /// <summary>
         /// 057 MES-EWMS   成本中心领料单推送接口
         /// </summary>
@@ -828,7 +947,9 @@ namespace FenreZa
             FenreZa.Delivery.DeliveryOrder DeliveryOrder = new Delivery.DeliveryOrder();
             DeliveryOrder.PostDeliveryOrder(dtSend, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_A
         /// <summary>
         /// 075 MES-EWMS   超额领料-退料推送接口
         /// </summary>
@@ -841,7 +962,9 @@ namespace FenreZa
             FenreZa.Excess.ExcessOrder ExcessOrder = new ExcessOrder();
             ExcessOrder.PostExcessOrder(dtSend, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_B
         /// <summary>
         /// 121 MES-EWMS   查询立库库存
         /// </summary>
@@ -855,8 +978,10 @@ namespace FenreZa
             EWMSInventory EWMSInventory = new EWMSInventory();
             EWMSInventory.PostInventory(dtSend, ref OFLAG, ref MESSG, ref dtReceive);
         }
+#endif
 
 
+#if WAREHOUSE_B
         /// <summary>
         /// 122 MES-EWMS   锁定、解锁立库库存
         /// </summary>
@@ -869,7 +994,9 @@ namespace FenreZa
             StockLock StockLock = new StockLock();
             StockLock.PostStockLock(dtSend, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_B
         /// <summary>
         /// 129 MES-EWMS   转储单推送接口
         /// </summary>
@@ -882,7 +1009,9 @@ namespace FenreZa
             StockTransfer StockTransfer = new StockTransfer();
             StockTransfer.PostOtherTransferOrder(dt, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_B
         /// <summary>
         ///  183 MES_WMS 转储单推送接口 
         /// </summary>
@@ -895,7 +1024,9 @@ namespace FenreZa
             StockTransfer StockTransfer = new StockTransfer();
             StockTransfer.PostDumpingList(dt, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_B
         /// <summary>
         /// 131 MES-EWMS   立库领料单作废信息推送（MES发起）
         /// </summary>
@@ -908,7 +1039,9 @@ namespace FenreZa
             InvaliDepotPickInfo InvaliDepotPickInfo = new InvaliDepotPickInfo();
             InvaliDepotPickInfo.ReceiveInvaliDepotPickInfoByMes(DepotPickingCode, ref OFLAG, ref MASSG);
         }
+#endif
 
+#if WAREHOUSE_A
         /// <summary>
         /// 133 MES-EWMS   退料单作废信息推送
         /// </summary>
@@ -923,6 +1056,8 @@ namespace FenreZa
             FenreZa.Feeding.ReturnFeedingOrder ReturnFeedingOrder = new Feeding.ReturnFeedingOrder();
             ReturnFeedingOrder.PostCancelReturnOrderNo(MoCode, cBarCode, ref OFLAG, ref MASSG);
         }
+#endif
+#if WAREHOUSE_A
         /// <summary>
         /// 204 MES-WMS 退料单作废信息推送 
         /// </summary>
@@ -935,10 +1070,12 @@ namespace FenreZa
             FenreZa.Feeding.ReturnFeedingOrder ReturnFeedingOrder = new Feeding.ReturnFeedingOrder();
             ReturnFeedingOrder.PostCancelReturnOrderNoWMS(cBarCode, ref OFLAG, ref MESSG);
         }
+#endif
 
         #endregion
 
         #region EWMS-MES                        
+#if PRODUCTION
         /// <summary>
         /// 036 EWMS-MES   入库信息反馈
         /// </summary>
@@ -951,7 +1088,9 @@ namespace FenreZa
             WarehousingInfoSend WarehousingInfoSend = new WarehousingInfoSend();
             WarehousingInfoSend.ReceiveWarehousingInfo( _MESWarehousingInfoClass, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_A
         /// <summary>
         ///  047 EWMS-SAP   生产投料、退料、副产品入库接口（MES调用）
         /// </summary>
@@ -968,7 +1107,9 @@ namespace FenreZa
             FenreZa.Feeding.FeedingOrder FeedingOrder = new Feeding.FeedingOrder();
             FeedingOrder.ProductionFeeding(MoCode, GUID, dt, ref Oflag, ref Messg, ref  MBLNR, ref  MJAHR);
         }
+#endif
 
+#if WAREHOUSE_B
         /// <summary>
         ///  112 EWMS-MES   立库领料单作废信息推送（EWMS发起）
         /// </summary>
@@ -982,7 +1123,9 @@ namespace FenreZa
             InvaliDepotPickInfo InvaliDepotPickInfo = new InvaliDepotPickInfo();
             InvaliDepotPickInfo.ReceiveInvaliDepotPickInfo(DepotPickingCode, InvalidLogo, ref OFLAG, ref MASSG);
         }
+#endif
 
+#if WAREHOUSE_A
         /// <summary>
         /// 113 EWMS-MES   立库领料单过账信息推送
         /// </summary>
@@ -999,7 +1142,9 @@ namespace FenreZa
             DepotPickPostingInfo DepotPickPostingInfo = new DepotPickPostingInfo();
             DepotPickPostingInfo.ReceiveDepotPickPostingInfo(DepotPickingCode, DepotPickingItem, MaterialCode, Quantity, onlyloge, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_A
         /// <summary>
         /// 114 EWMS-MES   立库配料完成信息推送
         /// </summary>
@@ -1018,7 +1163,9 @@ namespace FenreZa
             BurdeningFinish.BurdeningFinishInfo DepotPickPostingInfo = new FenreZa.BurdeningFinish.BurdeningFinishInfo();
             DepotPickPostingInfo.ReceiveBurdeningFinishInfo(ReserveOrderNo, ReserveItemNo,OrderNo,MaterialCode,DepotPickingCode,DepotPickingItem, BurdenFinishLogo, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_B
         /// <summary>
         ///123 EWMS-MES   获取生产订单入库信息 ;202 WMS-MES 获取生产订单入库信息
         /// </summary>
@@ -1044,7 +1191,9 @@ namespace FenreZa
             GivePoOrder.GivePoOrderTOEWMS(Barcode, SourceSystem, ref ProductionOrderNo, ref OFLAG, ref MESSAGE, ref SalesOrderNo, ref SalesItemNo,
                                       ref Location,ref Plant, ref MaterialCode, ref Unit, ref Quantity, ref reBarcode);
         }
+#endif
 
+#if WAREHOUSE_B
         /// <summary>
         /// 132 EWMS-MES   转储完成信息接口
         /// </summary>
@@ -1057,6 +1206,7 @@ namespace FenreZa
             StockTransfer StockTransfer = new StockTransfer();
             StockTransfer.ReceiveStockTransferInfo(dumpClass, ref OFLAG, ref MESSG);
         }
+#endif
         #endregion
         #endregion
         
@@ -1064,6 +1214,7 @@ namespace FenreZa
 
         #region MES-WMS                                      
 
+#if WAREHOUSE_B
         /// <summary>
         ///141 MES-WMS    平库领料单作废信息推送（MES发起）
         /// </summary>
@@ -1076,7 +1227,9 @@ namespace FenreZa
             InvaliDepotPickInfo InvaliDepotPickInfo = new InvaliDepotPickInfo();
             InvaliDepotPickInfo.ReceiveInvaliDepotPickInfoByMesPK(DepotPickingCode, ref OFLAG, ref MASSG);
         }
+#endif
 
+#if WAREHOUSE_A
         /// <summary>
         /// 142 MES-WMS    配料订单推送
         /// </summary>
@@ -1089,7 +1242,9 @@ namespace FenreZa
             FenreZa.Feeding.FeedingOrder FeedingOrder = new Feeding.FeedingOrder();
             FeedingOrder.PostFeedingOrderPK(dtSend, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if MASTER_DATA
         /// <summary>
         /// 198 MES-WMS    传递不合格品报告单信息
         /// </summary>
@@ -1105,7 +1260,9 @@ namespace FenreZa
 
             NGProductReport.PostNGReport(NGCode, cState, UserID, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_B
         /// <summary>
         ///  182 MES-WMS  成本中心领料出库任务信息推送
         /// </summary>
@@ -1118,10 +1275,12 @@ namespace FenreZa
             InvaliDepotPickInfo InvaliDepotPickInfo = new InvaliDepotPickInfo();
             InvaliDepotPickInfo.PostCenterPickingTask(dtSend, ref OFLAG, ref MESSG);
         }
+#endif
         #endregion
 
         #region WMS-MES                          
 
+#if WAREHOUSE_A
         /// <summary>
         /// WMS-MES    平库领料单过账信息推送
         /// </summary>
@@ -1138,7 +1297,9 @@ namespace FenreZa
             DepotPickPostingInfo DepotPickPostingInfo = new DepotPickPostingInfo();
             DepotPickPostingInfo.ReceiveDepotPickPostingInfoPK(DepotPickingCode, DepotPickingItem, MaterialCode, Quantity, onlyloge, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_A
         /// <summary>
         /// 173 WMS-MES    领料单配料完成信息反馈
         /// </summary>
@@ -1152,7 +1313,9 @@ namespace FenreZa
             Feeding.FeedingOrder FeedingOrder = new Feeding.FeedingOrder();
             FeedingOrder.ReceivePickListCompleted(DepotPickcode, statu, ref OFLAG, ref MESSG);
         }
+#endif
 
+#if WAREHOUSE_B
         /// <summary>
         /// 176 WMS-MES    成本中心领料出库MES 单据作废
         /// </summary>
@@ -1166,7 +1329,9 @@ namespace FenreZa
             InvaliDepotPickInfo InvaliDepotPickInfo = new InvaliDepotPickInfo();
             InvaliDepotPickInfo.ReceiveInvalidCostcenterPickInfo(OrderNo, Ckflag, ref OFLAG, ref MASSG);
         }
+#endif
 
+#if MASTER_DATA
         /// <summary>
         /// 199 WMS-MES    回传不合格品报告单处理结果
         /// </summary>
@@ -1181,10 +1346,12 @@ namespace FenreZa
             NGProductReport NGProductReport = new NGProductReport();
             NGProductReport.ReturnNGReport(NGCode, OrderNoFlag, OrderNo, ref OFLAG, ref MESSG);
         }
+#endif
         #endregion
 
         #region SRM-MES  
 
+#if WAREHOUSE_A
         /// <summary>
         /// 205 SRM-MES 提货需求传递接口
         /// </summary>
@@ -1195,9 +1362,11 @@ namespace FenreZa
             FenreZa.PickUpDemand.PickUpDemand PickUpDemand = new PickUpDemand.PickUpDemand();
             PickUpDemand.GivePickUpDemandToSRM(dtSend, ref OFLAG, ref MESSG);
         }
+#endif
         #endregion
 
         #region 3D接口
+#if IDENTITY
         /// <summary>
         ///  MES 标识解析传递接口
         /// </summary>
@@ -1209,13 +1378,16 @@ namespace FenreZa
             FenreZa.IdentityResolution.GetBomResolution GetBom = new FenreZa.IdentityResolution.GetBomResolution();
             GetBom.GetBom(Code, SteelSealNo, Describe, Fcode, FsteelSealNo, Fdescribe,type, ref status, ref message, ref Resolution);
         }
+#endif
 
 
+#if IDENTITY
         public void GetBoms(string str, string strlist,string type,ref string message, ref string status,ref string Resolution)
         {
             FenreZa.IdentityResolution.GetBomResolution IdentityResolution = new FenreZa.IdentityResolution.GetBomResolution();
             IdentityResolution.GetBoms(str, strlist,type, ref status, ref message ,ref Resolution);
         }
+#endif
         #endregion
         #endregion
     }

@@ -18,7 +18,6 @@ namespace FenreZa
             LogHelper.WriteLog(sAPFunName, mo_head.AUFNR + "-同步开始时间:" + DateTime.Now.ToString() + "-STATUS:" + mo_head.DNREL + "- Old");
             SqlMESHelper sqlHelper = new SqlMESHelper();
 
-            EIPAS.eDataAccess.SqlHelper getOneMaterial = new EIPAS.eDataAccess.SqlHelper();
             //返回SQL了数组
             List<string> list = new List<string>();
             List<string> listExceptionError = new List<string>();

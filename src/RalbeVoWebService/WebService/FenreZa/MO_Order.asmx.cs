@@ -19,7 +19,6 @@ namespace FenreZa
             string str1 = string.Empty;
             string Sql = string.Empty;
             string OnlineLog = "1";  //按物料生成上线标识
-            EIPAS.eDataAccess.SqlHelper sqlHelper = new EIPAS.eDataAccess.SqlHelper();
             List<string> sqlList = new List<string>();
             int num;
             try

@@ -1,0 +1,12 @@
+// 只被引用(using)的命名空间
+namespace FenreZa.BD
+{
+}
+
+namespace FenreZa.Entity
+{
+}
+
+namespace OBDAVIA.model
+{
+}

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="Service1.asmx.cs" Class="FenreZa.MesWebService" %>
