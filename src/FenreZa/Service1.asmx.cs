@@ -428,7 +428,6 @@ namespace FenreZa
 
         #region SCADA-MES  MES接口
 
-#if SCADA_DB
         /// <summary>
         /// 02  SCADA-MES  SCADA推送设备开关机到MES接口
         /// </summary>
@@ -441,7 +440,6 @@ namespace FenreZa
             SCADA.MachineOFFNO MachineOFFNO = new SCADA.MachineOFFNO();
             MachineOFFNO.MachineErrOFFNO(_MachineOFFNOClass, ref OFLOG, ref MASSG);
         }
-#endif
 
 #if SCADA_MII
         /// <summary>
@@ -458,7 +456,6 @@ namespace FenreZa
         }
 #endif
 
-#if SCADA_DB
         /// <summary>
         /// SCADA-MES  SCADA推送后处理程序名到MES
         /// </summary>
@@ -471,7 +468,6 @@ namespace FenreZa
             SCADA.NCSYSRUN _NCSYSRUN = new SCADA.NCSYSRUN();
             _NCSYSRUN.GetNcNameTransmit(_NCSYSRUNNcClass, ref OFLOG, ref MASSG);
         }
-#endif
 
 #if SCADA_MII
         /// <summary>
@@ -536,7 +532,6 @@ namespace FenreZa
         }
 #endif
 
-#if SCADA_DB
         /// <summary>
         /// SCADA-MES  NC程序运行时间接口
         /// </summary>
@@ -549,9 +544,23 @@ namespace FenreZa
             SCADA.NCSYSRUN _NCSYSRUN = new SCADA.NCSYSRUN();
             _NCSYSRUN.SetNCSYSRUN(_NCSYSRUNClass, ref OFLOG, ref MASSG);
         }
-#endif
 
-#if SCADA_DB
+        /// <summary>
+        /// SCADA-MES  NC文件下载记录接口
+        /// </summary>
+        /// <param name="cMacCode"></param>
+        /// <param name="cNCName"></param>
+        /// <param name="cNCPath"></param>
+        /// <param name="cWoCode"></param>
+        /// <param name="OFLOG"></param>
+        /// <param name="MASSG"></param>
+        [WebMethod(Description = "    SCADA-MES  NC文件下载记录接口")]
+        public void NCDOWN(string cMacCode, string cNCName, string cNCPath, string cWoCode, ref string OFLOG, ref string MASSG)
+        {
+            SCADA.NCSYSDOWN _NCSYSDOWN = new SCADA.NCSYSDOWN();
+            _NCSYSDOWN.NCDOWN(cMacCode, cNCName, cNCPath, cWoCode, ref OFLOG, ref MASSG);
+        }
+
         /// <summary>
         /// SCADA-MES  生产负荷接口
         /// </summary>
@@ -565,25 +574,20 @@ namespace FenreZa
             SCADA.ProductionLoad ProductionLoad = new SCADA.ProductionLoad();
             ProductionLoad.GetProductionLoad(ProductionLoadDate, ref OFLOG, ref MASSG, ref PRODUCTIVITY);
         }
-#endif
 
-#if SCADA_DB
         [WebMethod(Description = "    SCADA-MES  检验一次合格率")]
         public void GetWorkOrderTranslation(ref string OFLOG, ref string MASSG, ref DataTable Red)
         {
             SCADA.ProductionLoad  ProductionLoad=new SCADA.ProductionLoad ();
             ProductionLoad.GetWorkOrderTranslation(ref OFLOG, ref MASSG, ref Red);
         }
-#endif
 
-#if SCADA_DB
         [WebMethod(Description = "    SCADA-MES  机加车间质量数据")]
         public void SelWorkOrderTranslation(string DateDay, ref string OFLOG, ref string MASSG, ref string Send)
         {
             SCADA.ProductionLoad ProductionLoad = new SCADA.ProductionLoad();
             ProductionLoad.SelWorkOrderTranslation(DateDay,ref OFLOG, ref MASSG, ref Send);
         }
-#endif
         #endregion
         #endregion
         #region SAP

@@ -89,17 +89,17 @@ namespace FenreZa.SCADA
                 {
                     string CPostprocessCode = _NCSYSRUNNcClass[0].CPostprocessCode;//后处理物料代码
 
-                    strString = "SELECT *  FROM  WITH(NOLOCK) WHERE MaterialCode='" + SqlEscape(CPostprocessCode) + "'";
+                    strString = "SELECT *  FROM NCSYSRUNNc WITH(NOLOCK) WHERE MaterialCode='" + SqlEscape(CPostprocessCode) + "'";
                     DataTable dt = sql.GetDataTable(strString, "");
                     if (dt.Rows.Count > 0)
                     {
-                        strString = " DELETE FROM  WHERE MaterialCode='" + SqlEscape(CPostprocessCode) + "'";
+                        strString = " DELETE FROM NCSYSRUNNc WHERE MaterialCode='" + SqlEscape(CPostprocessCode) + "'";
                         MES_Sql.Add(strString);
                     }
 
                     for (int i = 0; i < _NCSYSRUNNcClass.Length; i++)
                     {
-                        strString = "";
+                        strString = "INSERT INTO NCSYSRUNNc (GUID, MaterialCode, cMacCode, cMacName, cPostprocess, CreateDate) VALUES(NEWID(),'" + SqlEscape(_NCSYSRUNNcClass[i].CPostprocessCode) + "','" + SqlEscape(_NCSYSRUNNcClass[i].CMacCode) + "','" + SqlEscape(_NCSYSRUNNcClass[i].CMacName) + "','" + SqlEscape(_NCSYSRUNNcClass[i].CPostprocess) + "',GETDATE())";
                         MES_Sql.Add(strString);
                     }
 
