@@ -239,10 +239,12 @@ namespace Stubs
             return new List<string> { Rewrite(batch) };
         }
 
-        /// <summary>A schema batch: text columns compare as SQL Server does; views are rewritten like queries.</summary>
+        /// <summary>A schema batch: text columns compare as SQL Server does, decimal columns divide as decimals;
+        /// views are rewritten like queries.</summary>
         public static string TranslateDdl(string batch)
         {
             string sql = Regex.Replace(batch, @"\b(n?varchar|n?char)\s*\(\s*(\d+|max)\s*\)", "$0 COLLATE NOCASE", RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"\bdecimal\s*\(\s*\d+\s*,\s*\d+\s*\)", "REAL", RegexOptions.IgnoreCase);
             return Rewrite(sql);
         }
 

@@ -245,7 +245,6 @@ namespace FenreZa
 
         #region MES-SCADA  SCADA接口
 
-#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MES查询SCADA维保计划
         /// </summary>
@@ -260,9 +259,7 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.GetUpkeepPlanSel(MacCode, MacNGCode, ref OFLAG, ref MASSG, ref FORCEFLAG, ref SITE);
         }
-#endif
 
-#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MES查询SCADA设备负荷
         /// </summary>
@@ -277,9 +274,7 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.GetMacLoadSel(MacCode, DateS, DateE, ref OFLAG, ref MASSG);
         }
-#endif
 
-#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MES查询SCADA设备通电时间
         /// </summary>
@@ -294,9 +289,7 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.GetMacElectrifySel(MacCode, DateS, DateE, ref OFLAG, ref MASSG);
         }
-#endif
 
-#if SCADA_MII
         /// <summary>
         /// 192   MES-SCADA  MES推送设备报修信息到OA
         /// </summary>
@@ -311,9 +304,7 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.SendRepairMacOA(MacCode, Userid, DateDay, DateTime, Remark, out OFLAG, out MESSG);
         }
-#endif
 
-#if SCADA_MII
         /// <summary>
         /// 192   MES-SCADA  MES推送设备解除报修信息到OA
         /// </summary>
@@ -331,9 +322,7 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.SendEndRepairMacOA(RepairCode, RepairHour, RepairMinutes, RepairDateEnd, RepairTimeEnd, cDefine2, cDefine3, cDefine4, ProcessPerson, ProcessRemark, out OFLAG, out MESSG);
         }
-#endif
 
-#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MES推送设备报修、解除报修信息到SCADA
         /// </summary>
@@ -346,9 +335,7 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.SendRepairMac(RepairCode,MacCode, RepairDate, ProcessState, ref OFLOG,  ref MASSG);
         }
-#endif
 
-#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MES推送设备停机解除停机信息到SCADA
         /// </summary>
@@ -361,7 +348,6 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.SendShutMac(ShutMacCode,ShutMacDate,MacCode, ShutMacReason, ShutMacState, ref OFLOG,  ref MASSG);
         }
-#endif
 
 #if WINDCHILL
         /// <summary>
@@ -381,7 +367,6 @@ namespace FenreZa
         }
 #endif
 
-#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MES推送订单准时交付到SCADA
         /// </summary>
@@ -404,9 +389,7 @@ namespace FenreZa
             SCADA.ProductionPlan ProductionPlan = new SCADA.ProductionPlan();
             ProductionPlan.SendOrderDeliverProgram(DispatcherUser, MoCode, EndDate, cInvCode, cInvName, Qty, cUnit, Progress, MOOpSeqCOUNT, WOOpSeqCOUNT, DayDate,  ref OFLAG, ref MESSG);
         }
-#endif
 
-#if SCADA_MII
         /// <summary>
         /// MES-SCADA  MESS推送精加工订单进度到CADA
         /// </summary>
@@ -423,7 +406,6 @@ namespace FenreZa
             SCADA.ProductionPlan ProductionPlan = new SCADA.ProductionPlan();
             ProductionPlan.SendOrderProcess(DispatcherUser, MoCode, cInvName, Qty, Progress, DayDate,  ref OFLAG, ref MESSG);
         }
-#endif
         #endregion
 
         #region SCADA-MES  MES接口
@@ -441,7 +423,6 @@ namespace FenreZa
             MachineOFFNO.MachineErrOFFNO(_MachineOFFNOClass, ref OFLOG, ref MASSG);
         }
 
-#if SCADA_MII
         /// <summary>
         /// SCADA-MES  SCADA推送设备维保计划到MES
         /// </summary>
@@ -454,7 +435,6 @@ namespace FenreZa
             SCADA.BD_MachineState BD_MachineState = new SCADA.BD_MachineState();
             BD_MachineState.GetUpkeepPlan(_BD_UpkeepPlanClass, ref OFLOG, ref MASSG);
         }
-#endif
 
         /// <summary>
         /// SCADA-MES  SCADA推送后处理程序名到MES
@@ -469,7 +449,6 @@ namespace FenreZa
             _NCSYSRUN.GetNcNameTransmit(_NCSYSRUNNcClass, ref OFLOG, ref MASSG);
         }
 
-#if SCADA_MII
         /// <summary>
         /// SCADA-MES  SCADA获取MES工作中心效率
         /// </summary>
@@ -483,9 +462,7 @@ namespace FenreZa
             SCADA.ProductionPlan ProductionPlan = new SCADA.ProductionPlan();
             ProductionPlan.SendWorkCenterEfficiency(EfficiencyDate,ref OFLOG, ref MASSG,ref Send);
         }
-#endif
 
-#if SCADA_MII
         /// <summary>
         /// SCADA-MES  SCADA获取MES订单完成信息
         /// </summary>
@@ -499,9 +476,7 @@ namespace FenreZa
             SCADA.ProductionPlan ProductionPlan = new SCADA.ProductionPlan();
             ProductionPlan.SendYesterdayOrderInfo(OrderDate, ref OFLOG, ref MASSG, ref Send);
         }
-#endif
 
-#if SCADA_MII
         /// <summary>
         /// SCADA-MES  SCADA获取MES今日订单目标量信息
         /// </summary>
@@ -515,9 +490,7 @@ namespace FenreZa
             SCADA.ProductionPlan ProductionPlan = new SCADA.ProductionPlan();
             ProductionPlan.SendTodayOrderInfo(OrderDate, ref OFLOG, ref MASSG, ref Send);
         }
-#endif
 
-#if SCADA_MII
         /// <summary>
         /// SCADA-MES  SCADA获取MES生产订单准时交付率按当前季度
         /// </summary>
@@ -530,7 +503,6 @@ namespace FenreZa
             SCADA.ProductionPlan ProductionPlan = new SCADA.ProductionPlan();
             ProductionPlan.SendOrderOnTimeDeliveryRate( ref OFLOG, ref MASSG, ref Send);
         }
-#endif
 
         /// <summary>
         /// SCADA-MES  NC程序运行时间接口

@@ -30,4 +30,42 @@ namespace FenreZa.Tests
             return new SqlMESHelper().GetFiedValue(sql);
         }
     }
+
+    /// <summary>The MII stand-in, started in this process on the port the XacuteWS endpoints of App.config name.</summary>
+    public static class TestMii
+    {
+        private static readonly string log = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "mii.test.log");
+
+        static TestMii()
+        {
+            var client = (System.ServiceModel.Configuration.ClientSection)System.Configuration.ConfigurationManager.GetSection("system.serviceModel/client");
+            File.Delete(log);
+            new Stubs.MiiStandIn(client.Endpoints[0].Address.Port, log).Start();
+        }
+
+        public static void Start()
+        {
+        }
+
+        /// <summary>The last request the stand-in logged for the transaction.</summary>
+        public static string LastRequest(string transaction)
+        {
+            string last = null;
+            foreach (string line in File.ReadAllLines(log))
+                if (line.Contains(" " + transaction + " <")) last = line;
+            return last;
+        }
+
+        /// <summary>Answers with another flag while the returned object is not disposed.</summary>
+        public static System.IDisposable Answering(string flag)
+        {
+            Stubs.MiiStandIn.Flag = flag;
+            return new Restore();
+        }
+
+        private sealed class Restore : System.IDisposable
+        {
+            public void Dispose() { Stubs.MiiStandIn.Flag = "S"; }
+        }
+    }
 }

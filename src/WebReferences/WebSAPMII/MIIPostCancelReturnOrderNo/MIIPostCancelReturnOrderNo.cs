@@ -225,6 +225,30 @@ namespace FenreZa.MIIPostCancelReturnOrderNo {
             return ((FenreZa.MIIPostCancelReturnOrderNo.XacuteWSSoap)(this)).XacuteAsync(inValue);
         }
     }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.18408")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public partial class InputParams {
+
+        public string orderNo { get; set; }
+
+        public string barcode { get; set; }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://www.sap.com/xMII", ConfigurationName="MIIPostCancelReturnOrderNo.XacuteWSSoap")]
+    public interface XacuteWSSoap {
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.sap.com/xMII", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        XacuteResponse Xacute(XacuteRequest request);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.sap.com/xMII", ReplyAction="*")]
+        System.Threading.Tasks.Task<XacuteResponse> XacuteAsync(XacuteRequest request);
+    }
 }
 
 #pragma warning restore 1591

@@ -278,6 +278,18 @@ namespace FenreZa.MIIPostCostCenterPickingTask {
             return ((FenreZa.MIIPostCostCenterPickingTask.XacuteWSSoap)(this)).XacuteAsync(inValue);
         }
     }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://www.sap.com/xMII", ConfigurationName="MIIPostCostCenterPickingTask.XacuteWSSoap")]
+    public interface XacuteWSSoap {
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.sap.com/xMII", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        XacuteResponse Xacute(XacuteRequest request);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.sap.com/xMII", ReplyAction="*")]
+        System.Threading.Tasks.Task<XacuteResponse> XacuteAsync(XacuteRequest request);
+    }
 }
 
 #pragma warning restore 1591

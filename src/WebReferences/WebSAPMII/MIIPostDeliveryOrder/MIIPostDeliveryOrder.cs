@@ -227,6 +227,42 @@ namespace FenreZa.MIIPostDeliveryOrder {
             this.Rowset = Rowset;
         }
     }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://www.sap.com/xMII", ConfigurationName="MIIPostDeliveryOrder.XacuteWSSoap")]
+    public interface XacuteWSSoap {
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.sap.com/xMII", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        XacuteResponse Xacute(XacuteRequest request);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.sap.com/xMII", ReplyAction="*")]
+        System.Threading.Tasks.Task<XacuteResponse> XacuteAsync(XacuteRequest request);
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public partial class XacuteWSSoapClient : System.ServiceModel.ClientBase<XacuteWSSoap>, XacuteWSSoap {
+
+        public XacuteWSSoapClient() {
+        }
+
+        XacuteResponse XacuteWSSoap.Xacute(XacuteRequest request) {
+            return base.Channel.Xacute(request);
+        }
+
+        System.Threading.Tasks.Task<XacuteResponse> XacuteWSSoap.XacuteAsync(XacuteRequest request) {
+            return base.Channel.XacuteAsync(request);
+        }
+
+        public Rowset Xacute(string LoginName, string LoginPassword, InputParams InputParams) {
+            XacuteRequest inValue = new XacuteRequest();
+            inValue.LoginName = LoginName;
+            inValue.LoginPassword = LoginPassword;
+            inValue.InputParams = InputParams;
+            return ((XacuteWSSoap)(this)).Xacute(inValue).Rowset;
+        }
+    }
 }
 
 #pragma warning restore 1591
