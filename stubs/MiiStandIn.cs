@@ -105,7 +105,7 @@ namespace Stubs
             string body;
             using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
             XElement input = XDocument.Parse(body).Descendants().FirstOrDefault(e => e.Name.LocalName == "InputParams") ?? new XElement("InputParams");
-            lock (logFile) File.AppendAllText(logFile, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + transaction + " " + input.ToString(SaveOptions.DisableFormatting) + Environment.NewLine);
+            lock (logFile) File.AppendAllText(logFile, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + transaction + " " + input.ToString(SaveOptions.DisableFormatting).Replace("\r", "&#xD;").Replace("\n", "&#xA;") + Environment.NewLine);
 
             var values = input.Elements().GroupBy(e => e.Name.LocalName).ToDictionary(g => g.Key, g => g.First().Value);
             string[] fields;

@@ -10,6 +10,7 @@ using System.Data;
 using System.Data.Common;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
@@ -153,19 +154,79 @@ namespace Stubs
         /// <summary>Runs the batch; returns the rows of its last SELECT (if any) and the rows changed.</summary>
         private DataTable Run(out int changed)
         {
-            changed = 0;
+            int count = 0;
             DataTable result = null;
-            foreach (string statement in TSql.Translate(CommandText))
+            Execute(TSql.Parse(CommandText), ref count, ref result);
+            changed = count;
+            return result ?? new DataTable();
+        }
+
+        private void Execute(List<TSql.Node> nodes, ref int changed, ref DataTable result)
+        {
+            foreach (TSql.Node node in nodes)
             {
-                using (SqliteCommand cmd = Sqlite(statement))
+                if (node.Condition != null)
+                {
+                    bool holds = Convert.ToInt64(Query("SELECT CASE WHEN " + node.Condition + " THEN 1 ELSE 0 END").Rows[0][0]) == 1;
+                    Execute(holds ? node.Then : node.Else, ref changed, ref result);
+                    continue;
+                }
+                Match sysNo = Regex.Match(node.Text, @"EXEC\s+@\w+\s*=\s*\[?P_EIPAS_GETSYSNO\]?\s+@V_TYPE\s*=\s*N?'([^']*)'\s*,\s*@V_CMPNO\s*=\s*N?'([^']*)'", RegexOptions.IgnoreCase);
+                if (sysNo.Success)
+                {
+                    result = new DataTable();
+                    result.Columns.Add("V_OPNO", typeof(string));
+                    result.Rows.Add(GetSysNo(sysNo.Groups[1].Value, sysNo.Groups[2].Value));
+                    continue;
+                }
+                using (SqliteCommand cmd = Sqlite(TSql.Rewrite(RealDays(node.Text))))
                 using (SqliteDataReader reader = cmd.ExecuteReader())
                 {
                     if (reader.FieldCount > 0) result = Buffer(reader);
                     else changed += Math.Max(0, reader.RecordsAffected);
                 }
             }
-            return result ?? new DataTable();
         }
+
+        private DataTable Query(string sql)
+        {
+            using (SqliteCommand cmd = Sqlite(TSql.Rewrite(sql)))
+            using (SqliteDataReader reader = cmd.ExecuteReader())
+                return Buffer(reader);
+        }
+
+        /// <summary>The customer database's procedure P_EIPAS_GETSYSNO: the next running document number of a
+        /// type and company, per day: the type's first two letters, yyyyMMdd and four digits.</summary>
+        private string GetSysNo(string type, string company)
+        {
+            string day = DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+            Query("CREATE TABLE IF NOT EXISTS EIPAS_SysNo (cType TEXT, cCmpNo TEXT, cDay TEXT, nNo INTEGER, PRIMARY KEY (cType, cCmpNo, cDay))");
+            Query("INSERT OR IGNORE INTO EIPAS_SysNo VALUES (" + Quote(type) + "," + Quote(company) + ",'" + day + "',0)");
+            Query("UPDATE EIPAS_SysNo SET nNo = nNo + 1 WHERE cType=" + Quote(type) + " AND cCmpNo=" + Quote(company) + " AND cDay='" + day + "'");
+            long no = Convert.ToInt64(Query("SELECT nNo FROM EIPAS_SysNo WHERE cType=" + Quote(type) + " AND cCmpNo=" + Quote(company) + " AND cDay='" + day + "'").Rows[0][0]);
+            string prefix = type.Length > 2 ? type.Substring(0, 2) : type;
+            return prefix.ToUpperInvariant() + day + no.ToString("0000", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The customer database's function dbo.GetRealDays(date, n): the calendar days from date that hold
+        /// n working days, a day being off when BD_IfWorking marks it IfWorking=0. Its arguments are evaluated first.</summary>
+        private string RealDays(string sql)
+        {
+            return Regex.Replace(sql, @"dbo\.GetRealDays\s*\(([^,()]*(?:\(\))?)\s*,\s*(\d+)\s*\)", m =>
+            {
+                DateTime day = TSql.Date(Query("SELECT " + m.Groups[1].Value).Rows[0][0]).Value.Date;
+                int working = int.Parse(m.Groups[2].Value), days = 0;
+                while (working > 0)
+                {
+                    days++;
+                    string date = day.AddDays(days).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    if (Query("SELECT COUNT(*) FROM BD_IfWorking WHERE CalDate='" + date + "' AND IfWorking=0").Rows[0][0].ToString() == "0") working--;
+                }
+                return days.ToString(CultureInfo.InvariantCulture);
+            }, RegexOptions.IgnoreCase);
+        }
+
+        private static string Quote(string value) { return "'" + value.Replace("'", "''") + "'"; }
 
         /// <summary>Reads all rows; a column's type is the one its values share, as SQL Server's typed columns.</summary>
         private static DataTable Buffer(SqliteDataReader reader)
@@ -233,10 +294,88 @@ namespace Stubs
     {
         private const char Mark = '\u0001';
 
-        /// <summary>A batch as SQLite statements.</summary>
-        public static List<string> Translate(string batch)
+        /// <summary>A statement of a batch, or an IF with the statements of its branches.</summary>
+        public sealed class Node
         {
-            return new List<string> { Rewrite(batch) };
+            public string Text;
+            public string Condition;
+            public List<Node> Then = new List<Node>(), Else = new List<Node>();
+        }
+
+        /// <summary>Splits a batch of several statements (no ';' between them) into statements, IF ... [ELSE ...]
+        /// and BEGIN ... END blocks.</summary>
+        public static List<Node> Parse(string batch)
+        {
+            var literals = new List<string>();
+            string masked = Regex.Replace(Mask(batch, literals), @"WITH\s*\(\s*NOLOCK\s*\)", "", RegexOptions.IgnoreCase);
+            var segments = new List<string>();
+            int depth = 0, cases = 0, start = 0;
+            string first = null, previous = null;
+            foreach (Match w in Regex.Matches(masked, @"\(|\)|\b\w+\b"))
+            {
+                string word = w.Value.ToUpperInvariant();
+                if (word == "(") { depth++; continue; }
+                if (word == ")") { depth--; continue; }
+                if (depth > 0) { previous = word; continue; }
+                if (word == "CASE") cases++;
+                else if (word == "END" && cases > 0) { cases--; previous = word; continue; }
+                bool boundary = Regex.IsMatch(word, "^(SELECT|INSERT|UPDATE|DELETE|IF|ELSE|BEGIN|END|DECLARE|WITH)$") && cases == 0
+                    && !(word == "SELECT" && (first == "INSERT" || first == "WITH" || first == "DECLARE" || previous == "UNION" || previous == "ALL"));
+                if (boundary && w.Index > start && masked.Substring(start, w.Index - start).Trim().Length > 0)
+                {
+                    segments.Add(masked.Substring(start, w.Index - start).Trim());
+                    start = w.Index;
+                }
+                if (boundary) first = word;
+                previous = word;
+            }
+            if (masked.Substring(start).Trim().Length > 0) segments.Add(masked.Substring(start).Trim());
+            int at = 0;
+            var nodes = new List<Node>();
+            while (at < segments.Count) nodes.Add(Statement(segments, ref at, literals));
+            return nodes;
+        }
+
+        private static Node Statement(List<string> segments, ref int at, List<string> literals)
+        {
+            string segment = segments[at++];
+            string head = Regex.Match(segment, @"^\w+").Value.ToUpperInvariant();
+            if (head == "IF")
+            {
+                var node = new Node { Condition = Unmask(segment.Substring(2), literals) };
+                node.Then = Branch(segments, ref at, literals);
+                if (at < segments.Count && segments[at].ToUpperInvariant() == "ELSE")
+                {
+                    at++;
+                    node.Else = Branch(segments, ref at, literals);
+                }
+                return node;
+            }
+            return new Node { Text = Unmask(segment, literals) };
+        }
+
+        private static List<Node> Branch(List<string> segments, ref int at, List<string> literals)
+        {
+            var nodes = new List<Node>();
+            if (segments[at].ToUpperInvariant() != "BEGIN")
+            {
+                nodes.Add(Statement(segments, ref at, literals));
+                return nodes;
+            }
+            at++;
+            while (segments[at].ToUpperInvariant() != "END") nodes.Add(Statement(segments, ref at, literals));
+            at++;
+            return nodes;
+        }
+
+        private static string Mask(string sql, List<string> literals)
+        {
+            return Regex.Replace(sql, @"(?<![\w])N?'(?:[^']|'')*'", m => { literals.Add(m.Value.TrimStart('N', 'n')); return Mark + (literals.Count - 1).ToString() + Mark; });
+        }
+
+        private static string Unmask(string sql, List<string> literals)
+        {
+            return Regex.Replace(sql, Mark + @"(\d+)" + Mark, m => literals[int.Parse(m.Groups[1].Value)]);
         }
 
         /// <summary>A schema batch: text columns compare as SQL Server does, decimal columns divide as decimals;
@@ -245,13 +384,15 @@ namespace Stubs
         {
             string sql = Regex.Replace(batch, @"\b(n?varchar|n?char)\s*\(\s*(\d+|max)\s*\)", "$0 COLLATE NOCASE", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bdecimal\s*\(\s*\d+\s*,\s*\d+\s*\)", "REAL", RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"\bint\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)\s+NOT\s+NULL\s+PRIMARY\s+KEY", "INTEGER PRIMARY KEY AUTOINCREMENT", RegexOptions.IgnoreCase);
             return Rewrite(sql);
         }
 
-        private static string Rewrite(string sql)
+        /// <summary>One statement in SQLite's dialect.</summary>
+        public static string Rewrite(string sql)
         {
             var literals = new List<string>();
-            sql = Regex.Replace(sql, @"'(?:[^']|'')*'", m => { literals.Add(m.Value); return Mark + (literals.Count - 1).ToString() + Mark; });
+            sql = Mask(sql, literals);
 
             sql = Regex.Replace(sql, @"WITH\s*\(\s*NOLOCK\s*\)", "", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
@@ -259,8 +400,111 @@ namespace Stubs
             sql = Regex.Replace(sql, @"\bCONVERT\s*\(\s*(\w+(?:\s*\(\s*\d+\s*(?:,\s*\d+\s*)?\))?)\s*,", "CONVERT('$1',", RegexOptions.IgnoreCase);
             sql = RewriteCasts(sql);
             sql = RewriteTop(sql);
+            sql = Regex.Replace(sql, @"^\s*INSERT\s+(?!INTO\b)", "INSERT INTO ", RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"^\s*DELETE\s+(?!FROM\b)", "DELETE FROM ", RegexOptions.IgnoreCase);
+            sql = RewriteUpdateFrom(sql);
+            sql = RewriteConcat(sql);
 
-            return Regex.Replace(sql, Mark + @"(\d+)" + Mark, m => literals[int.Parse(m.Groups[1].Value)]);
+            return Unmask(sql, literals);
+        }
+
+        /// <summary>UPDATE t SET ... FROM t [AS] a JOIN src ON cond [WHERE w] (target named by table or alias) ->
+        /// UPDATE t AS a SET ... FROM src WHERE (cond) AND (w): SQLite reads a second mention of t as a self-join.</summary>
+        private static string RewriteUpdateFrom(string sql)
+        {
+            Match update = Regex.Match(sql, @"^\s*UPDATE\s+(\[?\w+\]?)\s+SET\s", RegexOptions.IgnoreCase);
+            int from = update.Success ? TopLevel(sql, @"\bFROM\b", update.Index + update.Length) : -1;
+            if (from < 0) return sql;
+            string rest = sql.Substring(from + 4);
+            Match source = Regex.Match(rest, @"^\s*(\[?\w+\]?)(?:\s+(?:AS\s+)?(?!(?:INNER|LEFT|JOIN)\b)(\w+))?\s+(?:INNER\s+|LEFT\s+(?:OUTER\s+)?)?JOIN\s", RegexOptions.IgnoreCase);
+            string target = update.Groups[1].Value;
+            if (!source.Success || !(source.Groups[1].Value.Equals(target, StringComparison.OrdinalIgnoreCase) || source.Groups[2].Value.Equals(target, StringComparison.OrdinalIgnoreCase)))
+                return sql;
+            string alias = source.Groups[2].Success ? source.Groups[2].Value : source.Groups[1].Value;
+            rest = rest.Substring(source.Length);
+            int on = TopLevel(rest, @"\bON\b", 0);
+            int end = TopLevel(rest, @"\b(WHERE|INNER|LEFT|JOIN)\b", on);
+            string condition = end < 0 ? rest.Substring(on + 2) : rest.Substring(on + 2, end - on - 2);
+            string after = end < 0 ? "" : rest.Substring(end);
+            Match where = Regex.Match(after, @"^\s*WHERE\b", RegexOptions.IgnoreCase);
+            string joins = where.Success ? "" : after;
+            if (!where.Success)
+            {
+                int w = TopLevel(after, @"\bWHERE\b", 0);
+                joins = w < 0 ? after : after.Substring(0, w);
+                after = w < 0 ? "" : after.Substring(w);
+                where = Regex.Match(after, @"^\s*WHERE\b", RegexOptions.IgnoreCase);
+            }
+            string set = string.Join(",", SplitTopLevel(sql.Substring(update.Index + update.Length, from - update.Index - update.Length))
+                .Select(a => Regex.Replace(a, @"^\s*\w+\.", " ")));
+            return "UPDATE " + source.Groups[1].Value + " AS " + alias + " SET " + set + " FROM " + rest.Substring(0, on) + " " + joins
+                + " WHERE (" + condition + ")" + (where.Success ? " AND (" + after.Substring(where.Length) + ")" : "");
+        }
+
+        /// <summary>'+' between strings is '||' in SQLite: a '+' with a literal beside it, and the '+'s chained to it.</summary>
+        private static string RewriteConcat(string sql)
+        {
+            var tokens = Regex.Matches(sql, Mark + @"\d+" + Mark + @"|[\w.@\[\]]+|\S").Cast<Match>().ToList();
+            var plus = new List<int>();
+            for (int i = 0; i < tokens.Count; i++) if (tokens[i].Value == "+") plus.Add(i);
+            var concat = new bool[plus.Count];
+            var start = new int[plus.Count];
+            var stop = new int[plus.Count];
+            for (int k = 0; k < plus.Count; k++)
+            {
+                int l = plus[k] - 1, r = plus[k] + 1;
+                if (l >= 0 && tokens[l].Value == ")") l = Match(tokens, l, -1) - (l > 1 && Regex.IsMatch(tokens[Match(tokens, l, -1) - 1].Value, @"^\w+$") ? 1 : 0);
+                if (r < tokens.Count && Regex.IsMatch(tokens[r].Value, @"^\w+$") && r + 1 < tokens.Count && tokens[r + 1].Value == "(") r = Match(tokens, r + 1, 1);
+                else if (r < tokens.Count && tokens[r].Value == "(") r = Match(tokens, r, 1);
+                start[k] = l;
+                stop[k] = r;
+                concat[k] = (l >= 0 && tokens[l].Value[0] == Mark) || (r < tokens.Count && tokens[r].Value[0] == Mark);
+            }
+            for (int k = 1; k < plus.Count; k++) if (stop[k - 1] == start[k] && concat[k - 1]) concat[k] = true;
+            for (int k = plus.Count - 2; k >= 0; k--) if (stop[k] == start[k + 1] && concat[k + 1]) concat[k] = true;
+            var result = new StringBuilder(sql);
+            for (int k = plus.Count - 1; k >= 0; k--)
+                if (concat[k]) result.Remove(tokens[plus[k]].Index, 1).Insert(tokens[plus[k]].Index, "||");
+            return result.ToString();
+        }
+
+        /// <summary>The token index of the parenthesis matching tokens[at], searching in direction step.</summary>
+        private static int Match(List<Match> tokens, int at, int step)
+        {
+            int depth = 0;
+            for (int i = at; i >= 0 && i < tokens.Count; i += step)
+            {
+                if (tokens[i].Value == "(") depth += step;
+                else if (tokens[i].Value == ")") depth -= step;
+                if (depth == 0) return i;
+            }
+            return at;
+        }
+
+        /// <summary>Index of the first match of pattern outside parentheses, from a position; -1 when none.</summary>
+        private static int TopLevel(string sql, string pattern, int from)
+        {
+            foreach (Match m in new Regex(pattern, RegexOptions.IgnoreCase).Matches(sql, Math.Max(0, from)))
+            {
+                int depth = 0;
+                for (int i = 0; i < m.Index; i++) depth += sql[i] == '(' ? 1 : sql[i] == ')' ? -1 : 0;
+                if (depth == 0) return m.Index;
+            }
+            return -1;
+        }
+
+        private static List<string> SplitTopLevel(string sql)
+        {
+            var parts = new List<string>();
+            int depth = 0, start = 0;
+            for (int i = 0; i < sql.Length; i++)
+            {
+                if (sql[i] == '(') depth++;
+                else if (sql[i] == ')') depth--;
+                else if (sql[i] == ',' && depth == 0) { parts.Add(sql.Substring(start, i - start)); start = i + 1; }
+            }
+            parts.Add(sql.Substring(start));
+            return parts;
         }
 
         /// <summary>CAST(x AS DECIMAL(p,s)) -> CONVERT('DECIMAL(p,s)', x).</summary>

@@ -178,7 +178,6 @@ namespace FenreZa
             return PlanOrderInterface.GetPlanOrderDetail(PlanOrder);
         }
 #endif
-#if MO_ORDER
         /// <summary>
         /// 013 SAP-MES    生产订单
         /// </summary>
@@ -193,8 +192,6 @@ namespace FenreZa
             MO_Order MO_OrderInterface = new MO_Order();
             MO_OrderInterface.GetMoOrderDetail(mo_head, mo_route, mo_bom, ref OFLAG, ref MESSG);
         }
-#endif
-#if MO_ORDER
         /// <summary>
         /// 150 SAP-MES    推送生产订单BOM修改信息
         /// </summary>
@@ -207,8 +204,6 @@ namespace FenreZa
             MO_Order MO_OrderInterface = new MO_Order();
             MO_OrderInterface.GetMorderBom(mo_bom, ref OFLAG, ref MESSG);
         }
-#endif
-#if MO_ORDER
         /// <summary>
         /// 189 SAP-MES    SAP传递生产订单客户信息
         /// </summary>
@@ -221,7 +216,6 @@ namespace FenreZa
             MO_Order MO_OrderInterface = new MO_Order();
             MO_OrderInterface.GetTeamDayPlan(TeamDayPlan, out oflag, out messg);
         }
-#endif
 
 #if MASTER_DATA
         /// <summary>

@@ -77,7 +77,7 @@ namespace FenreZa
             {
                 MIIDelProcessPo.InputParams xInput = new MIIDelProcessPo.InputParams();
                 xInput.inputXML = stbPostXML.ToString();
-                MIIDelProcessPo.XacuteWSSoap client = new MIIDelProcessPo.XacuteWSSoapClient();
+                MIIDelProcessPo.XacuteWSSoapClient client = new MIIDelProcessPo.XacuteWSSoapClient();
                 MIIDelProcessPo.Rowset MIIDPP = client.Xacute(loginname, loginpwd, xInput);
 
                 int count = MIIDPP.Row.Count();

@@ -37,7 +37,7 @@ namespace FenreZa.Tests
             new MesWebService().SendRepairMacOA("M-OA-1", "U01", "2026-12-01", "08:30", "主轴异响", out string oflag, out string messg);
             Assert.Equal("S", oflag);
             Assert.Contains("<inputXML>&lt;EquipmentRepairBase&gt;&lt;sbbh&gt;M-OA-1&lt;/sbbh&gt;&lt;tbr&gt;U01&lt;/tbr&gt;&lt;bxrq&gt;2026-12-01&lt;/bxrq&gt;&lt;bxsj&gt;08:30&lt;/bxsj&gt;&lt;gzms&gt;主轴异响&lt;/gzms&gt;&lt;/EquipmentRepairBase&gt;</inputXML>",
-                TestMii.LastRequest("MIISCADAequipmentrepair").Replace("&#xD;&#xA;", "").Replace("\r", "").Replace("\n", "").Replace("  ", ""));
+                TestMii.LastRequest("MIISCADAequipmentrepair").Replace("&#xD;", "").Replace("&#xA;", "").Replace("  ", ""));
         }
 
         [Fact]

@@ -36,32 +36,79 @@ CREATE TABLE NCSYSRUNNc (
 GO
 
 CREATE TABLE MO_WorkOrder (
+    GUID nvarchar(50) NULL,
     WOCode nvarchar(50) NOT NULL PRIMARY KEY,
     MoCode nvarchar(50) NULL,
-    OpSeq nvarchar(10) NULL,
-    cType nvarchar(10) NULL,
-    cState nvarchar(10) NULL,
+    OpSeq nvarchar(50) NULL,
+    cMESCode nvarchar(50) NULL,
+    cType nvarchar(20) NULL,
+    cState nvarchar(20) NULL,
     Dispatcher nvarchar(20) NULL,
     cSAPWcCode nvarchar(20) NULL,
+    cWcCode nvarchar(20) NULL,
+    OpCode nvarchar(50) NULL,
+    OpName nvarchar(200) NULL,
+    ConCode nvarchar(20) NULL,
+    cLinePsnLeader nvarchar(50) NULL,
     Qty decimal(18, 3) NULL,
     RptQty decimal(18, 3) NULL,
+    StartDate datetime NULL,
     DueDate datetime NULL,
-    dETime datetime NULL
+    dETime datetime NULL,
+    cCmpCode nvarchar(20) NULL
 )
 GO
 
 CREATE TABLE MO_HEAD (
+    GUID nvarchar(50) NULL,
     MoCode nvarchar(50) NOT NULL PRIMARY KEY,
-    [Type] nvarchar(10) NULL,
+    [STATUS] nvarchar(20) NULL,
+    [Type] nvarchar(20) NULL,
+    DWERK nvarchar(20) NULL,
+    PWERK nvarchar(20) NULL,
+    PLMoCode nvarchar(50) NULL,
+    MoType nvarchar(20) NULL,
+    cInvCode nvarchar(50) NULL,
+    cInvName nvarchar(200) NULL,
+    cUnit nvarchar(20) NULL,
+    Weight decimal(18, 3) NULL,
+    Qty decimal(18, 3) NULL,
+    onlineLoge nvarchar(20) NULL,
+    StartDate datetime NULL,
+    EndDate datetime NULL,
+    MrpConUser nvarchar(20) NULL,
     DispatcherUser nvarchar(20) NULL,
-    EndDate datetime NULL
+    InWhCode nvarchar(20) NULL,
+    SoCode nvarchar(50) NULL,
+    SoSortSeq nvarchar(20) NULL,
+    CusName nvarchar(200) NULL,
+    InOverLogo nvarchar(20) NULL,
+    BatchNo nvarchar(50) NULL,
+    Material nvarchar(50) NULL,
+    GoDownDate nvarchar(20) NULL,
+    RespGroup nvarchar(20) NULL,
+    MesState nvarchar(20) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    ModifyUser nvarchar(50) NULL,
+    ModifyDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
 )
 GO
 
 CREATE TABLE MO_DemandPlan (
     GUID nvarchar(50) NOT NULL PRIMARY KEY,
     MoCode nvarchar(50) NULL,
-    OpSeq nvarchar(10) NULL
+    OpSeq nvarchar(20) NULL,
+    OPCode nvarchar(50) NULL,
+    OPName nvarchar(200) NULL,
+    StartDate datetime NULL,
+    DueDate datetime NULL,
+    SAPWcenter nvarchar(20) NULL,
+    SAPMacType nvarchar(20) NULL,
+    LinkType nvarchar(20) NULL,
+    DispatcherUser nvarchar(20) NULL,
+    ConCode nvarchar(20) NULL
 )
 GO
 
@@ -108,6 +155,346 @@ CREATE TABLE Inspection_History (
     WOCode nvarchar(50) NULL,
     cInspectionTime datetime NULL,
     cInspectResult nvarchar(10) NULL
+)
+GO
+
+CREATE TABLE MO_ROUTE (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    HEADGUID nvarchar(50) NULL,
+    MoCodeOpSeq nvarchar(50) NULL,
+    MoCode nvarchar(50) NULL,
+    OpSeq nvarchar(20) NULL,
+    SAPWcenter nvarchar(20) NULL,
+    SAPMacType nvarchar(20) NULL,
+    OpWERK nvarchar(20) NULL,
+    ConCode nvarchar(20) NULL,
+    OpCode nvarchar(50) NULL,
+    OpName nvarchar(200) NULL,
+    OpText nvarchar(2000) NULL,
+    LinkType nvarchar(20) NULL,
+    SingleHours_m decimal(18, 3) NULL,
+    RespGroup nvarchar(20) NULL,
+    cDefine1 nvarchar(50) NULL,
+    LinkHours_m decimal(18, 3) NULL,
+    OutSourceUnit nvarchar(50) NULL,
+    BaseQtyN decimal(18, 3) NULL,
+    ReworkQuota decimal(18, 3) NULL,
+    RejectCode nvarchar(20) NULL,
+    PrepareHours_m decimal(18, 3) NULL,
+    BaseQtyD decimal(18, 3) NULL,
+    OpQty decimal(18, 3) NULL,
+    RepQty decimal(18, 3) NULL,
+    OriginalQuota decimal(18, 3) NULL,
+    DispatcherUser nvarchar(20) NULL,
+    ScrapQty decimal(18, 3) NULL,
+    ReworkQty decimal(18, 3) NULL,
+    DelLogo nvarchar(20) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    ModifyUser nvarchar(50) NULL,
+    ModifyDate datetime NULL,
+    cCmpCode nvarchar(20) NULL,
+    SRMCode nvarchar(50) NULL,
+    SRMName nvarchar(200) NULL,
+    PuRequestCode nvarchar(50) NULL,
+    PuReauestOpSeq nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE MO_BOM (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    ROUTEGUID nvarchar(50) NULL,
+    MoCode nvarchar(50) NULL,
+    MoCodeOpSeq nvarchar(50) NULL,
+    OpSeq nvarchar(20) NULL,
+    MoResCode nvarchar(50) NULL,
+    MoResSeq nvarchar(20) NULL,
+    cInvCodes nvarchar(50) NULL,
+    cInvNames nvarchar(200) NULL,
+    SOBKZ nvarchar(20) NULL,
+    InvQty decimal(18, 3) NULL,
+    InvUnit nvarchar(20) NULL,
+    InvWERKS nvarchar(20) NULL,
+    InvWhCode nvarchar(20) NULL,
+    DUMPS nvarchar(20) NULL,
+    SCHGT nvarchar(20) NULL,
+    DelLogo nvarchar(20) NULL,
+    OutOverLogo nvarchar(20) NULL,
+    FeedingQty decimal(18, 3) NULL,
+    RecoilLogo nvarchar(20) NULL,
+    MobileType nvarchar(20) NULL,
+    AUFST nvarchar(20) NULL,
+    AUFWG nvarchar(20) NULL,
+    BAUST nvarchar(20) NULL,
+    BAUWG nvarchar(20) NULL,
+    cLogoPLK nvarchar(20) NULL,
+    cMessLog nvarchar(200) NULL,
+    LogGroup nvarchar(20) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    ModifyUser nvarchar(50) NULL,
+    ModifyDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE MO_WorkOrder_BOM (
+    Guid nvarchar(50) NOT NULL PRIMARY KEY,
+    BomGuid nvarchar(50) NULL,
+    WOCode nvarchar(50) NULL,
+    cMESCode nvarchar(50) NULL,
+    MoCode nvarchar(50) NULL,
+    OPSeq nvarchar(20) NULL,
+    cInvCode nvarchar(50) NULL,
+    cInvName nvarchar(200) NULL,
+    cState nvarchar(20) NULL,
+    Qty decimal(18, 3) NULL,
+    IssQty decimal(18, 3) NULL,
+    OnReadyQty decimal(18, 3) NULL,
+    DepotPickQty decimal(18, 3) NULL,
+    Unit nvarchar(20) NULL,
+    IsPaint nvarchar(20) NULL,
+    MoResCode nvarchar(50) NULL,
+    MoResSeq nvarchar(20) NULL,
+    DUMPS nvarchar(20) NULL,
+    SCHGT nvarchar(20) NULL,
+    RecoilLogo nvarchar(20) NULL,
+    CreateUser nvarchar(50) NULL,
+    ModifyUser nvarchar(50) NULL,
+    ModifyDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE MO_StopOrderHis (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    WOCode nvarchar(50) NULL,
+    cMESCode nvarchar(50) NULL,
+    cStopStates nvarchar(20) NULL,
+    cStopPsn nvarchar(50) NULL,
+    cStopDate datetime NULL,
+    cStopWhy nvarchar(200) NULL,
+    cOpenPsn nvarchar(50) NULL,
+    cOpenDate datetime NULL,
+    cOrderGUID nvarchar(50) NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE MO_OrderAnalyse (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    MoCode nvarchar(50) NULL,
+    MoType nvarchar(20) NULL,
+    Qty decimal(18, 3) NULL,
+    StartDate datetime NULL,
+    DueDate datetime NULL,
+    DWERK nvarchar(20) NULL,
+    PWERK nvarchar(20) NULL,
+    SoCode nvarchar(50) NULL,
+    SoSortSeq nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE T_OrderAbnormity (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    MoCode nvarchar(50) NULL,
+    EndDate datetime NULL
+)
+GO
+
+CREATE TABLE MO_SyncError (
+    AutoID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    GUID nvarchar(50) NULL,
+    [type] nvarchar(50) NULL,
+    Identification nvarchar(50) NULL,
+    ErrowText nvarchar(2000) NULL,
+    MoCode nvarchar(50) NULL,
+    OpSeq nvarchar(20) NULL,
+    cInvCode nvarchar(50) NULL,
+    cInvName nvarchar(200) NULL,
+    BusinessType nvarchar(20) NULL,
+    Num int NULL,
+    LastDate datetime NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE SAP_WorkCenter (
+    SAPWcCode nvarchar(20) NOT NULL PRIMARY KEY,
+    SAPWERK nvarchar(20) NULL,
+    BusinessCode nvarchar(20) NULL,
+    DispatcherUser nvarchar(20) NULL,
+    WorkshopCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE BD_WorkCenter (
+    SAPWcCode nvarchar(20) NOT NULL PRIMARY KEY,
+    SAPMachineCode nvarchar(20) NULL,
+    MESWcCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE Material_Maindata (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    MaterialCode nvarchar(50) NULL,
+    Plant nvarchar(20) NULL,
+    MaterialName nvarchar(200) NULL,
+    Unit nvarchar(20) NULL,
+    NetWeight decimal(18, 3) NULL,
+    LogGroup nvarchar(20) NULL,
+    PurchasGroup nvarchar(20) NULL,
+    PLMCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE DepotPicking (
+    DepotPickingCode nvarchar(50) NOT NULL PRIMARY KEY,
+    LogGroup nvarchar(20) NULL,
+    DepotPickState nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE DepotPickingItem (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    DepotPickingCode nvarchar(50) NULL,
+    MoCode nvarchar(50) NULL,
+    MoResCode nvarchar(50) NULL,
+    MoResSeq nvarchar(20) NULL,
+    Quantity decimal(18, 3) NULL,
+    LogGroup nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE T_PaintVoucherdtl (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    PaintCode nvarchar(50) NULL,
+    MoCode nvarchar(50) NULL,
+    MoResCode nvarchar(50) NULL,
+    MoResSeq nvarchar(20) NULL,
+    FeedQty decimal(18, 3) NULL
+)
+GO
+
+CREATE TABLE PickBackItem (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    PickBackCode nvarchar(50) NULL,
+    PickMoCode nvarchar(50) NULL,
+    PickMoResCode nvarchar(50) NULL,
+    PickMoResSeq nvarchar(20) NULL,
+    BackMoCode nvarchar(50) NULL,
+    BackMoResCode nvarchar(50) NULL,
+    BackMoResSeq nvarchar(20) NULL,
+    Qty decimal(18, 3) NULL,
+    bDel nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE Cancelling_Inspection (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    cInspecCode nvarchar(50) NULL,
+    MoCode nvarchar(50) NULL,
+    WOCode nvarchar(50) NULL,
+    cType nvarchar(20) NULL,
+    OpSeq nvarchar(20) NULL,
+    SpecialPsn nvarchar(50) NULL,
+    CreatePsn nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    SpecDispPsn nvarchar(50) NULL,
+    SpecDispDate datetime NULL,
+    cState nvarchar(20) NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE Cancelling_Inspection_Detail (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    cInspecCode nvarchar(50) NULL,
+    MoCode nvarchar(50) NULL,
+    OpSeq nvarchar(20) NULL,
+    cInvCodes nvarchar(50) NULL,
+    MoResCode nvarchar(50) NULL,
+    MoResSeq nvarchar(20) NULL,
+    Qty decimal(18, 3) NULL,
+    OKNum decimal(18, 3) NULL,
+    NGNum decimal(18, 3) NULL,
+    PrintNum decimal(18, 3) NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE MessageInfo (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    cCmpCode nvarchar(20) NULL,
+    Status nvarchar(20) NULL,
+    CommenterID nvarchar(50) NULL,
+    Commenter nvarchar(50) NULL,
+    MessagedPersonID nvarchar(50) NULL,
+    MessagedPerson nvarchar(50) NULL,
+    [Type] nvarchar(20) NULL,
+    MessageShort nvarchar(200) NULL,
+    Message nvarchar(2000) NULL,
+    MessageTime datetime NULL,
+    Department nvarchar(200) NULL
+)
+GO
+
+CREATE TABLE BD_Person (
+    PersonCode nvarchar(50) NOT NULL PRIMARY KEY,
+    PersonName nvarchar(50) NULL,
+    PerJobs nvarchar(20) NULL,
+    PerDepName nvarchar(200) NULL,
+    PerDepCode nvarchar(20) NULL,
+    PerState nvarchar(20) NULL,
+    PerAbilityNum decimal(18, 3) NULL,
+    TeamCode nvarchar(20) NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE BD_WorkCenter_CheckPerson (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    MESWcCode nvarchar(20) NULL,
+    cType nvarchar(20) NULL,
+    PersonCode nvarchar(50) NULL,
+    Special nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE PickUpDemand (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    ProOrder nvarchar(50) NULL,
+    cFlag nvarchar(20) NULL,
+    cMess nvarchar(2000) NULL,
+    LastDate datetime NULL
+)
+GO
+
+CREATE TABLE TeamDayPlan (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    MoCode nvarchar(50) NULL,
+    SalesCode nvarchar(50) NULL,
+    RowNum nvarchar(20) NULL,
+    ClientName nvarchar(200) NULL,
+    ConfSpec nvarchar(2000) NULL,
+    SAPDelivery nvarchar(20) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    ModifyUser nvarchar(50) NULL,
+    ModifyDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+-- 工厂日历：IfWorking 1 工作日，0 休息日
+CREATE TABLE BD_IfWorking (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    IfWorking int NULL,
+    CalDate nvarchar(20) NULL,
+    CreateUser nvarchar(50) NULL,
+    cCmpCode nvarchar(20) NULL
 )
 GO
 

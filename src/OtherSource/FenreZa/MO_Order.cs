@@ -1155,11 +1155,11 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                     str3 = "SELECT 1 FROM Material_Maindata AS mm with(nolock)  WHERE mm.MaterialCode='" + MATNRCode + "'" +
                                          " AND MM.Plant='" + WERKSCode + "'";
 
-                                    matRow = sqlHelper.GetDataRow(getMatDae, "Material_Maindata");
+                                    matRow = sqlHelper.GetDataRow(str3, "Material_Maindata");
                                     if (matRow == null)  //如果BOM明细的物料号有一个或者多个不存在，返回错误信息     
                                     {
                                         OFLAG = "E";
-                                        MESSG = "BOM中物料号：" + MATNR + ",不存在在物料主数据中！";
+                                        MESSG = "BOM中物料号：" + MATNRCode + ",不存在在物料主数据中！";
                                         string sAPFun = "SysMoOrder";
                                         LogHelper.WriteLog(sAPFun, "BOM物料号：" + MATNRCode + ",不存在在物料主数据中！");
 
@@ -1167,7 +1167,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                         //插入同步异常表
 
                                         str3 = "INSERT INTO MO_SyncError(GUID,[type],Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode,OpSeq)" +
-                             "                    VALUES (NEWID(),'获取生产订单','同步异常','BOM物料号：" + MATNR + "不存在在物料主数据中!','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNR + "','" + VORNRCode + "')";
+                             "                    VALUES (NEWID(),'获取生产订单','同步异常','BOM物料号：" + MATNRCode + "不存在在物料主数据中!','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNRCode + "','" + VORNRCode + "')";
 
                                         #endregion
                                         listExceptionError.Add(str3);
