@@ -24,6 +24,9 @@ namespace Stubs
         /// <summary>The flag every answer carries; a test may set another to try its caller's failure branch.</summary>
         public static string Flag = "S";
 
+        /// <summary>The RETURN_FLAG of the Windchill documents inside MESSG.</summary>
+        public static string ReturnFlag = "S";
+
         /// <summary>Row fields per transaction, in the proxy's order: {input} is the request's value, {flag} the flag,
         /// {doc} a new document number, {year} this year.</summary>
         private static readonly Dictionary<string, string[]> Rows = new Dictionary<string, string[]>
@@ -51,10 +54,10 @@ namespace Stubs
             { "MIICelGoodsDoc", new[] { "OFLAG={flag}", "MESSG=凭证{I_MBLNR}已冲销", "E_MBLNR={doc}", "E_MJAHR={I_MJAHR}" } },
             { "WasteIn", new[] { "OFLAG={flag}", "MESSG=订单{inputCode}废品已入库", "VoucherNo={doc}", "Years={year}" } },
             { "WasteOut", new[] { "OFLAG={flag}", "MESSG=订单{woCode}废品已出库", "VoucherNo={doc}", "Years={year}" } },
-            { "WindchillNCProgram", new[] { "OFLAG={flag}", "MESSG=" } },
+            { "WindchillNCProgram", new[] { "OFLAG={flag}", "MESSG={document}" } },
             { "MIIncDownload", new[] { "OFLAG={flag}", "MESSG=设备{cMacCode}已接收NC程序{cNCName}" } },
-            { "WindchillDrawing", new[] { "OFLAG={flag}", "MESSG=" } },
-            { "WindchillCheckMode", new[] { "OFLAG={flag}", "MESSG=" } },
+            { "WindchillDrawing", new[] { "OFLAG={flag}", "MESSG={document}" } },
+            { "WindchillCheckMode", new[] { "OFLAG={flag}", "MESSG={document}" } },
             { "MIIPostFeedingOrder", new[] { "OFLAG={flag}", "MESSG=EWMS已接收配料订单" } },
             { "MIIReceiveMESPickInfo", new[] { "OFLAG={flag}", "MESSG=WMS已接收领料单" } },
             { "MIIProductionFeeding", new[] { "OFLAG={flag}", "MESSG=订单{inputOrder}已投料", "MatDoc={doc}", "DocYear={year}" } },
@@ -112,6 +115,7 @@ namespace Stubs
             byte[] answer;
             if (Rows.TryGetValue(transaction, out fields))
             {
+                values["document"] = Document(transaction, values);
                 var row = new XElement(Mii + "Row", fields.Select(f => new XElement(Mii + f.Substring(0, f.IndexOf('=')), Fill(f.Substring(f.IndexOf('=') + 1), values))));
                 answer = Encoding.UTF8.GetBytes(new XElement(Soap + "Envelope", new XElement(Soap + "Body",
                     new XElement(Mii + "XacuteResponse", new XElement(Mii + "Rowset", row)))).ToString(SaveOptions.DisableFormatting));
@@ -125,6 +129,47 @@ namespace Stubs
             context.Response.ContentType = "text/xml; charset=utf-8";
             context.Response.OutputStream.Write(answer, 0, answer.Length);
             context.Response.Close();
+        }
+
+        /// <summary>The document a transaction answers in MESSG, built from its inputXML: Windchill's NC programs and
+        /// inspection model (one item per routing line, 0010 and 0020) and drawings (base64, one per type asked).</summary>
+        private static string Document(string transaction, Dictionary<string, string> values)
+        {
+            string xml;
+            if (!values.TryGetValue("inputXML", out xml) || xml.Length == 0) return "";
+            XElement request = XElement.Parse(xml);
+            string material = request.Descendants("SAP_MATERIAL_NUMBER").Select(e => e.Value).FirstOrDefault();
+            var lines = new[] { "0010", "0020" };
+            var result = new XElement("RETURN_FLAG", ReturnFlag);
+            var message = new XElement("RETURN_MESSAGE", ReturnFlag == "S" ? "" : "物料" + material + "未找到已发布的文档");
+            switch (transaction)
+            {
+                case "WindchillNCProgram":
+                    return new XElement("ProcedureDocument", new XElement("ProcedureDocumentOutput", result, message,
+                        new XElement("procedureDocumentItems", lines.Select(l => new XElement("ProcedureDocumentItem",
+                            new XElement("PROCEDURE_LINE_NUMBER", l),
+                            new XElement("PROCEDURE_DOCUMENT_NAME", "CX_" + material + "_" + l + ".nc"),
+                            new XElement("PROCEDURE_DOCUMENT_STORAGE_PATH", "/Windchill/" + material + "/CX_" + material + "_" + l + ".nc")))))).ToString();
+                case "WindchillCheckMode":
+                    return new XElement("Inspection", new XElement("InspectionOutput", result, message,
+                        new XElement("inspectionItems", lines.Select((l, i) => new XElement("InspectionItem",
+                            new XElement("PROCEDURE_LINE_NUMBER", l), new XElement("PROCEDURE_NAME", "工序" + l + "检验"),
+                            new XElement("INSPECTION_NO", i + 1), new XElement("INSPECTION_METHOD", "首检"),
+                            new XElement("INSPECTION_FREQUENCY_NUMBER", "1"), new XElement("INSPECTION_SAMPLING_RATE", "100%"),
+                            new XElement("INSPECTION_SAMPLING_MINIMUM_AMOUNT", "1"), new XElement("INSPECTION_CONTENT", material + "尺寸"),
+                            new XElement("INSPECTION_MODE", "卡尺"), new XElement("INSPECTION_CATEGORY_NUMBER", "C" + l),
+                            new XElement("INSPECTION_DRAWING", material), new XElement("INSPECTION_UNIT", "mm"),
+                            new XElement("INSPECTION_STANDARD_VALUE", "50"), new XElement("INSPECTION_UPPER_LIMIT", "50.1"),
+                            new XElement("INSPECTION_LOWER_LIMIT", "49.9"), new XElement("INSPECTION_SECONDARY_IMPORTANCE", "B")))))).ToString();
+                case "WindchillDrawing":
+                    var drawing = new XElement("Drawing", new XElement("DrawingOutputs", request.Descendants("DrawingInput").Select(d => new XElement("DrawingOutput",
+                        new XElement(result), new XElement(message),
+                        new XElement("DRAWING_NUMBER", d.Element("SAP_MATERIAL_NUMBER").Value + "-" + d.Element("DRAWING_TYPE").Value.Substring(0, 1)),
+                        new XElement("DRAWING_VERSION", "A.1"), new XElement("DRAWING_TYPE", d.Element("DRAWING_TYPE").Value),
+                        new XElement("DRAWING_STORAGE_PATH", "/Windchill/" + d.Element("SAP_MATERIAL_NUMBER").Value + "/" + d.Element("DRAWING_TYPE").Value + ".pdf")))));
+                    return Convert.ToBase64String(Encoding.UTF8.GetBytes(drawing.ToString()));
+            }
+            return "";
         }
 
         private static string Fill(string template, Dictionary<string, string> values)

@@ -57,11 +57,11 @@ namespace FenreZa
                 //获取NC程序参数
                 try
                 {
-                    InputParams input1 = new FenreZa.WindchillNCProgram.InputParams();
+                    WindchillNCProgram.InputParams input1 = new FenreZa.WindchillNCProgram.InputParams();
                     input1.inputXML = xmlstr.ToString();
 
-                    XacuteWSSoapClient xacuteWSS = new XacuteWSSoapClient();
-                    Rowset row = xacuteWSS.Xacute(loginname, loginpwd, input1);
+                    WindchillNCProgram.XacuteWSSoapClient xacuteWSS = new WindchillNCProgram.XacuteWSSoapClient();
+                    WindchillNCProgram.Rowset row = xacuteWSS.Xacute(loginname, loginpwd, input1);
                     XmlDocument ouput = new XmlDocument();
                     int num = Enumerable.Count(row.Row);
                     if (num > 0)

@@ -343,7 +343,6 @@ namespace FenreZa
             BD_MachineState.SendShutMac(ShutMacCode,ShutMacDate,MacCode, ShutMacReason, ShutMacState, ref OFLOG,  ref MASSG);
         }
 
-#if WINDCHILL
         /// <summary>
         /// MES-SCADA  MES推送NC程序到SCADA
         /// </summary>
@@ -359,7 +358,6 @@ namespace FenreZa
             MII_WindchillNCProgram WindchillNCProgram = new MII_WindchillNCProgram();
             WindchillNCProgram.SendNCProgram(WOCode, MacCode, NcUrl, PostprocessName, ref OFLAG, ref MESSG);
         }
-#endif
 
         /// <summary>
         /// MES-SCADA  MES推送订单准时交付到SCADA
@@ -559,7 +557,6 @@ namespace FenreZa
         #region SAP
 
         #region MES-SAP                        
-#if WINDCHILL
         /// <summary>
         /// MES-SAP    MES工单锁定时获取NC程序
         /// </summary>
@@ -575,9 +572,7 @@ namespace FenreZa
             MII_WindchillNCProgram WindchillNCProgram = new MII_WindchillNCProgram();
             return WindchillNCProgram.GetNCProgram(WOCode, cInvCode, SoCode, SoSortSeq);
         }
-#endif
 
-#if WINDCHILL
         /// <summary>
         /// MES-SAP    获取图纸
         /// </summary>
@@ -592,7 +587,6 @@ namespace FenreZa
             MII_WindchillDrawing MII_WindchillDrawing = new MII_WindchillDrawing();
             MII_WindchillDrawing.getDrawing(WoCode, cInvCodes, ref OFLOG, ref MASSG);
         }
-#endif
 
 #if PRODUCTION
         /// <summary>
@@ -630,7 +624,6 @@ namespace FenreZa
         #endregion
 
         #region MES-SAP 回传结果页面
-#if WINDCHILL
         /// <summary>
         /// 001 MES-SAP    获取检验模型
         /// </summary>
@@ -646,7 +639,6 @@ namespace FenreZa
             MII_WindchillCheckMode MII_WindchillCheckMode = new MII_WindchillCheckMode();
             return MII_WindchillCheckMode.GetCheckMode(MOCODE, WOCode, OpSeq, cInvCode, SoCode, SoSortSeq);
         }
-#endif
 
 #if PRODUCTION
         /// <summary>

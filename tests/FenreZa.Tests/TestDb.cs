@@ -63,9 +63,16 @@ namespace FenreZa.Tests
             return new Restore();
         }
 
+        /// <summary>Answers Windchill documents with another RETURN_FLAG while the returned object is not disposed.</summary>
+        public static System.IDisposable Returning(string returnFlag)
+        {
+            Stubs.MiiStandIn.ReturnFlag = returnFlag;
+            return new Restore();
+        }
+
         private sealed class Restore : System.IDisposable
         {
-            public void Dispose() { Stubs.MiiStandIn.Flag = "S"; }
+            public void Dispose() { Stubs.MiiStandIn.Flag = "S"; Stubs.MiiStandIn.ReturnFlag = "S"; }
         }
     }
 }

@@ -55,6 +55,8 @@ CREATE TABLE MO_WorkOrder (
     StartDate datetime NULL,
     DueDate datetime NULL,
     dETime datetime NULL,
+    ScadaNcName nvarchar(200) NULL,
+    ScadaNcUrl nvarchar(2000) NULL,
     cCmpCode nvarchar(20) NULL
 )
 GO
@@ -346,7 +348,8 @@ CREATE TABLE Material_Maindata (
     NetWeight decimal(18, 3) NULL,
     LogGroup nvarchar(20) NULL,
     PurchasGroup nvarchar(20) NULL,
-    PLMCode nvarchar(20) NULL
+    PLMCode nvarchar(20) NULL,
+    isTracelogo nvarchar(20) NULL
 )
 GO
 
@@ -494,6 +497,84 @@ CREATE TABLE BD_IfWorking (
     IfWorking int NULL,
     CalDate nvarchar(20) NULL,
     CreateUser nvarchar(50) NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+-- Windchill同步异常
+CREATE TABLE WC_Sync_ErrMsg (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    WOCode nvarchar(50) NULL,
+    WCType nvarchar(20) NULL,
+    cInvCode nvarchar(50) NULL,
+    SoCode nvarchar(50) NULL,
+    SoSortSeq nvarchar(20) NULL,
+    Loge nvarchar(20) NULL,
+    ErrText nvarchar(2000) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+-- 工单的NC程序（Windchill）
+CREATE TABLE WC_Machine (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    WOCode nvarchar(50) NULL,
+    cInvCode nvarchar(50) NULL,
+    SoCode nvarchar(50) NULL,
+    SoSortSeq nvarchar(20) NULL,
+    OPSeq nvarchar(20) NULL,
+    FileType nvarchar(20) NULL,
+    [FileName] nvarchar(200) NULL,
+    StoragePath nvarchar(2000) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+-- 工单图纸（Windchill）
+CREATE TABLE WC_Drawing (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    WOCode nvarchar(50) NULL,
+    cInvCode nvarchar(50) NULL,
+    DrawingType nvarchar(50) NULL,
+    DrawingCode nvarchar(50) NULL,
+    Version nvarchar(20) NULL,
+    StoragePath nvarchar(2000) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+-- 检验模型（Windchill）
+CREATE TABLE BD_TestModel (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    WOCode nvarchar(50) NULL,
+    MoCode nvarchar(50) NULL,
+    SAP_MATERIAL_NUMBER nvarchar(50) NULL,
+    PROCEDURE_LINE_NUMBER nvarchar(20) NULL,
+    SALE_ORDER_NUMBER nvarchar(50) NULL,
+    SALE_ORDER_LINE_NUMBER nvarchar(20) NULL,
+    PROCEDURE_NAME nvarchar(200) NULL,
+    INSPECTION_METHOD nvarchar(200) NULL,
+    INSPECTION_FREQUENCY_NUMBER nvarchar(20) NULL,
+    INSPECTION_SAMPLING_RATE nvarchar(20) NULL,
+    INSPECTION_SAMPLING_MINIMUM_AMOUNT nvarchar(20) NULL,
+    INSPECTION_CONTENT nvarchar(2000) NULL,
+    INSPECTION_MODE nvarchar(200) NULL,
+    INSPECTION_CATEGORY_NUMBER nvarchar(50) NULL,
+    INSPECTION_DRAWING nvarchar(50) NULL,
+    INSPECTION_UNIT nvarchar(20) NULL,
+    INSPECTION_STANDARD_VALUE nvarchar(50) NULL,
+    INSPECTION_UPPER_LIMIT nvarchar(50) NULL,
+    INSPECTION_LOWER_LIMIT nvarchar(50) NULL,
+    ArraySeq nvarchar(20) NULL,
+    Importance nvarchar(20) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
     cCmpCode nvarchar(20) NULL
 )
 GO

@@ -113,7 +113,7 @@ namespace FenreZa
                                 string DRAWING_TYPE = sn.SelectSingleNode("DRAWING_TYPE").InnerText.Trim();
                                 string DRAWING_STORAGE_PATH = sn.SelectSingleNode("DRAWING_STORAGE_PATH").InnerText.Trim();
                                 //检查参数集
-                                strSql = "SELECT 1 FROM WC_Drawing AS wd WITH (NOLOCK)  WHERE wd.WOCode='" + SqlValue(WoCode) + "' AND wd.cInvCode='" + SqlValue(cInvCodes) + "' AND wd.DrawingType='" + SqlValue(DRAWING_NUMBER) + "'"
+                                strSql = "SELECT 1 FROM WC_Drawing AS wd WITH (NOLOCK)  WHERE wd.WOCode='" + SqlValue(WoCode) + "' AND wd.cInvCode='" + SqlValue(cInvCodes) + "' AND wd.DrawingCode='" + SqlValue(DRAWING_NUMBER) + "'"
                                     + "AND wd.Version='" + SqlValue(DRAWING_VERSION) + "'";
                                 DataRow dr = sqlHelper.GetDataRow(strSql, "WC_Drawing");
                                 //存在重复的数据
