@@ -527,20 +527,23 @@ namespace Stubs
             return sql;
         }
 
-        /// <summary>SELECT TOP n ... -> SELECT ... LIMIT n, at the end of that SELECT's parentheses or statement.</summary>
+        /// <summary>SELECT TOP n ... -> SELECT ... LIMIT n, at the end of that SELECT's parentheses or statement; the
+        /// first branch of a UNION keeps its own limit inside a subquery.</summary>
         private static string RewriteTop(string sql)
         {
             Match m;
             while ((m = Regex.Match(sql, @"\bSELECT\s+TOP\s+(\d+)\s", RegexOptions.IgnoreCase)).Success)
             {
                 int end = m.Index, depth = 0;
+                bool union = false;
                 for (; end < sql.Length; end++)
                 {
                     if (sql[end] == '(') depth++;
                     else if (sql[end] == ')' && --depth < 0) break;
+                    else if (depth == 0 && (union = Regex.IsMatch(sql.Substring(end), @"^\bUNION\b", RegexOptions.IgnoreCase))) break;
                 }
-                sql = sql.Substring(0, m.Index) + "SELECT " + sql.Substring(m.Index + m.Length, end - m.Index - m.Length).TrimEnd()
-                    + " LIMIT " + m.Groups[1].Value + sql.Substring(end);
+                string branch = "SELECT " + sql.Substring(m.Index + m.Length, end - m.Index - m.Length).TrimEnd() + " LIMIT " + m.Groups[1].Value;
+                sql = sql.Substring(0, m.Index) + (union ? "SELECT * FROM (" + branch + ") " : branch) + sql.Substring(end);
             }
             return sql;
         }

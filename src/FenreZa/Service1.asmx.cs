@@ -1328,7 +1328,6 @@ namespace FenreZa
         #endregion
 
         #region 3D接口
-#if IDENTITY
         /// <summary>
         ///  MES 标识解析传递接口
         /// </summary>
@@ -1340,16 +1339,14 @@ namespace FenreZa
             FenreZa.IdentityResolution.GetBomResolution GetBom = new FenreZa.IdentityResolution.GetBomResolution();
             GetBom.GetBom(Code, SteelSealNo, Describe, Fcode, FsteelSealNo, Fdescribe,type, ref status, ref message, ref Resolution);
         }
-#endif
 
 
-#if IDENTITY
+        [WebMethod(Description = " MES 标识解析传递接口（序列号）")]
         public void GetBoms(string str, string strlist,string type,ref string message, ref string status,ref string Resolution)
         {
             FenreZa.IdentityResolution.GetBomResolution IdentityResolution = new FenreZa.IdentityResolution.GetBomResolution();
-            IdentityResolution.GetBoms(str, strlist,type, ref status, ref message ,ref Resolution);
+            IdentityResolution.GetBoms(str, strlist,type, ref message, ref status ,ref Resolution);
         }
-#endif
         #endregion
         #endregion
     }

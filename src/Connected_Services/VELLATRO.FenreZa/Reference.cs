@@ -322,112 +322,6 @@ namespace FenreZa.GetBoms {
             return ((FenreZa.GetBoms.MiddleWareService)(this)).getBomsAsync(inValue);
         }
     }
-}
-
-namespace FenreZa.GetBom {
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="")]
-    public class getBomBody {
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=0)]
-        public string Code;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=1)]
-        public string SteelSealNo;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=2)]
-        public string Describe;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=3)]
-        public string Fcode;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=4)]
-        public string FsteelSealNo;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=5)]
-        public string Fdescribe;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(Order=6)]
-        public int type;
-        
-        public getBomBody() {
-        }
-        
-        public getBomBody(string Code, string SteelSealNo, string Describe, string Fcode, string FsteelSealNo, string Fdescribe, int type) {
-            this.Code = Code;
-            this.SteelSealNo = SteelSealNo;
-            this.Describe = Describe;
-            this.Fcode = Fcode;
-            this.FsteelSealNo = FsteelSealNo;
-            this.Fdescribe = Fdescribe;
-            this.type = type;
-        }
-    }
-    
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="")]
-    public class getBomResponseBody {
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=0)]
-        public string @return;
-        
-        public getBomResponseBody() {
-        }
-        
-        public getBomResponseBody(string @return) {
-            this.@return = @return;
-        }
-    }
-    
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="")]
-    public class getMaterialLabelBody {
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=0)]
-        public string Label;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=1)]
-        public string Code;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=2)]
-        public string Number;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=3)]
-        public string Describe;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=4)]
-        public string Supplier;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=5)]
-        public string PurchaseOrder;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=6)]
-        public string DeliveryDate;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=7)]
-        public string PurchaseOrderNumber;
-        
-        [System.Runtime.Serialization.DataMemberAttribute(Order=8)]
-        public int type;
-        
-        public getMaterialLabelBody() {
-        }
-        
-        public getMaterialLabelBody(string Label, string Code, string Number, string Describe, string Supplier, string PurchaseOrder, string DeliveryDate, string PurchaseOrderNumber, int type) {
-            this.Label = Label;
-            this.Code = Code;
-            this.Number = Number;
-            this.Describe = Describe;
-            this.Supplier = Supplier;
-            this.PurchaseOrder = PurchaseOrder;
-            this.DeliveryDate = DeliveryDate;
-            this.PurchaseOrderNumber = PurchaseOrderNumber;
-            this.type = type;
-        }
-    }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -436,12 +330,12 @@ namespace FenreZa.GetBom {
     public class getMaterialLabelResponse {
         
         [System.ServiceModel.MessageBodyMemberAttribute(Name="getMaterialLabelResponse", Namespace="http://service.middleware.plant.example", Order=0)]
-        public FenreZa.GetBom.getMaterialLabelResponseBody Body;
+        public FenreZa.GetBoms.getMaterialLabelResponseBody Body;
         
         public getMaterialLabelResponse() {
         }
         
-        public getMaterialLabelResponse(FenreZa.GetBom.getMaterialLabelResponseBody Body) {
+        public getMaterialLabelResponse(FenreZa.GetBoms.getMaterialLabelResponseBody Body) {
             this.Body = Body;
         }
     }
@@ -453,12 +347,12 @@ namespace FenreZa.GetBom {
     public class getDetailOfNoToken {
         
         [System.ServiceModel.MessageBodyMemberAttribute(Name="getDetailOfNoToken", Namespace="http://service.middleware.plant.example", Order=0)]
-        public FenreZa.GetBom.getDetailOfNoTokenBody Body;
+        public FenreZa.GetBoms.getDetailOfNoTokenBody Body;
         
         public getDetailOfNoToken() {
         }
         
-        public getDetailOfNoToken(FenreZa.GetBom.getDetailOfNoTokenBody Body) {
+        public getDetailOfNoToken(FenreZa.GetBoms.getDetailOfNoTokenBody Body) {
             this.Body = Body;
         }
     }
@@ -470,12 +364,12 @@ namespace FenreZa.GetBom {
     public class getDetailOfNoTokenResponse {
         
         [System.ServiceModel.MessageBodyMemberAttribute(Name="getDetailOfNoTokenResponse", Namespace="http://service.middleware.plant.example", Order=0)]
-        public FenreZa.GetBom.getDetailOfNoTokenResponseBody Body;
+        public FenreZa.GetBoms.getDetailOfNoTokenResponseBody Body;
         
         public getDetailOfNoTokenResponse() {
         }
         
-        public getDetailOfNoTokenResponse(FenreZa.GetBom.getDetailOfNoTokenResponseBody Body) {
+        public getDetailOfNoTokenResponse(FenreZa.GetBoms.getDetailOfNoTokenResponseBody Body) {
             this.Body = Body;
         }
     }
@@ -486,13 +380,57 @@ namespace FenreZa.GetBom {
     public class getBoms {
         
         [System.ServiceModel.MessageBodyMemberAttribute(Name="getBoms", Namespace="http://service.middleware.plant.example", Order=0)]
-        public FenreZa.GetBom.getBomsBody Body;
+        public FenreZa.GetBoms.getBomsBody Body;
         
         public getBoms() {
         }
         
-        public getBoms(FenreZa.GetBom.getBomsBody Body) {
+        public getBoms(FenreZa.GetBoms.getBomsBody Body) {
             this.Body = Body;
         }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="")]
+    public class getBomsBody {
+        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=0)]
+        public string str;
+        
+        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=1)]
+        public string strlist;
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=2)]
+        public int type;
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="")]
+    public class getBomsResponseBody {
+        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=0)]
+        public string @return;
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public class getBomResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Name="getBomResponse", Namespace="http://service.middleware.plant.example", Order=0)]
+        public FenreZa.GetBoms.getBomResponseBody Body;
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public class getMaterialLabel {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Name="getMaterialLabel", Namespace="http://service.middleware.plant.example", Order=0)]
+        public FenreZa.GetBoms.getMaterialLabelBody Body;
     }
 }

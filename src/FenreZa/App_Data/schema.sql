@@ -50,6 +50,7 @@ CREATE TABLE MO_WorkOrder (
     OpName nvarchar(200) NULL,
     ConCode nvarchar(20) NULL,
     cLinePsnLeader nvarchar(50) NULL,
+    SerialNumber nvarchar(50) NULL,
     Qty decimal(18, 3) NULL,
     RptQty decimal(18, 3) NULL,
     StartDate datetime NULL,
@@ -155,8 +156,11 @@ GO
 CREATE TABLE Inspection_History (
     GUID nvarchar(50) NOT NULL PRIMARY KEY,
     WOCode nvarchar(50) NULL,
+    MoCode nvarchar(50) NULL,
+    cInvCode nvarchar(50) NULL,
+    cSealNo nvarchar(50) NULL,
     cInspectionTime datetime NULL,
-    cInspectResult nvarchar(10) NULL
+    cInspectResult nvarchar(20) NULL
 )
 GO
 
@@ -579,6 +583,18 @@ CREATE TABLE BD_TestModel (
 )
 GO
 
+-- 钢印号追溯：部件(cInvCode, cSealNo)装配的子件(InvCode)及其钢印号(BomcSealNo)
+CREATE TABLE SealNo_Trace (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    cInvCode nvarchar(50) NULL,
+    cInvName nvarchar(200) NULL,
+    cSealNo nvarchar(50) NULL,
+    InvCode nvarchar(50) NULL,
+    InvName nvarchar(200) NULL,
+    BomcSealNo nvarchar(50) NULL
+)
+GO
+
 CREATE VIEW V_Work_Translation AS
 SELECT WOCode, MoCode, OpSeq, cType, cState, Dispatcher, Qty, RptQty, DueDate FROM MO_WorkOrder
 GO
@@ -607,4 +623,8 @@ FROM MO_HEAD AS mh
 INNER JOIN (SELECT MoCode, MAX(dETime) AS dETime FROM MO_WorkOrder WHERE cType = 'JJ' GROUP BY MoCode) AS mw ON mw.MoCode = mh.MoCode
 WHERE mh.[Type] = 'JJ'
 GROUP BY mh.DispatcherUser
+GO
+
+CREATE VIEW v_SealNo_Trace AS
+SELECT GUID, cInvCode, cInvName, cSealNo, InvCode, InvName, BomcSealNo FROM SealNo_Trace
 GO

@@ -43,5 +43,15 @@ namespace FenreZa.webServicePDA {
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ScadaSetMacState", ReplyAction="*")]
         System.Threading.Tasks.Task<string> ScadaSetMacStateAsync(string MacCode, string StartStateDate, string EndStatrDate, string MacState, string userid, string cCmpCode);
     }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="getPDAOutSourceInfo", WrapperNamespace="http://tempuri.org/", IsWrapped=true)]
+    public partial class getPDAOutSourceInfoRequest {
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="getPDAOutSourceInfoResponse", WrapperNamespace="http://tempuri.org/", IsWrapped=true)]
+    public partial class getPDAOutSourceInfoResponse {
+    }
 }
 #pragma warning restore 1591

@@ -44,11 +44,11 @@ namespace FenreZa.IdentityResolution
                             WITH T
 	 AS
 	        (
-SELECT v.GUID,  v.cInvCode, v.cInvName,v.cSealNo, v.InvCode,v.cSealNo, v.InvName,v.BomcSealNo,'0' AS cDefine1,getdate() as cc
+SELECT v.GUID,  v.cInvCode, v.cInvName,v.cSealNo, v.InvCode, v.InvName,v.BomcSealNo,'0' AS cDefine1,getdate() as cc
 	 FROM v_SealNo_Trace v WITH (NOLOCK) WHERE 1=1 
 	 AND  cInvCode=" +EIPAS.eCommonLibrary.SqlHelper.SqlQ(Code)+ "  AND cSealNo="+ EIPAS.eCommonLibrary.SqlHelper.SqlQ(SteelSealNo)+@"
 UNION all
-     SELECT  a.GUID,  a.cInvCode, a.cInvName, a.cSealNo, a.InvCode,a.cSealNo, a.InvName, a.BomcSealNo,'0' AS cDefine1,getdate() as cc
+     SELECT  a.GUID,  a.cInvCode, a.cInvName, a.cSealNo, a.InvCode, a.InvName, a.BomcSealNo,'0' AS cDefine1,getdate() as cc
 FROM v_SealNo_Trace a WITH (NOLOCK)	
 	 INNER JOIN T    ON a.cInvCode=T.InvCode AND a.cSealNo=T.BomcSealNo
 	  )
@@ -69,7 +69,7 @@ isnull(T.BomcSealNo,'') BomcSealNo,'0' AS cDefine1,getdate() as cc     FROM T ";
                 }
                 message = "S";
                 status = "1";
-                Resolution = dt.Rows[0]["Resolution"].ToString();
+                Resolution = string.Join(";", dt.Rows.Cast<DataRow>().Select(r => r["InvCode"] + "——" + r["BomcSealNo"]));
             }
             catch (Exception ex)
             {
@@ -136,9 +136,9 @@ isnull(T.BomcSealNo,'') BomcSealNo,T.text    FROM T";
                     status = "-2";
                     return;
                 }
-                message = "E";
+                message = "S";
                 status = "1";
-                Resolution = dt.Rows[0]["Resolution"].ToString();
+                Resolution = string.Join(";", dt.Rows.Cast<DataRow>().Select(r => r["text"]));
             }
             catch (Exception ex)
             {
