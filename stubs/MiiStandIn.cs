@@ -48,8 +48,9 @@ namespace Stubs
             { "MIIJobShop", new[] { "OFLAG={flag}", "MESSG=订单{aufnr}工序{vornr}已报工", "rueck={doc}", "rmzhl=1" } },
             { "MIIReJobShop", new[] { "OFLAG={flag}", "MESSG=确认{rueck}已取消", "ORUECK={rueck}", "ORMZHL={rmzhl}" } },
             { "MIIGetPrdoLack", new[] { "OFLAG={flag}", "MESSG=订单{aufnr}缺料已查询", "outputXML=" } },
-            { "MIIPuRequestToPo", new[] { "oflag={flag}", "messg=已转采购订单", "outputXML=" } },
-            { "MIIDelProcessPo", new[] { "oflag={flag}", "messg=采购订单已删除", "outputXML=" } },
+            { "MIIPuRequestToPo", new[] { "oflag={flag}", "messg=已转采购订单", "outputXML={document}" } },
+            { "MIIDelProcessPo", new[] { "oflag={flag}", "messg=采购订单已删除", "outputXML={document}" } },
+            { "MIIProcessPoOrderReceipt", new[] { "OFLAG={flag}", "MESSG=采购订单{inputPO}行{inputPOItem}已收货{inputQty}", "VoucherNo={doc}", "Years={year}" } },
             { "MIIProductReceiving", new[] { "OFLAG={flag}", "MESSG=订单{inputCode}已收货", "Belnr={doc}", "Gjahr={year}" } },
             { "MIICelGoodsDoc", new[] { "OFLAG={flag}", "MESSG=凭证{I_MBLNR}已冲销", "E_MBLNR={doc}", "E_MJAHR={I_MJAHR}" } },
             { "WasteIn", new[] { "OFLAG={flag}", "MESSG=订单{inputCode}废品已入库", "VoucherNo={doc}", "Years={year}" } },
@@ -131,8 +132,9 @@ namespace Stubs
             context.Response.Close();
         }
 
-        /// <summary>The document a transaction answers in MESSG, built from its inputXML: Windchill's NC programs and
-        /// inspection model (one item per routing line, 0010 and 0020) and drawings (base64, one per type asked).</summary>
+        /// <summary>The document a transaction answers in MESSG or outputXML, built from its inputXML: Windchill's NC
+        /// programs and inspection model (one item per routing line, 0010 and 0020) and drawings (base64, one per type
+        /// asked); SAP's purchase orders made from requisitions (T_PO) and deleted (T_REST), an item per item sent.</summary>
         private static string Document(string transaction, Dictionary<string, string> values)
         {
             string xml;
@@ -168,6 +170,13 @@ namespace Stubs
                         new XElement("DRAWING_VERSION", "A.1"), new XElement("DRAWING_TYPE", d.Element("DRAWING_TYPE").Value),
                         new XElement("DRAWING_STORAGE_PATH", "/Windchill/" + d.Element("SAP_MATERIAL_NUMBER").Value + "/" + d.Element("DRAWING_TYPE").Value + ".pdf")))));
                     return Convert.ToBase64String(Encoding.UTF8.GetBytes(drawing.ToString()));
+                case "MIIPuRequestToPo":
+                    return new XElement("T_PO", request.Descendants("item").Select(i => new XElement("item",
+                        i.Element("BANFN"), i.Element("BNFPO"), new XElement("EBELN", Fill("{doc}", values)), new XElement("EBELP", "00010"),
+                        new XElement("OFLAG", Flag), new XElement("MESSG", "采购申请" + i.Element("BANFN").Value + "已转采购订单")))).ToString();
+                case "MIIDelProcessPo":
+                    return new XElement("T_REST", request.Descendants("item").Select(i => new XElement("item",
+                        i.Element("EBELN"), i.Element("EBELP"), new XElement("OFLAG", Flag), new XElement("MESSG", "采购订单" + i.Element("EBELN").Value + "已删除")))).ToString();
             }
             return "";
         }

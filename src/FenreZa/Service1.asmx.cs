@@ -588,7 +588,6 @@ namespace FenreZa
             MII_WindchillDrawing.getDrawing(WoCode, cInvCodes, ref OFLOG, ref MASSG);
         }
 
-#if PRODUCTION
         /// <summary>
         /// MES-SAP    取消报工
         /// </summary>
@@ -604,9 +603,7 @@ namespace FenreZa
             JobShop JobShopInterface = new JobShop();
             JobShopInterface.ReJobShop(SureNo, SureLine, ref OFLAG, ref MESSG, ref CancelNo, ref CancelLine);
         }
-#endif
 
-#if PRODUCTION
         /// <summary>
         /// MES-SAP    工序外协采购订单删除
         /// </summary>
@@ -620,7 +617,6 @@ namespace FenreZa
             PuRequestToPo PuRequestToPoInterface = new PuRequestToPo();
             PuRequestToPoInterface.del_PuRequestToPoCode(dt, ref OFLAG, ref MESSG, ref PODT);
         }
-#endif
         #endregion
 
         #region MES-SAP 回传结果页面
@@ -640,7 +636,6 @@ namespace FenreZa
             return MII_WindchillCheckMode.GetCheckMode(MOCODE, WOCode, OpSeq, cInvCode, SoCode, SoSortSeq);
         }
 
-#if PRODUCTION
         /// <summary>
         /// 014 MES-SAP    报工
         /// </summary>
@@ -660,9 +655,7 @@ namespace FenreZa
             JobShop JobShopInterface = new JobShop();
             JobShopInterface.JonShop(MOCode, OpSeq, CL, FP, FG, GUID, ref OFLAG, ref MESSG, ref  SureNo, ref  SureLine);
         }
-#endif
 
-#if PRODUCTION
         /// <summary>
         /// 015 MES-SAP    SAP废品入库
         /// </summary>
@@ -681,9 +674,7 @@ namespace FenreZa
             Waste Waste = new Waste();
             Waste.Waste_In(guid, MoveText, MOCode, RptQty, OffGradeCode, ref OFLAG, ref MESSG, ref VoucherNo, ref Years);
         }
-#endif
 
-#if PRODUCTION
         /// <summary>
         ///  016 MES-SAP    SAP废品出库
         /// </summary>
@@ -701,9 +692,7 @@ namespace FenreZa
             Waste Waste = new Waste();
             Waste.Waste_Out(guid, MOCode, RptQty,CostCenter, ref OFLAG, ref MESSG, ref VoucherNo, ref Years);
         }
-#endif
 
-#if PRODUCTION
         /// <summary>
         ///  017 MES-SAP    取消物料凭证
         /// </summary>
@@ -719,7 +708,6 @@ namespace FenreZa
             Waste Waste = new Waste();
             Waste.cel_Material_Document(VoucherNo, Years, ref OFLAG, ref MESSG, ref SuccVoucherNo, ref SuccYears);
         }
-#endif
 
 #if MASTER_DATA
         /// <summary>
@@ -737,7 +725,6 @@ namespace FenreZa
         }
 #endif
 
-#if PRODUCTION
         /// <summary>
         ///033 MES-SAP    收货提示接口(原叫 WMS-SAP   生产入库API接口)
         /// </summary>
@@ -758,9 +745,7 @@ namespace FenreZa
             ProductReceiving ProductReceiving = new ProductReceiving();
             ProductReceiving.MIIProductReceiving(MOCode,Werks, InWhCode, Qty, cUnit, GUID, ref OFLAG, ref MESSG, ref Belnr, ref Gjahr);
         }
-#endif
 
-#if PRODUCTION
         /// <summary>
         /// 082 MES-SAP    工序外协采购申请转采购订单
         /// </summary>
@@ -774,9 +759,7 @@ namespace FenreZa
             PuRequestToPo PuRequestToPoInterface = new PuRequestToPo();
             PuRequestToPoInterface.PuRequestToPoCode(dt, ref OFLAG, ref MESSG, ref PODT);
         }
-#endif
 
-#if PRODUCTION
         /// <summary>
         /// 083 MES-SAP    工序外协采购入库
         /// </summary>
@@ -794,7 +777,6 @@ namespace FenreZa
             ProcessPOReceipt ProcessPOReceipt = new ProcessPOReceipt();
             ProcessPOReceipt.ProcessPoOrderReceipt(GUID, POCode, POCodeOpSeq, Qty, ref OFLAG, ref MESSG, ref VoucherNo, ref Years);
         }
-#endif
 
 #if MASTER_DATA
         /// <summary>
@@ -815,7 +797,6 @@ namespace FenreZa
 #endif
 
 
-#if PRODUCTION
         /// <summary>
         ///194 MES_SAP    MES查询缺料信息
         /// </summary>
@@ -829,14 +810,12 @@ namespace FenreZa
             MaterialGetPrdoLack MaterialGetPrdoLack = new MaterialGetPrdoLack();
             MaterialGetPrdoLack.GetPrdoLack(aufnr, out oflag, out messg, out outputXML);
         }
-#endif
         #endregion
         #endregion
 
         #region EWMS
         #region MES-EWMS                                      
 
-#if PRODUCTION
         /// <summary>
         /// 031 MES-EWMS   入库信息反馈发送EWMS
         /// </summary>
@@ -850,7 +829,6 @@ namespace FenreZa
             WarehousingInfoSend WarehousingInfoSend = new WarehousingInfoSend();
             WarehousingInfoSend.SendWarehousingInfo(dtSend, ref OFLAG, ref MESSG, ref dtReceive);
         }
-#endif
 #if WAREHOUSE_A
         /// <summary>
         /// 042 MES-EWMS   配料订单推送
@@ -1037,7 +1015,6 @@ namespace FenreZa
         #endregion
 
         #region EWMS-MES                        
-#if PRODUCTION
         /// <summary>
         /// 036 EWMS-MES   入库信息反馈
         /// </summary>
@@ -1050,7 +1027,6 @@ namespace FenreZa
             WarehousingInfoSend WarehousingInfoSend = new WarehousingInfoSend();
             WarehousingInfoSend.ReceiveWarehousingInfo( _MESWarehousingInfoClass, ref OFLAG, ref MESSG);
         }
-#endif
 
 #if WAREHOUSE_A
         /// <summary>

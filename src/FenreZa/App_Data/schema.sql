@@ -595,6 +595,17 @@ CREATE TABLE SealNo_Trace (
 )
 GO
 
+-- 标签打印（条码）
+CREATE TABLE T_LabPrint (
+    cBarCode nvarchar(50) NOT NULL PRIMARY KEY,
+    IsInWh int NULL,
+    dInWhDate datetime NULL,
+    InWhQty decimal(18, 3) NULL,
+    cInWhVoucherNo nvarchar(50) NULL,
+    cInWhYears nvarchar(20) NULL
+)
+GO
+
 CREATE VIEW V_Work_Translation AS
 SELECT WOCode, MoCode, OpSeq, cType, cState, Dispatcher, Qty, RptQty, DueDate FROM MO_WorkOrder
 GO
