@@ -41,12 +41,13 @@ namespace Stubs
             { "MIISCADAOrderProcess", new[] { "OFLAG={flag}", "MESSG=订单{no}进度已接收" } },
             { "MIISCADAOrderDeliver", new[] { "OFLAG={flag}", "MESSG=订单{no}交付计划已接收" } },
             { "MIIPickUpDemand", new[] { "OFLAG={flag}", "MESSG=SRM已接收提货需求" } },
-            { "MIIPlanOrder", new[] { "OFLAG={flag}", "MESSG=已接收", "outputXML=" } },
-            { "MIIOrderStatus", new[] { "oflag={flag}", "messg=已接收", "outputXml=" } },
+            { "MIIPlanOrder", new[] { "OFLAG={flag}", "MESSG=已接收", "outputXML={document}" } },
+            { "MIIOrderStatus", new[] { "oflag={flag}", "messg=已接收", "outputXml={document}" } },
             { "MIIMES_OA_NGProductReport", new[] { "OFLAG={flag}", "MESSG=OA已接收不合格品报告" } },
             { "MIIReceiveMESUnqualifyList", new[] { "oflag={flag}", "messg=WMS已接收不合格品报告{UnqualifiedReport}" } },
             { "MIIJobShop", new[] { "OFLAG={flag}", "MESSG=订单{aufnr}工序{vornr}已报工", "rueck={doc}", "rmzhl=1" } },
             { "MIIReJobShop", new[] { "OFLAG={flag}", "MESSG=确认{rueck}已取消", "ORUECK={rueck}", "ORMZHL={rmzhl}" } },
+            { "MIIFinalWarehouse", new[] { "OFLAG={flag}", "MESSG=入库单{RKCode}序列号{SerialCode}已过账" } },
             { "MIIGetPrdoLack", new[] { "OFLAG={flag}", "MESSG=订单{aufnr}缺料已查询", "outputXML=" } },
             { "MIIPuRequestToPo", new[] { "oflag={flag}", "messg=已转采购订单", "outputXML={document}" } },
             { "MIIDelProcessPo", new[] { "oflag={flag}", "messg=采购订单已删除", "outputXML={document}" } },
@@ -134,11 +135,13 @@ namespace Stubs
 
         /// <summary>The document a transaction answers in MESSG or outputXML, built from its inputXML: Windchill's NC
         /// programs and inspection model (one item per routing line, 0010 and 0020) and drawings (base64, one per type
-        /// asked); SAP's purchase orders made from requisitions (T_PO) and deleted (T_REST), an item per item sent.</summary>
+        /// asked); SAP's purchase orders made from requisitions (T_PO) and deleted (T_REST), production order statuses set
+        /// (T_OUTPUT) and the static routes of materials (ZRFC_GETROUTE_CHANGED, operation 0010 on work centre JJ01),
+        /// an item per item sent.</summary>
         private static string Document(string transaction, Dictionary<string, string> values)
         {
             string xml;
-            if (!values.TryGetValue("inputXML", out xml) || xml.Length == 0) return "";
+            if (!values.TryGetValue("inputXML", out xml) && !values.TryGetValue("inputXml", out xml) || xml.Length == 0) return "";
             XElement request = XElement.Parse(xml);
             string material = request.Descendants("SAP_MATERIAL_NUMBER").Select(e => e.Value).FirstOrDefault();
             var lines = new[] { "0010", "0020" };
@@ -174,6 +177,15 @@ namespace Stubs
                     return new XElement("T_PO", request.Descendants("item").Select(i => new XElement("item",
                         i.Element("BANFN"), i.Element("BNFPO"), new XElement("EBELN", Fill("{doc}", values)), new XElement("EBELP", "00010"),
                         new XElement("OFLAG", Flag), new XElement("MESSG", "采购申请" + i.Element("BANFN").Value + "已转采购订单")))).ToString();
+                case "MIIOrderStatus":
+                    return new XElement("T_OUTPUT", request.Descendants("item").Select(i => new XElement("item",
+                        i.Element("AUFNR"), i.Element("VORNR"), new XElement("OFLAG", Flag), new XElement("MESSG", "订单" + i.Element("AUFNR").Value + "状态已设置")))).ToString();
+                case "MIIPlanOrder":
+                    return new XElement("ZRFC_GETROUTE_CHANGED", new XElement("TABLES", new XElement("T_ROUTE", request.Descendants("item").Select(i => new XElement("item",
+                        i.Element("MATNR"), i.Element("WERKS"), new XElement("VORNR", "0010"), new XElement("ARBPL", "JJ01"), new XElement("ENAME", ""),
+                        new XElement("DWERK", i.Element("WERKS").Value), new XElement("STEUS", "ZP02"), new XElement("KTSCH", "OP10"), new XElement("LTXA1", "机加工"),
+                        new XElement("LTEXT", i.Element("MATNR").Value + "机加工"), new XElement("TMODE", "1"), new XElement("VGW02", "0.5"), new XElement("VGW01", "1"),
+                        new XElement("MEINH", "EA"), new XElement("UMREN", "1"), new XElement("UMREZ", "1"), new XElement("BMSCH", "1"), new XElement("USR00", "100")))))).ToString();
                 case "MIIDelProcessPo":
                     return new XElement("T_REST", request.Descendants("item").Select(i => new XElement("item",
                         i.Element("EBELN"), i.Element("EBELP"), new XElement("OFLAG", Flag), new XElement("MESSG", "采购订单" + i.Element("EBELN").Value + "已删除")))).ToString();

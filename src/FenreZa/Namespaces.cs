@@ -3,10 +3,6 @@ namespace FenreZa.BD
 {
 }
 
-namespace FenreZa.Entity
-{
-}
-
 namespace OBDAVIA.model
 {
 }

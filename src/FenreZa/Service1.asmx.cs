@@ -53,7 +53,6 @@ namespace FenreZa
         #region OA
 
         #region OA-MES   SAP回司MES                            
-#if MASTER_DATA
         /// <summary>
         ///  OA-MES     SAP回传MES 钣金生产部件不合格处理意见 
         /// </summary>
@@ -67,9 +66,7 @@ namespace FenreZa
             NGProductReport NGProductReport = new NGProductReport();
             NGProductReport.GetNG_Dispose(OACode, DisposeOpinion, out OFLAG, out MESSG);
         }
-#endif
 
-#if MASTER_DATA
         /// <summary>
         ///193 OA-MES     MES接收人员考勤记录
         /// </summary>
@@ -82,12 +79,10 @@ namespace FenreZa
             BD_MacCalendar BD_MacCalendar = new BD_MacCalendar();
             BD_MacCalendar.GetAttendance(Attendance, out oflag, out messg);
         }
-#endif
         #endregion
 
         #region MES-OA                          
 
-#if MASTER_DATA
         /// <summary>
         /// 169 MES-OA     MES发送SAP不合格品信息
         /// </summary>
@@ -100,7 +95,6 @@ namespace FenreZa
             NGProductReport NGProductReport = new NGProductReport();
             NGProductReport.SenNGReport(SenNGReportList, out OFLAG, out MESSG);
         }
-#endif
         #endregion
 
         #endregion
@@ -108,7 +102,6 @@ namespace FenreZa
         #region SAP
         #region MES-SAP                          
 
-#if MASTER_DATA
         /// <summary>
         /// Del MES-SAP    MES同步静态工艺
         /// </summary>
@@ -119,12 +112,10 @@ namespace FenreZa
             BD_Route BD_Route = new BD_Route();
             return BD_Route.SynBD_Route(PlanOrderMaterial);
         }
-#endif
         #endregion
 
         #region  SAP-MES                      
 
-#if MASTER_DATA
         /// <summary>
         /// SAP-MES    SAP推工作日
         /// </summary>
@@ -137,8 +128,6 @@ namespace FenreZa
             BD_MacCalendar BD_MacCalendarInterface = new BD_MacCalendar();
             BD_MacCalendarInterface.GETWorkingDay(BD_MacCalendar, ref OFLAG, ref MESSG);
         }
-#endif
-#if MASTER_DATA
         /// <summary>
         /// 007 SAP-MES    物料主数据
         /// </summary>
@@ -151,8 +140,6 @@ namespace FenreZa
             Material_Maindata Material_MaindataInterfac= new Material_Maindata();
             Material_MaindataInterfac.GETMaterial_Maindata(Material_Maindata, ref OFLAG, ref MESSG);
         }
-#endif
-#if MASTER_DATA
         /// <summary>
         /// 011 SAP-MES    SAP推静态工艺
         /// </summary>
@@ -165,8 +152,6 @@ namespace FenreZa
             BD_Route BD_RouteInterfac = new BD_Route();
             BD_RouteInterfac.GETBD_ROUTE(BD_route, ref OFLAG, ref MESSG);
         }
-#endif
-#if MASTER_DATA
         /// <summary>
         /// 012 SAP-MES    计划订单
         /// </summary>
@@ -177,7 +162,6 @@ namespace FenreZa
             PlanOrder PlanOrderInterface = new PlanOrder();
             return PlanOrderInterface.GetPlanOrderDetail(PlanOrder);
         }
-#endif
         /// <summary>
         /// 013 SAP-MES    生产订单
         /// </summary>
@@ -217,7 +201,6 @@ namespace FenreZa
             MO_OrderInterface.GetTeamDayPlan(TeamDayPlan, out oflag, out messg);
         }
 
-#if MASTER_DATA
         /// <summary>
         /// 195 SAP_MES    获取发货通知单
         /// </summary>
@@ -230,7 +213,6 @@ namespace FenreZa
             Paperless_JJLegacyIssue Paperless_JJLegacyIssue = new Paperless_JJLegacyIssue();
             Paperless_JJLegacyIssue.GetDeliveryNote(DeliveryNoteClass, out OFLAG, out MESSG);
         }
-#endif
         #endregion
         #endregion
 
@@ -709,7 +691,6 @@ namespace FenreZa
             Waste.cel_Material_Document(VoucherNo, Years, ref OFLAG, ref MESSG, ref SuccVoucherNo, ref SuccYears);
         }
 
-#if MASTER_DATA
         /// <summary>
         /// 018 MES-SAP    订单状态管控
         /// </summary>
@@ -723,7 +704,6 @@ namespace FenreZa
             OrderStatus OrderStatus = new OrderStatus();
             OrderStatus.OrderStatusSubmit(dt, ref OFLAG, ref MESSG, ref Redt);
         }
-#endif
 
         /// <summary>
         ///033 MES-SAP    收货提示接口(原叫 WMS-SAP   生产入库API接口)
@@ -778,7 +758,6 @@ namespace FenreZa
             ProcessPOReceipt.ProcessPoOrderReceipt(GUID, POCode, POCodeOpSeq, Qty, ref OFLAG, ref MESSG, ref VoucherNo, ref Years);
         }
 
-#if MASTER_DATA
         /// <summary>
         /// 191 MES_SAP    发送入库信息
         /// </summary>
@@ -794,7 +773,6 @@ namespace FenreZa
             Paperless_JJLegacyIssue Paperless_JJLegacyIssue = new Paperless_JJLegacyIssue();
             Paperless_JJLegacyIssue.FINAL_WAREHOUSE(RKCode, MoCode, MaterialCode, SerialCode, out OFLAG, out MESSG);
         }
-#endif
 
 
         /// <summary>
@@ -1182,7 +1160,6 @@ namespace FenreZa
         }
 #endif
 
-#if MASTER_DATA
         /// <summary>
         /// 198 MES-WMS    传递不合格品报告单信息
         /// </summary>
@@ -1198,7 +1175,6 @@ namespace FenreZa
 
             NGProductReport.PostNGReport(NGCode, cState, UserID, ref OFLAG, ref MESSG);
         }
-#endif
 
 #if WAREHOUSE_B
         /// <summary>
@@ -1269,7 +1245,6 @@ namespace FenreZa
         }
 #endif
 
-#if MASTER_DATA
         /// <summary>
         /// 199 WMS-MES    回传不合格品报告单处理结果
         /// </summary>
@@ -1284,7 +1259,6 @@ namespace FenreZa
             NGProductReport NGProductReport = new NGProductReport();
             NGProductReport.ReturnNGReport(NGCode, OrderNoFlag, OrderNo, ref OFLAG, ref MESSG);
         }
-#endif
         #endregion
 
         #region SRM-MES  

@@ -239,7 +239,7 @@ namespace FenreZa
                 responseXML.Append(" <item><MATNR>" + currRow["MaterialCode"].ToString() + "</MATNR>");
                 responseXML.Append("<WERKS>" + currRow["ProductionWorks"].ToString() + "</WERKS></item>");
             }
-            responseXML.Append(" </T_ROUTE> </TABLES></ZRFC_GETROUTE_CHANGED>");
+            responseXML.Append(" </T_FEVOR> </TABLES></ZRFC_GETROUTE_CHANGED>");
 
             //传输参数
             MIIPlanOrder.InputParams input = new MIIPlanOrder.InputParams();
@@ -273,45 +273,45 @@ namespace FenreZa
                     foreach (XmlNode children in nodeList)
                     {
 
-                        sqlroutes = "DELETE FROM BD_ROUTE WHERE MaterialCode='" + SqlText(children["matnr"].ToString()) + "'";
+                        sqlroutes = "DELETE FROM BD_ROUTE WHERE MaterialCode='" + SqlText(children["MATNR"].InnerText) + "'";
                         sqlroute = eHelper.ExecuteSql(sqlroutes);
 
-                        string matnr = children["MATNR"].ToString();//物料编码
-                        string werks = children["WERKS"].ToString();//工厂
-                        string vornr = children["VORNR"].ToString();//工序号
-                        string arbpl = children["ARBPL"].ToString();//工作中心名称
+                        string matnr = children["MATNR"].InnerText;//物料编码
+                        string werks = children["WERKS"].InnerText;//工厂
+                        string vornr = children["VORNR"].InnerText;//工序号
+                        string arbpl = children["ARBPL"].InnerText;//工作中心名称
                         //如果工作中心为空 写入错误队列
                         if (arbpl == null || arbpl == "")
                         {
                             string strLogRouteError = "INSERT INTO MO_SyncError(GUID,[type],Identification,ErrowText,CreateUser,CreateDate,cCmpCode,cInvCode)" +
                             "\r\n                           VALUES (NEWID(),'获取静态工艺','同步异常','处理静态工艺时发生异常，物料号：" + SqlText(matnr) + "，工序号：" + SqlText(vornr) + "。工作中心为空！'" +
-                            ",'系统同步',getdate(),'EIPAS','" + SqlText(children["matnr"].ToString()) + "')";
+                            ",'系统同步',getdate(),'EIPAS','" + SqlText(children["MATNR"].InnerText) + "')";
                             sqlroute = eHelper.ExecuteSql(strLogRouteError);
                             continue;
                         }
-                        string ename = children["ENAME"].ToString();//设备编码
-                        string dwerk = children["DWERK"].ToString();//生产工厂
+                        string ename = children["ENAME"].InnerText;//设备编码
+                        string dwerk = children["DWERK"].InnerText;//生产工厂
 
-                        string steus = children["STEUS"].ToString();//控制码
+                        string steus = children["STEUS"].InnerText;//控制码
                         if (steus == null || steus == "")
                         {
                             string strLogRouteError = "INSERT INTO MO_SyncError(GUID,[type],Identification,ErrowText,CreateUser,CreateDate,cCmpCode,cInvCode)" +
                             "\r\n                           VALUES (NEWID(),'获取静态工艺','同步异常','处理静态工艺时发生异常，物料号：" + SqlText(matnr) + "，工序号：" + SqlText(vornr) + "。控制码为空！'" +
-                            ",'系统同步',getdate(),'EIPAS','" + SqlText(children["matnr"].ToString()) + "')";
+                            ",'系统同步',getdate(),'EIPAS','" + SqlText(children["MATNR"].InnerText) + "')";
                             sqlroute = eHelper.ExecuteSql(strLogRouteError);
                             continue;
                         }
-                        string ktsch = children["KTSCH"].ToString();//标准值关键字
-                        string ltxa1 = children["LTXA1"].ToString();//文本代码
-                        string ltext = children["LTEXT"].ToString();//文本内容
-                        string tmode = children["TMODE"].ToString();//加工内容
-                        string Vgw02 = children["VGW02"].ToString();//准备时间
-                        string Vgw01 = children["VGW01"].ToString();//加工时间
-                        string meinh = children["MEINH"].ToString();//单位
-                        string umren = children["UMREN"].ToString();//步骤数1
-                        string umrez = children["UMREZ"].ToString();//步骤数2
-                        string wqratios = string.IsNullOrEmpty(children["BMSCH"].ToString()) ? "0" : children["BMSCH"].ToString(); //工序负荷比例
-                        string yield = string.IsNullOrEmpty(children["USR00"].ToString()) ? "0" : children["USR00"].ToString(); //成品率
+                        string ktsch = children["KTSCH"].InnerText;//标准值关键字
+                        string ltxa1 = children["LTXA1"].InnerText;//文本代码
+                        string ltext = children["LTEXT"].InnerText;//文本内容
+                        string tmode = children["TMODE"].InnerText;//加工内容
+                        string Vgw02 = children["VGW02"].InnerText;//准备时间
+                        string Vgw01 = children["VGW01"].InnerText;//加工时间
+                        string meinh = children["MEINH"].InnerText;//单位
+                        string umren = children["UMREN"].InnerText;//步骤数1
+                        string umrez = children["UMREZ"].InnerText;//步骤数2
+                        string wqratios = string.IsNullOrEmpty(children["BMSCH"].InnerText) ? "0" : children["BMSCH"].InnerText; //工序负荷比例
+                        string yield = string.IsNullOrEmpty(children["USR00"].InnerText) ? "0" : children["USR00"].InnerText; //成品率
 
                         string ToDimensionsVALUE = "";
                         if (dwerk == "9999") //偶发性事件 dwerk 字段会填写金加的数据，逻辑中没有考虑 bug处理
@@ -375,25 +375,25 @@ namespace FenreZa
                         {
                             sql = "INSERT INTO BD_ROUTE (GUID,PerDepCode,MaterialCode,OpSeq,MaterialFactory,WorkCenter,Equipment,ProcessFactory,ControlCode,\r\n                    TextCode,TextCodeName,ProcessContent,LinkWay,aProductionHours,LinkTime,UnitOfPricing,Denominator,Molecule, ProcessQty,OriginalQuota,CreateUser,CreateDate,cCmpCode)\r\n                    VALUES (NEWID(),'"
                             + SqlText(ToDimensionsVALUE) + "','"
-                            + SqlText(children["matnr"].ToString()) + "','"
-                            + SqlText(children["vornr"].ToString()) + "','"
-                            + SqlText(children["werks"].ToString()) + "','"
+                            + SqlText(children["MATNR"].InnerText) + "','"
+                            + SqlText(children["VORNR"].InnerText) + "','"
+                            + SqlText(children["WERKS"].InnerText) + "','"
                             + SqlText(arbpl) + "','"
                             + SqlText(ename) + "',"
-                            + "'" + SqlText(children["dwerk"].ToString()) + "','"
-                            + SqlText(children["steus"].ToString()) + "','"
-                            + SqlText(children["KTSCH"].ToString()) + "','"
-                            + SqlText(children["LTXA1"].ToString()) + "','"
-                            + SqlText(children["ltext"].ToString()) + "','"
-                            + SqlText(children["tmode"].ToString()) + "',"
-                            + "'" + SqlText(children["VGW02"].ToString()) + "','"
-                            + SqlText(children["VGW01"].ToString()) + "','"
-                            + SqlText(children["MEINH"].ToString()) + "','"
-                            + SqlText(children["UMREN"].ToString()) + "','"
-                            + SqlText(children["UMREZ"].ToString()) + "','"
-                            + SqlText(children["BMSCH"].ToString()) + "',";
+                            + "'" + SqlText(children["DWERK"].InnerText) + "','"
+                            + SqlText(children["STEUS"].InnerText) + "','"
+                            + SqlText(children["KTSCH"].InnerText) + "','"
+                            + SqlText(children["LTXA1"].InnerText) + "','"
+                            + SqlText(children["LTEXT"].InnerText) + "','"
+                            + SqlText(children["TMODE"].InnerText) + "',"
+                            + "'" + SqlText(children["VGW02"].InnerText) + "','"
+                            + SqlText(children["VGW01"].InnerText) + "','"
+                            + SqlText(children["MEINH"].InnerText) + "','"
+                            + SqlText(children["UMREN"].InnerText) + "','"
+                            + SqlText(children["UMREZ"].InnerText) + "','"
+                            + SqlText(children["BMSCH"].InnerText) + "',";
 
-                            string yieds = children["USR00"].ToString();
+                            string yieds = children["USR00"].InnerText;
                             if (yieds == "" || yieds == null) { yieds = "0"; }
 
                             sql = sql + "'" + SqlText(yieds) + "','系统同步',GETDATE(),'EIPAS')";

@@ -115,7 +115,8 @@ namespace FenreZa.Tests
             TestDb.Exec(
                 "INSERT INTO MO_WorkOrder (WOCode, MoCode, OpSeq, cType, cState, cSAPWcCode) VALUES ('WO-EF-1','MO-EF','0010','JJ','5','WC-EF')",
                 "INSERT INTO BD_Machine (MacCode, SAPWcCode) VALUES ('M-EF-1','WC-EF')",
-                "INSERT INTO BD_MacCalendar (GUID, cMacCode, cCalDate, WorkHour) VALUES (NEWID(),'M-EF-1','2031-05-06',8)",
+                "INSERT INTO BD_Shift (cShiftCode, AMST, AMED, PMST, PMED, WkHours) VALUES ('S-EF','08:00','12:00','13:00','17:00',8)",
+                "INSERT INTO BD_MacCalendar (GUID, cMacCode, cCalDate, cDShiftCode) VALUES (NEWID(),'M-EF-1','2031-05-06','S-EF')",
                 "INSERT INTO MO_ReportOrder (GUID, cSAPWcCode, RptQty, dRptTime) VALUES (NEWID(),'WC-EF',3,'2031-05-06 15:00:00')");
             string oflog = "", massg = "", send = "";
             new MesWebService().SendWorkCenterEfficiency("2031-05-06", ref oflog, ref massg, ref send);

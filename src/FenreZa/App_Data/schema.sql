@@ -144,12 +144,16 @@ CREATE TABLE BD_Machine (
 )
 GO
 
--- 设备日历：WorkHour为设备当日工作小时
+-- 设备日历：白班/夜班/加班班次
 CREATE TABLE BD_MacCalendar (
     GUID nvarchar(50) NOT NULL PRIMARY KEY,
     cMacCode nvarchar(50) NULL,
-    cCalDate nvarchar(10) NULL,
-    WorkHour decimal(18, 2) NULL
+    cCalDate nvarchar(20) NULL,
+    cDShiftCode nvarchar(20) NULL,
+    cNShiftCode nvarchar(20) NULL,
+    cKShiftCode nvarchar(20) NULL,
+    CreateUser nvarchar(50) NULL,
+    cCmpCode nvarchar(20) NULL
 )
 GO
 
@@ -332,7 +336,9 @@ CREATE TABLE SAP_WorkCenter (
     SAPWERK nvarchar(20) NULL,
     BusinessCode nvarchar(20) NULL,
     DispatcherUser nvarchar(20) NULL,
-    WorkshopCode nvarchar(20) NULL
+    WorkshopCode nvarchar(20) NULL,
+    cDepCode nvarchar(20) NULL,
+    SAPMachineCode nvarchar(20) NULL
 )
 GO
 
@@ -346,14 +352,53 @@ GO
 CREATE TABLE Material_Maindata (
     GUID nvarchar(50) NOT NULL PRIMARY KEY,
     MaterialCode nvarchar(50) NULL,
-    Plant nvarchar(20) NULL,
     MaterialName nvarchar(200) NULL,
+    MaterialType nvarchar(20) NULL,
     Unit nvarchar(20) NULL,
-    NetWeight decimal(18, 3) NULL,
+    MaterialGroup nvarchar(20) NULL,
+    MaterialGroupN nvarchar(200) NULL,
     LogGroup nvarchar(20) NULL,
-    PurchasGroup nvarchar(20) NULL,
+    InvWhCode nvarchar(20) NULL,
+    Dispatcher nvarchar(20) NULL,
+    SNPF nvarchar(20) NULL,
+    Importance nvarchar(20) NULL,
+    GrossWeight decimal(18, 3) NULL,
+    NetWeight decimal(18, 3) NULL,
     PLMCode nvarchar(20) NULL,
-    isTracelogo nvarchar(20) NULL
+    RoundingV decimal(18, 3) NULL,
+    Dimension nvarchar(200) NULL,
+    OMaterialCode nvarchar(50) NULL,
+    StoragePosition nvarchar(20) NULL,
+    Plant nvarchar(20) NULL,
+    PurchasGroup nvarchar(20) NULL,
+    MinBatch decimal(18, 3) NULL,
+    PurchaseType nvarchar(20) NULL,
+    SPType nvarchar(20) NULL,
+    RecoilLogo nvarchar(20) NULL,
+    PlantProdTime decimal(18, 3) NULL,
+    PlanDeliveryT decimal(18, 3) NULL,
+    SafetyStock decimal(18, 3) NULL,
+    StorageHandleT decimal(18, 3) NULL,
+    BuyUnit nvarchar(20) NULL,
+    Denominator decimal(18, 3) NULL,
+    Molecule decimal(18, 3) NULL,
+    isTracelogo nvarchar(20) NULL,
+    cDefine2 nvarchar(50) NULL,
+    cDefine3 nvarchar(50) NULL,
+    cDefine4 nvarchar(50) NULL,
+    cDefine5 nvarchar(50) NULL,
+    cDefine6 nvarchar(50) NULL,
+    cDefine7 nvarchar(50) NULL,
+    cDefine8 nvarchar(50) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    ModifyUser nvarchar(50) NULL,
+    ModifyDate datetime NULL,
+    cCorpCode nvarchar(20) NULL,
+    bDel nvarchar(20) NULL,
+    cDelPsn nvarchar(50) NULL,
+    dDelTime datetime NULL,
+    cCmpCode nvarchar(20) NULL
 )
 GO
 
@@ -606,6 +651,301 @@ CREATE TABLE T_LabPrint (
 )
 GO
 
+-- 物料主数据修改历史
+CREATE TABLE Material_Maindata_History (
+    GUID nvarchar(50) NULL,
+    cType nvarchar(20) NULL,
+    MaterialCode nvarchar(50) NULL,
+    MaterialName nvarchar(200) NULL,
+    MaterialType nvarchar(20) NULL,
+    Unit nvarchar(20) NULL,
+    MaterialGroup nvarchar(20) NULL,
+    MaterialGroupN nvarchar(200) NULL,
+    LogGroup nvarchar(20) NULL,
+    InvWhCode nvarchar(20) NULL,
+    Dispatcher nvarchar(20) NULL,
+    SNPF nvarchar(20) NULL,
+    Importance nvarchar(20) NULL,
+    GrossWeight decimal(18, 3) NULL,
+    NetWeight decimal(18, 3) NULL,
+    PLMCode nvarchar(20) NULL,
+    RoundingV decimal(18, 3) NULL,
+    Dimension nvarchar(200) NULL,
+    OMaterialCode nvarchar(50) NULL,
+    StoragePosition nvarchar(20) NULL,
+    Plant nvarchar(20) NULL,
+    PurchasGroup nvarchar(20) NULL,
+    MinBatch decimal(18, 3) NULL,
+    PurchaseType nvarchar(20) NULL,
+    SPType nvarchar(20) NULL,
+    RecoilLogo nvarchar(20) NULL,
+    PlantProdTime decimal(18, 3) NULL,
+    PlanDeliveryT decimal(18, 3) NULL,
+    SafetyStock decimal(18, 3) NULL,
+    StorageHandleT decimal(18, 3) NULL,
+    BuyUnit nvarchar(20) NULL,
+    Denominator decimal(18, 3) NULL,
+    Molecule decimal(18, 3) NULL,
+    isTracelogo nvarchar(20) NULL,
+    cDefine2 nvarchar(50) NULL,
+    cDefine3 nvarchar(50) NULL,
+    cDefine4 nvarchar(50) NULL,
+    cDefine5 nvarchar(50) NULL,
+    cDefine6 nvarchar(50) NULL,
+    cDefine7 nvarchar(50) NULL,
+    cDefine8 nvarchar(50) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    ModifyUser nvarchar(50) NULL,
+    ModifyDate datetime NULL,
+    cCorpCode nvarchar(20) NULL,
+    bDel nvarchar(20) NULL,
+    cDelPsn nvarchar(50) NULL,
+    dDelTime datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+-- 人员考勤（OA）
+CREATE TABLE BD_Attendance (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    WorkCode nvarchar(50) NULL,
+    Form nvarchar(20) NULL,
+    IsFull nvarchar(20) NULL,
+    StartDate nvarchar(20) NULL,
+    StartTime nvarchar(20) NULL,
+    EndDate nvarchar(20) NULL,
+    EndTime nvarchar(20) NULL,
+    cCrePsnCode nvarchar(50) NULL,
+    cCreDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+-- 班次：上午/下午/夜班/加班起止时间（HH:mm），NextLogo=1为次日
+CREATE TABLE BD_Shift (
+    cShiftCode nvarchar(20) NOT NULL PRIMARY KEY,
+    AMST nvarchar(20) NULL,
+    AMED nvarchar(20) NULL,
+    PMST nvarchar(20) NULL,
+    PMED nvarchar(20) NULL,
+    NTST nvarchar(20) NULL,
+    NTED nvarchar(20) NULL,
+    OVST nvarchar(20) NULL,
+    OVED nvarchar(20) NULL,
+    AMNextLogo nvarchar(20) NULL,
+    PMNextLogo nvarchar(20) NULL,
+    NTNextLogo nvarchar(20) NULL,
+    OVNextLogo nvarchar(20) NULL,
+    WkHours decimal(18, 3) NULL
+)
+GO
+
+CREATE TABLE BD_PersonCalendar (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    cTeamCode nvarchar(50) NULL,
+    cPersonCode nvarchar(50) NULL,
+    cCalDate nvarchar(20) NULL,
+    cDShiftCode nvarchar(20) NULL,
+    cNShiftCode nvarchar(20) NULL,
+    CreateUser nvarchar(50) NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE BD_WCCalendar (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    CalDate nvarchar(20) NULL,
+    WorkCenter nvarchar(20) NULL,
+    ifWorking nvarchar(20) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    ModifyUser nvarchar(50) NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE BD_MachineState (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    MacCode nvarchar(50) NULL,
+    StartDate datetime NULL,
+    StartTime nvarchar(20) NULL,
+    StopDate datetime NULL,
+    StopTime nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE BD_MachineState_dtl (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    StateGUID nvarchar(50) NULL,
+    cMacCode nvarchar(50) NULL,
+    cMacName nvarchar(200) NULL,
+    StartDate nvarchar(20) NULL,
+    StartTime nvarchar(20) NULL,
+    StopDate nvarchar(20) NULL,
+    StopTime nvarchar(20) NULL,
+    WkHours decimal(18, 3) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE BD_ROUTE (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    PerDepCode nvarchar(20) NULL,
+    MaterialCode nvarchar(50) NULL,
+    OpSeq nvarchar(20) NULL,
+    MaterialFactory nvarchar(20) NULL,
+    WorkCenter nvarchar(20) NULL,
+    Equipment nvarchar(20) NULL,
+    ProcessFactory nvarchar(20) NULL,
+    ControlCode nvarchar(20) NULL,
+    TextCode nvarchar(20) NULL,
+    TextCodeName nvarchar(200) NULL,
+    ProcessContent nvarchar(2000) NULL,
+    LinkWay nvarchar(20) NULL,
+    aProductionHours decimal(18, 3) NULL,
+    LinkTime decimal(18, 3) NULL,
+    UnitOfPricing nvarchar(20) NULL,
+    Denominator decimal(18, 3) NULL,
+    Molecule decimal(18, 3) NULL,
+    ProcessQty decimal(18, 3) NULL,
+    OriginalQuota decimal(18, 3) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+-- 不合格品报告单
+CREATE TABLE NGProductReport (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    NGCode nvarchar(50) NULL,
+    OACode nvarchar(50) NULL,
+    MoCode nvarchar(50) NULL,
+    MaterialCode nvarchar(50) NULL,
+    NGQty decimal(18, 3) NULL,
+    NGItem nvarchar(200) NULL,
+    Operator nvarchar(50) NULL,
+    DutyDepartment nvarchar(20) NULL,
+    DisposeOpinion nvarchar(200) NULL,
+    DisposeOpinionDate datetime NULL,
+    DisposeType nvarchar(20) NULL,
+    StockTransferFlag nvarchar(20) NULL,
+    StockTransfer nvarchar(50) NULL,
+    WMSDisposeDate datetime NULL
+)
+GO
+
+-- 生产异常提报单（MaterialCode、NGQty只在NGProductReport中）
+CREATE TABLE T_ProErrSubmit (
+    SubmitCode nvarchar(50) NOT NULL PRIMARY KEY,
+    WOCode nvarchar(50) NULL,
+    MaterialName nvarchar(200) NULL,
+    cState nvarchar(20) NULL,
+    OverUser nvarchar(50) NULL,
+    OverTime datetime NULL
+)
+GO
+
+CREATE TABLE T_ProErrSubmitDtl (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    SubmitCode nvarchar(50) NULL,
+    cState nvarchar(20) NULL,
+    SolveWay nvarchar(200) NULL,
+    SolveTime datetime NULL,
+    SolveUser nvarchar(50) NULL,
+    SolveMemo nvarchar(2000) NULL,
+    cDefine1 nvarchar(200) NULL,
+    OverUser nvarchar(50) NULL,
+    OverTime datetime NULL
+)
+GO
+
+-- 检验不合格单
+CREATE TABLE T_NGVoucher (
+    NGVoucherCode nvarchar(50) NOT NULL PRIMARY KEY,
+    WOCode nvarchar(50) NULL,
+    MaterialName nvarchar(200) NULL,
+    cState nvarchar(20) NULL,
+    SolveWay nvarchar(200) NULL,
+    SolveTime datetime NULL,
+    SolveUser nvarchar(50) NULL,
+    SolveMemo nvarchar(2000) NULL,
+    cDefine1 nvarchar(200) NULL
+)
+GO
+
+-- 计划外订单
+CREATE TABLE MO_PlanOut_PlanOrder (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    OutMoCode nvarchar(50) NULL,
+    [STATUS] nvarchar(20) NULL,
+    [Type] nvarchar(20) NULL,
+    cInvCode nvarchar(50) NULL,
+    cInvName nvarchar(200) NULL,
+    Qty decimal(18, 3) NULL,
+    cUnit nvarchar(20) NULL,
+    MrpConUser nvarchar(20) NULL,
+    StartDate datetime NULL,
+    EndDate datetime NULL,
+    cDefine1 nvarchar(50) NULL,
+    cDefine2 nvarchar(50) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+CREATE TABLE UA_SYS_USERROLE (
+    USER_NO nvarchar(50) NULL,
+    ROLE_NO nvarchar(50) NULL
+)
+GO
+
+-- SAP计划订单（字段同SAP）
+CREATE TABLE MO_PlanOrder (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    PLNUM nvarchar(50) NULL,
+    MATNR nvarchar(50) NULL,
+    PLWRK nvarchar(20) NULL,
+    GSMNG decimal(18, 3) NULL,
+    MEINS nvarchar(20) NULL,
+    PSTTR nvarchar(20) NULL,
+    PEDTR nvarchar(20) NULL,
+    DISPO nvarchar(20) NULL,
+    KDAUF nvarchar(50) NULL,
+    KDPOS nvarchar(20) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    ModifyDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+-- SAP发货通知单（字段同SAP）
+CREATE TABLE DeliveryNote (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    VBELN nvarchar(50) NULL,
+    POSNR nvarchar(20) NULL,
+    VGBEL nvarchar(50) NULL,
+    VGPOS nvarchar(20) NULL,
+    MATNR nvarchar(50) NULL,
+    ARKTX nvarchar(200) NULL,
+    LFIMG decimal(18, 3) NULL,
+    VRKME nvarchar(20) NULL,
+    WERKS nvarchar(20) NULL,
+    LGORT nvarchar(20) NULL,
+    NAME1 nvarchar(200) NULL,
+    LFDAT nvarchar(20) NULL,
+    CreateUser nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    ModifyDate datetime NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
 CREATE VIEW V_Work_Translation AS
 SELECT WOCode, MoCode, OpSeq, cType, cState, Dispatcher, Qty, RptQty, DueDate FROM MO_WorkOrder
 GO
@@ -618,11 +958,65 @@ CREATE VIEW v_Special_Inspection AS
 SELECT DISTINCT WOCode FROM Inspection_History
 GO
 
+-- 设备日历（含白班/夜班/加班三个班次的时间）
+CREATE VIEW v_BD_MacCalendar AS
+SELECT c.cMacCode, c.cCalDate, c.cDShiftCode, c.cNShiftCode, c.cKShiftCode,
+    ISNULL(s1.WkHours, 0) + ISNULL(s2.WkHours, 0) + ISNULL(s3.WkHours, 0) AS WkHours,
+    s1.AMST AS AMST1,
+    s1.AMED AS AMED1,
+    s1.PMST AS PMST1,
+    s1.PMED AS PMED1,
+    s1.NTST AS NTST1,
+    s1.NTED AS NTED1,
+    s1.OVST AS OVST1,
+    s1.OVED AS OVED1,
+    s1.AMNextLogo AS AMNextLogo1,
+    s1.PMNextLogo AS PMNextLogo1,
+    s1.NTNextLogo AS NTNextLogo1,
+    s1.OVNextLogo AS OVNextLogo1,
+    s1.WkHours AS WkHours1,
+    s2.AMST AS AMST2,
+    s2.AMED AS AMED2,
+    s2.PMST AS PMST2,
+    s2.PMED AS PMED2,
+    s2.NTST AS NTST2,
+    s2.NTED AS NTED2,
+    s2.OVST AS OVST2,
+    s2.OVED AS OVED2,
+    s2.AMNextLogo AS AMNextLogo2,
+    s2.PMNextLogo AS PMNextLogo2,
+    s2.NTNextLogo AS NTNextLogo2,
+    s2.OVNextLogo AS OVNextLogo2,
+    s2.WkHours AS WkHours2,
+    s3.AMST AS AMST3,
+    s3.AMED AS AMED3,
+    s3.PMST AS PMST3,
+    s3.PMED AS PMED3,
+    s3.NTST AS NTST3,
+    s3.NTED AS NTED3,
+    s3.OVST AS OVST3,
+    s3.OVED AS OVED3,
+    s3.AMNextLogo AS AMNextLogo3,
+    s3.PMNextLogo AS PMNextLogo3,
+    s3.NTNextLogo AS NTNextLogo3,
+    s3.OVNextLogo AS OVNextLogo3,
+    s3.WkHours AS WkHours3
+FROM BD_MacCalendar AS c
+LEFT JOIN BD_Shift AS s1 ON s1.cShiftCode = c.cDShiftCode
+LEFT JOIN BD_Shift AS s2 ON s2.cShiftCode = c.cNShiftCode
+LEFT JOIN BD_Shift AS s3 ON s3.cShiftCode = c.cKShiftCode
+GO
+
 -- 工作中心（SAP）每日设备工时
 CREATE VIEW v_BD_MacCalendarS AS
-SELECT m.SAPWcCode, c.cCalDate, SUM(c.WorkHour) AS SumHour
-FROM BD_MacCalendar AS c INNER JOIN BD_Machine AS m ON m.MacCode = c.cMacCode
+SELECT m.SAPWcCode, c.cCalDate, SUM(c.WkHours) AS SumHour
+FROM v_BD_MacCalendar AS c INNER JOIN BD_Machine AS m ON m.MacCode = c.cMacCode
 GROUP BY m.SAPWcCode, c.cCalDate
+GO
+
+-- 检验不合格单（机加）
+CREATE VIEW v_NGVoucher_JJ AS
+SELECT NGVoucherCode, WOCode, MaterialName FROM T_NGVoucher
 GO
 
 -- 机加生产订单按时交付率（按调度员）：订单完工（工单最晚完成时间）不晚于订单完工日期

@@ -48,7 +48,7 @@ namespace FenreZa
                         string BRGEW = EscapeSql(Material_Maindata[i].BRGEW == null || Material_Maindata[i].BRGEW == "" ? "0" : Material_Maindata[i].BRGEW);//毛重
                         string NTGEW = EscapeSql(Material_Maindata[i].NTGEW == null || Material_Maindata[i].NTGEW == "" ? "0" : Material_Maindata[i].NTGEW);//净重
                         string WRKST = EscapeSql(Material_Maindata[i].WRKST);//图号
-                        string TEMPTable = EscapeSql(Material_Maindata[i].NTGEW == null || Material_Maindata[i].NTGEW == "" ? "0" : Material_Maindata[i].NTGEW);//取整数
+                        string TEMPTable = EscapeSql(Material_Maindata[i].BSTRF == null || Material_Maindata[i].BSTRF == "" ? "0" : Material_Maindata[i].BSTRF);//取整数
                         string GROES = EscapeSql(Material_Maindata[i].GROES);//尺寸
                         string BISMT = EscapeSql(Material_Maindata[i].BISMT);//废旧物料编码
                         string LGPBE = EscapeSql(Material_Maindata[i].LGPBE);//库位

@@ -47,11 +47,11 @@ namespace FenreZa
                     {
                         workcode = Attendance[i].workcode.ToString().Replace("'", "''");
                         form = Attendance[i].form.ToString().Replace("'", "''");
-                        isfull = Attendance[i].workcode.ToString().Replace("'", "''");
-                        startdate = Attendance[i].form.ToString().Replace("'", "''");
-                        starttime = Attendance[i].workcode.ToString().Replace("'", "''");
-                        enddate = Attendance[i].form.ToString().Replace("'", "''");
-                        endtime = Attendance[i].workcode.ToString().Replace("'", "''");
+                        isfull = Attendance[i].isfull.ToString().Replace("'", "''");
+                        startdate = Attendance[i].startdate.ToString().Replace("'", "''");
+                        starttime = Attendance[i].starttime.ToString().Replace("'", "''");
+                        enddate = Attendance[i].enddate.ToString().Replace("'", "''");
+                        endtime = Attendance[i].endtime.ToString().Replace("'", "''");
                         Querysql = "if exists (select 1 from BD_Attendance with(nolock) where WorkCode='" + workcode + "')\r\n" +
                             "update BD_Attendance set\r\n" +
                             "Form='" + form + "',IsFull='" + isfull + "',StartDate='" + startdate + "',\r\n" +
@@ -602,12 +602,12 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     {
                                         if (Convert.ToDateTime(OVED1) <= Convert.ToDateTime(OVST1))
                                         {
-                                            OVST1 = cCalDate.AddDays(1).ToString("yyyy-MM-dd") + " " + OVST1;
+                                            OVST1 = cCalDate.ToString("yyyy-MM-dd") + " " + OVST1;
                                             OVED1 = cCalDate.AddDays(1).ToString("yyyy-MM-dd") + " " + OVED1;
                                         }
                                         else
                                         {
-                                            OVST1 = cCalDate.ToString("yyyy-MM-dd") + " " + OVST1;
+                                            OVST1 = cCalDate.AddDays(1).ToString("yyyy-MM-dd") + " " + OVST1;
                                             OVED1 = cCalDate.AddDays(1).ToString("yyyy-MM-dd") + " " + OVED1;
                                         }
                                     }
