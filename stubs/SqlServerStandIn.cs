@@ -201,7 +201,7 @@ namespace Stubs
         {
             string day = DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
             Query("CREATE TABLE IF NOT EXISTS EIPAS_SysNo (cType TEXT, cCmpNo TEXT, cDay TEXT, nNo INTEGER, PRIMARY KEY (cType, cCmpNo, cDay))");
-            Query("INSERT OR IGNORE INTO EIPAS_SysNo VALUES (" + Quote(type) + "," + Quote(company) + ",'" + day + "',0)");
+            Query("INSERT INTO EIPAS_SysNo SELECT " + Quote(type) + "," + Quote(company) + ",'" + day + "',0 WHERE NOT EXISTS (SELECT 1 FROM EIPAS_SysNo WHERE cType=" + Quote(type) + " AND cCmpNo=" + Quote(company) + " AND cDay='" + day + "')");
             Query("UPDATE EIPAS_SysNo SET nNo = nNo + 1 WHERE cType=" + Quote(type) + " AND cCmpNo=" + Quote(company) + " AND cDay='" + day + "'");
             long no = Convert.ToInt64(Query("SELECT nNo FROM EIPAS_SysNo WHERE cType=" + Quote(type) + " AND cCmpNo=" + Quote(company) + " AND cDay='" + day + "'").Rows[0][0]);
             string prefix = type.Length > 2 ? type.Substring(0, 2) : type;
@@ -395,6 +395,7 @@ namespace Stubs
             sql = Mask(sql, literals);
 
             sql = Regex.Replace(sql, @"WITH\s*\(\s*NOLOCK\s*\)", "", RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"(?:\[dbo\]|\bdbo)\.(?=(?>\[?\w+\]?)(?!\())", "", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\b(DATEDIFF|DATEADD)\s*\(\s*(\w+)\s*,", "$1('$2',", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bCONVERT\s*\(\s*(\w+(?:\s*\(\s*\d+\s*(?:,\s*\d+\s*)?\))?)\s*,", "CONVERT('$1',", RegexOptions.IgnoreCase);

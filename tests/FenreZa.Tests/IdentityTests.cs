@@ -4,6 +4,11 @@ namespace FenreZa.Tests
 {
     public class IdentityTests
     {
+        public IdentityTests()
+        {
+            TestDb.Start();
+        }
+
         private static void Seed(string part)
         {
             TestDb.Exec(

@@ -6,6 +6,11 @@ namespace FenreZa.Tests
 {
     public class ScadaDbTests
     {
+        public ScadaDbTests()
+        {
+            TestDb.Start();
+        }
+
         [Fact]
         public void MachineErrOFFNO_records_the_state_and_refuses_a_missing_one()
         {

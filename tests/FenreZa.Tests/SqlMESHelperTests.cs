@@ -9,6 +9,11 @@ namespace FenreZa.Tests
     /// <summary>The SqlMESHelper contract the jobs rest on, run against the SQL Server stand-in.</summary>
     public class SqlMESHelperTests
     {
+        public SqlMESHelperTests()
+        {
+            TestDb.Start();
+        }
+
         [Fact]
         public void Exec_returns_the_success_text_or_the_error_and_rolls_back_the_whole_list()
         {

@@ -15,6 +15,11 @@ namespace FenreZa.Tests
             File.Delete(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "MES.test.db"));
         }
 
+        /// <summary>Called by each test class before its first job, so the fresh file is made first.</summary>
+        public static void Start()
+        {
+        }
+
         public static void Exec(params string[] sql)
         {
             Assert.Equal(SqlMESHelper.Success, new SqlMESHelper().ExecMSTCComplexSQL(new System.Collections.Generic.List<string>(sql)));
@@ -39,6 +44,7 @@ namespace FenreZa.Tests
         static TestMii()
         {
             var client = (System.ServiceModel.Configuration.ClientSection)System.Configuration.ConfigurationManager.GetSection("system.serviceModel/client");
+            TestDb.Start();
             File.Delete(log);
             new Stubs.MiiStandIn(client.Endpoints[0].Address.Port, log).Start();
         }
