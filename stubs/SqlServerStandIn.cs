@@ -29,6 +29,7 @@ namespace Stubs
             SqliteFunction.RegisterFunction(typeof(DateDiffFunction));
             SqliteFunction.RegisterFunction(typeof(DateAddFunction));
             SqliteFunction.RegisterFunction(typeof(ConvertFunction));
+            SqliteFunction.RegisterFunction(typeof(GetWorkTimeFunction));
         }
 
         public override DbConnection CreateConnection() { return new SqlServerConnection(); }
@@ -179,6 +180,8 @@ namespace Stubs
                     result.Rows.Add(GetSysNo(sysNo.Groups[1].Value, sysNo.Groups[2].Value));
                     continue;
                 }
+                if (node.Text.IndexOf("GetWorkTime", StringComparison.OrdinalIgnoreCase) >= 0)
+                    GetWorkTimeFunction.OffDays = new HashSet<string>(Query("SELECT CalDate FROM BD_IfWorking WHERE IfWorking=0").Rows.Cast<DataRow>().Select(r => r[0].ToString()));
                 using (SqliteCommand cmd = Sqlite(TSql.Rewrite(RealDays(node.Text))))
                 using (SqliteDataReader reader = cmd.ExecuteReader())
                 {
@@ -395,7 +398,7 @@ namespace Stubs
             sql = Mask(sql, literals);
 
             sql = Regex.Replace(sql, @"WITH\s*\(\s*NOLOCK\s*\)", "", RegexOptions.IgnoreCase);
-            sql = Regex.Replace(sql, @"(?:\[dbo\]|\bdbo)\.(?=(?>\[?\w+\]?)(?!\())", "", RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"(?:\[dbo\]|\bdbo)\.", "", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\b(DATEDIFF|DATEADD)\s*\(\s*(\w+)\s*,", "$1('$2',", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bCONVERT\s*\(\s*(\w+(?:\s*\(\s*\d+\s*(?:,\s*\d+\s*)?\))?)\s*,", "CONVERT('$1',", RegexOptions.IgnoreCase);
@@ -614,6 +617,29 @@ namespace Stubs
             DateTime? d = TSql.Date(args[2]);
             if (d == null || args[1] == null || args[1] is DBNull) return null;
             return TSql.Text(d.Value.AddDays(Convert.ToDouble(args[1], CultureInfo.InvariantCulture)));
+        }
+    }
+
+    /// <summary>The customer database's function dbo.GetWorkTime(start, end): the working hours between two moments,
+    /// the days BD_IfWorking marks off (IfWorking=0, loaded by the command before the statement runs) left out.</summary>
+    [SqliteFunction(Name = "GETWORKTIME", Arguments = 2, FuncType = FunctionType.Scalar)]
+    public class GetWorkTimeFunction : SqliteFunction
+    {
+        [ThreadStatic]
+        internal static HashSet<string> OffDays;
+
+        public override object Invoke(object[] args)
+        {
+            DateTime? start = TSql.Date(args[0]), end = TSql.Date(args[1]);
+            if (start == null || end == null) return null;
+            double hours = 0;
+            for (DateTime day = start.Value.Date; day < end.Value; day = day.AddDays(1))
+            {
+                if (OffDays != null && OffDays.Contains(day.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))) continue;
+                DateTime from = start.Value > day ? start.Value : day, to = end.Value < day.AddDays(1) ? end.Value : day.AddDays(1);
+                if (to > from) hours += (to - from).TotalHours;
+            }
+            return Math.Round(hours, 2);
         }
     }
 

@@ -4,14 +4,10 @@ using System.ComponentModel;
 using System.Data;
 using System.Web;
 using System.Web.Services;
-#if WAREHOUSE_A
 using FenreZa.DepotPickPosting;
-#endif
 using FenreZa.Entity;
 using FenreZa.EntityClass;
-#if WAREHOUSE_A
 using FenreZa.Excess;
-#endif
 #if WAREHOUSE_B
 using FenreZa.InvaliDepotPick;
 #endif
@@ -807,7 +803,6 @@ namespace FenreZa
             WarehousingInfoSend WarehousingInfoSend = new WarehousingInfoSend();
             WarehousingInfoSend.SendWarehousingInfo(dtSend, ref OFLAG, ref MESSG, ref dtReceive);
         }
-#if WAREHOUSE_A
         /// <summary>
         /// 042 MES-EWMS   配料订单推送
         /// </summary>
@@ -820,9 +815,7 @@ namespace FenreZa
             FenreZa.Feeding.FeedingOrder FeedingOrder = new Feeding.FeedingOrder();
             FeedingOrder.PostFeedingOrder(dtSend, ref OFLAG, ref MESSG);
         }
-#endif
 
-#if WAREHOUSE_A
         /// <summary>
         /// 050 MES-EWMS   推送回库任务(生产退库)
         /// </summary>
@@ -835,9 +828,7 @@ namespace FenreZa
             FenreZa.Feeding.ReturnFeedingOrder ReturnFeedingOrder = new FenreZa.Feeding.ReturnFeedingOrder();
             ReturnFeedingOrder.PostReturnFeedingOrder(dtSend, ref OFLAG, ref MESSG);
         }
-#endif
 
-#if WAREHOUSE_A
         /// <summary>
         /// 180 MES-WMS 推送回库任务（生产退库）
         /// </summary>
@@ -850,9 +841,7 @@ namespace FenreZa
             FenreZa.Feeding.ReturnFeedingOrder ReturnFeedingOrder = new Feeding.ReturnFeedingOrder();
             ReturnFeedingOrder.PostReturnFeedingOrderWMS(dtSend, ref OFLAG, ref MESSG);
         }
-#endif
 
-#if WAREHOUSE_A
         /// <summary>
         /// 057 MES-EWMS   成本中心领料单推送接口
         /// </summary>
@@ -865,9 +854,7 @@ namespace FenreZa
             FenreZa.Delivery.DeliveryOrder DeliveryOrder = new Delivery.DeliveryOrder();
             DeliveryOrder.PostDeliveryOrder(dtSend, ref OFLAG, ref MESSG);
         }
-#endif
 
-#if WAREHOUSE_A
         /// <summary>
         /// 075 MES-EWMS   超额领料-退料推送接口
         /// </summary>
@@ -880,7 +867,6 @@ namespace FenreZa
             FenreZa.Excess.ExcessOrder ExcessOrder = new ExcessOrder();
             ExcessOrder.PostExcessOrder(dtSend, ref OFLAG, ref MESSG);
         }
-#endif
 
 #if WAREHOUSE_B
         /// <summary>
@@ -959,7 +945,6 @@ namespace FenreZa
         }
 #endif
 
-#if WAREHOUSE_A
         /// <summary>
         /// 133 MES-EWMS   退料单作废信息推送
         /// </summary>
@@ -974,8 +959,6 @@ namespace FenreZa
             FenreZa.Feeding.ReturnFeedingOrder ReturnFeedingOrder = new Feeding.ReturnFeedingOrder();
             ReturnFeedingOrder.PostCancelReturnOrderNo(MoCode, cBarCode, ref OFLAG, ref MASSG);
         }
-#endif
-#if WAREHOUSE_A
         /// <summary>
         /// 204 MES-WMS 退料单作废信息推送 
         /// </summary>
@@ -988,7 +971,6 @@ namespace FenreZa
             FenreZa.Feeding.ReturnFeedingOrder ReturnFeedingOrder = new Feeding.ReturnFeedingOrder();
             ReturnFeedingOrder.PostCancelReturnOrderNoWMS(cBarCode, ref OFLAG, ref MESSG);
         }
-#endif
 
         #endregion
 
@@ -1006,7 +988,6 @@ namespace FenreZa
             WarehousingInfoSend.ReceiveWarehousingInfo( _MESWarehousingInfoClass, ref OFLAG, ref MESSG);
         }
 
-#if WAREHOUSE_A
         /// <summary>
         ///  047 EWMS-SAP   生产投料、退料、副产品入库接口（MES调用）
         /// </summary>
@@ -1023,7 +1004,6 @@ namespace FenreZa
             FenreZa.Feeding.FeedingOrder FeedingOrder = new Feeding.FeedingOrder();
             FeedingOrder.ProductionFeeding(MoCode, GUID, dt, ref Oflag, ref Messg, ref  MBLNR, ref  MJAHR);
         }
-#endif
 
 #if WAREHOUSE_B
         /// <summary>
@@ -1041,7 +1021,6 @@ namespace FenreZa
         }
 #endif
 
-#if WAREHOUSE_A
         /// <summary>
         /// 113 EWMS-MES   立库领料单过账信息推送
         /// </summary>
@@ -1058,9 +1037,7 @@ namespace FenreZa
             DepotPickPostingInfo DepotPickPostingInfo = new DepotPickPostingInfo();
             DepotPickPostingInfo.ReceiveDepotPickPostingInfo(DepotPickingCode, DepotPickingItem, MaterialCode, Quantity, onlyloge, ref OFLAG, ref MESSG);
         }
-#endif
 
-#if WAREHOUSE_A
         /// <summary>
         /// 114 EWMS-MES   立库配料完成信息推送
         /// </summary>
@@ -1079,7 +1056,6 @@ namespace FenreZa
             BurdeningFinish.BurdeningFinishInfo DepotPickPostingInfo = new FenreZa.BurdeningFinish.BurdeningFinishInfo();
             DepotPickPostingInfo.ReceiveBurdeningFinishInfo(ReserveOrderNo, ReserveItemNo,OrderNo,MaterialCode,DepotPickingCode,DepotPickingItem, BurdenFinishLogo, ref OFLAG, ref MESSG);
         }
-#endif
 
 #if WAREHOUSE_B
         /// <summary>
@@ -1145,7 +1121,6 @@ namespace FenreZa
         }
 #endif
 
-#if WAREHOUSE_A
         /// <summary>
         /// 142 MES-WMS    配料订单推送
         /// </summary>
@@ -1158,7 +1133,6 @@ namespace FenreZa
             FenreZa.Feeding.FeedingOrder FeedingOrder = new Feeding.FeedingOrder();
             FeedingOrder.PostFeedingOrderPK(dtSend, ref OFLAG, ref MESSG);
         }
-#endif
 
         /// <summary>
         /// 198 MES-WMS    传递不合格品报告单信息
@@ -1194,7 +1168,6 @@ namespace FenreZa
 
         #region WMS-MES                          
 
-#if WAREHOUSE_A
         /// <summary>
         /// WMS-MES    平库领料单过账信息推送
         /// </summary>
@@ -1211,9 +1184,7 @@ namespace FenreZa
             DepotPickPostingInfo DepotPickPostingInfo = new DepotPickPostingInfo();
             DepotPickPostingInfo.ReceiveDepotPickPostingInfoPK(DepotPickingCode, DepotPickingItem, MaterialCode, Quantity, onlyloge, ref OFLAG, ref MESSG);
         }
-#endif
 
-#if WAREHOUSE_A
         /// <summary>
         /// 173 WMS-MES    领料单配料完成信息反馈
         /// </summary>
@@ -1227,7 +1198,6 @@ namespace FenreZa
             Feeding.FeedingOrder FeedingOrder = new Feeding.FeedingOrder();
             FeedingOrder.ReceivePickListCompleted(DepotPickcode, statu, ref OFLAG, ref MESSG);
         }
-#endif
 
 #if WAREHOUSE_B
         /// <summary>
@@ -1263,7 +1233,6 @@ namespace FenreZa
 
         #region SRM-MES  
 
-#if WAREHOUSE_A
         /// <summary>
         /// 205 SRM-MES 提货需求传递接口
         /// </summary>
@@ -1274,7 +1243,6 @@ namespace FenreZa
             FenreZa.PickUpDemand.PickUpDemand PickUpDemand = new PickUpDemand.PickUpDemand();
             PickUpDemand.GivePickUpDemandToSRM(dtSend, ref OFLAG, ref MESSG);
         }
-#endif
         #endregion
 
         #region 3D接口

@@ -30,6 +30,15 @@ namespace FenreZa.Tests
             return new SqlMESHelper().GetDataTable(sql, "t");
         }
 
+        /// <summary>A job's input table: columns and rows as comma-separated text.</summary>
+        public static DataTable Input(string name, string columns, params string[] rows)
+        {
+            var dt = new DataTable(name);
+            foreach (string c in columns.Split(',')) dt.Columns.Add(c);
+            foreach (string r in rows) dt.Rows.Add(r.Split(','));
+            return dt;
+        }
+
         public static string Value(string sql)
         {
             return new SqlMESHelper().GetFiedValue(sql);

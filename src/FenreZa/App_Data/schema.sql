@@ -402,31 +402,50 @@ CREATE TABLE Material_Maindata (
 )
 GO
 
+-- 领料单
 CREATE TABLE DepotPicking (
     DepotPickingCode nvarchar(50) NOT NULL PRIMARY KEY,
     LogGroup nvarchar(20) NULL,
-    DepotPickState nvarchar(20) NULL
+    PrintName nvarchar(200) NULL,
+    DepotPickState nvarchar(20) NULL,
+    InvalidLogo nvarchar(20) NULL,
+    DelDate datetime NULL,
+    DelPsn nvarchar(50) NULL,
+    ReadyTime decimal(18, 3) NULL,
+    CreatDate datetime NULL,
+    SetOutTime datetime NULL,
+    pushMaDate datetime NULL,
+    DPushTime decimal(18, 3) NULL,
+    identifying nvarchar(20) NULL
 )
 GO
 
 CREATE TABLE DepotPickingItem (
     GUID nvarchar(50) NOT NULL PRIMARY KEY,
     DepotPickingCode nvarchar(50) NULL,
+    DepotPickingItem nvarchar(20) NULL,
+    LogGroup nvarchar(20) NULL,
+    WOCode nvarchar(50) NULL,
     MoCode nvarchar(50) NULL,
     MoResCode nvarchar(50) NULL,
     MoResSeq nvarchar(20) NULL,
+    Qty decimal(18, 3) NULL,
     Quantity decimal(18, 3) NULL,
-    LogGroup nvarchar(20) NULL
+    InvWhCode nvarchar(20) NULL,
+    BurdenFinishLogo nvarchar(20) NULL
 )
 GO
 
 CREATE TABLE T_PaintVoucherdtl (
-    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    AutoID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     PaintCode nvarchar(50) NULL,
+    bomguid nvarchar(50) NULL,
+    WOCode nvarchar(50) NULL,
     MoCode nvarchar(50) NULL,
     MoResCode nvarchar(50) NULL,
     MoResSeq nvarchar(20) NULL,
-    FeedQty decimal(18, 3) NULL
+    FeedQty decimal(18, 3) NULL,
+    IssQty decimal(18, 3) NULL
 )
 GO
 
@@ -943,6 +962,33 @@ CREATE TABLE DeliveryNote (
     CreateDate datetime NULL,
     ModifyDate datetime NULL,
     cCmpCode nvarchar(20) NULL
+)
+GO
+
+-- 领料单过账明细
+CREATE TABLE DepotPicking_Inputdetil (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    DepotPickingCode nvarchar(50) NULL,
+    DepotPickingItem nvarchar(20) NULL,
+    MaterialCode nvarchar(50) NULL,
+    Quantity decimal(18, 3) NULL,
+    onlyloge nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    LogGroup nvarchar(20) NULL,
+    cCmpCode nvarchar(20) NULL
+)
+GO
+
+-- 油漆清单
+CREATE TABLE T_PaintVoucher (
+    PaintCode nvarchar(50) NOT NULL PRIMARY KEY,
+    DepotPickState nvarchar(20) NULL,
+    PaintState nvarchar(20) NULL,
+    InvalidLogo nvarchar(20) NULL,
+    ReadyTime decimal(18, 3) NULL,
+    CreateDate datetime NULL,
+    SetOutTime datetime NULL,
+    PushTime decimal(18, 3) NULL
 )
 GO
 
