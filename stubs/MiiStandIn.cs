@@ -69,7 +69,7 @@ namespace Stubs
             { "MIIPostCancelReturnOrderNoWMS", new[] { "Flag={flag}", "Mess=条码{Barcode}退料单已作废" } },
             { "MIIPostDeliveryOrder", new[] { "Message=EWMS已接收成本中心领料单", "OFlag={flag}" } },
             { "MIIPostExcessOrder", new[] { "Oflag={flag}", "Message=EWMS已接收超额领料单" } },
-            { "MIIPostInventory", new[] { "Oflag={flag}", "Messg=已查询", "outputXML=" } },
+            { "MIIPostInventory", new[] { "Oflag={flag}", "Messg=已查询", "outputXML={document}" } },
             { "MIIPostStockLock", new[] { "Oflag={flag}", "Messg=EWMS已锁定/解锁库存" } },
             { "MIIPostOtherTransferOrder", new[] { "Oflag={flag}", "Messg=EWMS已接收转储单" } },
             { "MIIPostDumpingList", new[] { "OFlag={flag}", "Message=WMS已接收转储单" } },
@@ -137,7 +137,7 @@ namespace Stubs
         /// programs and inspection model (one item per routing line, 0010 and 0020) and drawings (base64, one per type
         /// asked); SAP's purchase orders made from requisitions (T_PO) and deleted (T_REST), production order statuses set
         /// (T_OUTPUT) and the static routes of materials (ZRFC_GETROUTE_CHANGED, operation 0010 on work centre JJ01),
-        /// an item per item sent.</summary>
+        /// EWMS's stock (InventoryOutList, an empty stock), an item per item sent.</summary>
         private static string Document(string transaction, Dictionary<string, string> values)
         {
             string xml;
@@ -186,6 +186,10 @@ namespace Stubs
                         new XElement("DWERK", i.Element("WERKS").Value), new XElement("STEUS", "ZP02"), new XElement("KTSCH", "OP10"), new XElement("LTXA1", "机加工"),
                         new XElement("LTEXT", i.Element("MATNR").Value + "机加工"), new XElement("TMODE", "1"), new XElement("VGW02", "0.5"), new XElement("VGW01", "1"),
                         new XElement("MEINH", "EA"), new XElement("UMREN", "1"), new XElement("UMREZ", "1"), new XElement("BMSCH", "1"), new XElement("USR00", "100")))))).ToString();
+                case "MIIPostInventory":
+                    return new XElement("InventoryOutList", request.Descendants("InventoryIn").Select(i => new XElement("InventoryOut",
+                        i.Element("Plant"), i.Element("Location"), i.Element("MaterialCode"), i.Element("SalesOrderNo"), i.Element("SalesItemNo"),
+                        new XElement("Quantity", "0"), new XElement("LockQuantity", "0"), i.Element("WOCode")))).ToString();
                 case "MIIDelProcessPo":
                     return new XElement("T_REST", request.Descendants("item").Select(i => new XElement("item",
                         i.Element("EBELN"), i.Element("EBELP"), new XElement("OFLAG", Flag), new XElement("MESSG", "采购订单" + i.Element("EBELN").Value + "已删除")))).ToString();

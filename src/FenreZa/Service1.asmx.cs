@@ -8,22 +8,12 @@ using FenreZa.DepotPickPosting;
 using FenreZa.Entity;
 using FenreZa.EntityClass;
 using FenreZa.Excess;
-#if WAREHOUSE_B
 using FenreZa.InvaliDepotPick;
-#endif
-#if WAREHOUSE_B
 using FenreZa.Inventory;
-#endif
-#if WAREHOUSE_B
 using FenreZa.ProductionOrder;
-#endif
 using FenreZa.SCADA;
-#if WAREHOUSE_B
 using FenreZa.Stock;
-#endif
-#if WAREHOUSE_B
 using static FenreZa.ProductionOrder.GivePoOrder;
-#endif
 
 namespace FenreZa
 {
@@ -868,7 +858,6 @@ namespace FenreZa
             ExcessOrder.PostExcessOrder(dtSend, ref OFLAG, ref MESSG);
         }
 
-#if WAREHOUSE_B
         /// <summary>
         /// 121 MES-EWMS   查询立库库存
         /// </summary>
@@ -882,10 +871,8 @@ namespace FenreZa
             EWMSInventory EWMSInventory = new EWMSInventory();
             EWMSInventory.PostInventory(dtSend, ref OFLAG, ref MESSG, ref dtReceive);
         }
-#endif
 
 
-#if WAREHOUSE_B
         /// <summary>
         /// 122 MES-EWMS   锁定、解锁立库库存
         /// </summary>
@@ -898,9 +885,7 @@ namespace FenreZa
             StockLock StockLock = new StockLock();
             StockLock.PostStockLock(dtSend, ref OFLAG, ref MESSG);
         }
-#endif
 
-#if WAREHOUSE_B
         /// <summary>
         /// 129 MES-EWMS   转储单推送接口
         /// </summary>
@@ -913,9 +898,7 @@ namespace FenreZa
             StockTransfer StockTransfer = new StockTransfer();
             StockTransfer.PostOtherTransferOrder(dt, ref OFLAG, ref MESSG);
         }
-#endif
 
-#if WAREHOUSE_B
         /// <summary>
         ///  183 MES_WMS 转储单推送接口 
         /// </summary>
@@ -928,9 +911,7 @@ namespace FenreZa
             StockTransfer StockTransfer = new StockTransfer();
             StockTransfer.PostDumpingList(dt, ref OFLAG, ref MESSG);
         }
-#endif
 
-#if WAREHOUSE_B
         /// <summary>
         /// 131 MES-EWMS   立库领料单作废信息推送（MES发起）
         /// </summary>
@@ -943,7 +924,6 @@ namespace FenreZa
             InvaliDepotPickInfo InvaliDepotPickInfo = new InvaliDepotPickInfo();
             InvaliDepotPickInfo.ReceiveInvaliDepotPickInfoByMes(DepotPickingCode, ref OFLAG, ref MASSG);
         }
-#endif
 
         /// <summary>
         /// 133 MES-EWMS   退料单作废信息推送
@@ -1005,7 +985,6 @@ namespace FenreZa
             FeedingOrder.ProductionFeeding(MoCode, GUID, dt, ref Oflag, ref Messg, ref  MBLNR, ref  MJAHR);
         }
 
-#if WAREHOUSE_B
         /// <summary>
         ///  112 EWMS-MES   立库领料单作废信息推送（EWMS发起）
         /// </summary>
@@ -1019,7 +998,6 @@ namespace FenreZa
             InvaliDepotPickInfo InvaliDepotPickInfo = new InvaliDepotPickInfo();
             InvaliDepotPickInfo.ReceiveInvaliDepotPickInfo(DepotPickingCode, InvalidLogo, ref OFLAG, ref MASSG);
         }
-#endif
 
         /// <summary>
         /// 113 EWMS-MES   立库领料单过账信息推送
@@ -1057,7 +1035,6 @@ namespace FenreZa
             DepotPickPostingInfo.ReceiveBurdeningFinishInfo(ReserveOrderNo, ReserveItemNo,OrderNo,MaterialCode,DepotPickingCode,DepotPickingItem, BurdenFinishLogo, ref OFLAG, ref MESSG);
         }
 
-#if WAREHOUSE_B
         /// <summary>
         ///123 EWMS-MES   获取生产订单入库信息 ;202 WMS-MES 获取生产订单入库信息
         /// </summary>
@@ -1083,9 +1060,7 @@ namespace FenreZa
             GivePoOrder.GivePoOrderTOEWMS(Barcode, SourceSystem, ref ProductionOrderNo, ref OFLAG, ref MESSAGE, ref SalesOrderNo, ref SalesItemNo,
                                       ref Location,ref Plant, ref MaterialCode, ref Unit, ref Quantity, ref reBarcode);
         }
-#endif
 
-#if WAREHOUSE_B
         /// <summary>
         /// 132 EWMS-MES   转储完成信息接口
         /// </summary>
@@ -1098,7 +1073,6 @@ namespace FenreZa
             StockTransfer StockTransfer = new StockTransfer();
             StockTransfer.ReceiveStockTransferInfo(dumpClass, ref OFLAG, ref MESSG);
         }
-#endif
         #endregion
         #endregion
         
@@ -1106,7 +1080,6 @@ namespace FenreZa
 
         #region MES-WMS                                      
 
-#if WAREHOUSE_B
         /// <summary>
         ///141 MES-WMS    平库领料单作废信息推送（MES发起）
         /// </summary>
@@ -1119,7 +1092,6 @@ namespace FenreZa
             InvaliDepotPickInfo InvaliDepotPickInfo = new InvaliDepotPickInfo();
             InvaliDepotPickInfo.ReceiveInvaliDepotPickInfoByMesPK(DepotPickingCode, ref OFLAG, ref MASSG);
         }
-#endif
 
         /// <summary>
         /// 142 MES-WMS    配料订单推送
@@ -1150,7 +1122,6 @@ namespace FenreZa
             NGProductReport.PostNGReport(NGCode, cState, UserID, ref OFLAG, ref MESSG);
         }
 
-#if WAREHOUSE_B
         /// <summary>
         ///  182 MES-WMS  成本中心领料出库任务信息推送
         /// </summary>
@@ -1163,7 +1134,6 @@ namespace FenreZa
             InvaliDepotPickInfo InvaliDepotPickInfo = new InvaliDepotPickInfo();
             InvaliDepotPickInfo.PostCenterPickingTask(dtSend, ref OFLAG, ref MESSG);
         }
-#endif
         #endregion
 
         #region WMS-MES                          
@@ -1199,7 +1169,6 @@ namespace FenreZa
             FeedingOrder.ReceivePickListCompleted(DepotPickcode, statu, ref OFLAG, ref MESSG);
         }
 
-#if WAREHOUSE_B
         /// <summary>
         /// 176 WMS-MES    成本中心领料出库MES 单据作废
         /// </summary>
@@ -1213,7 +1182,6 @@ namespace FenreZa
             InvaliDepotPickInfo InvaliDepotPickInfo = new InvaliDepotPickInfo();
             InvaliDepotPickInfo.ReceiveInvalidCostcenterPickInfo(OrderNo, Ckflag, ref OFLAG, ref MASSG);
         }
-#endif
 
         /// <summary>
         /// 199 WMS-MES    回传不合格品报告单处理结果

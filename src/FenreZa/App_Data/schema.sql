@@ -659,9 +659,10 @@ CREATE TABLE SealNo_Trace (
 )
 GO
 
--- 标签打印（条码）
+-- 标签打印（条码）：MoCode为标签所属生产订单
 CREATE TABLE T_LabPrint (
     cBarCode nvarchar(50) NOT NULL PRIMARY KEY,
+    MoCode nvarchar(50) NULL,
     IsInWh int NULL,
     dInWhDate datetime NULL,
     InWhQty decimal(18, 3) NULL,
@@ -989,6 +990,27 @@ CREATE TABLE T_PaintVoucher (
     CreateDate datetime NULL,
     SetOutTime datetime NULL,
     PushTime decimal(18, 3) NULL
+)
+GO
+
+-- 转储单明细
+CREATE TABLE StockTransfer_Detail (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    TransferCode nvarchar(50) NULL,
+    TransferItem nvarchar(20) NULL,
+    cInvCode nvarchar(50) NULL,
+    Quantity decimal(18, 3) NULL
+)
+GO
+
+-- 转储完成明细
+CREATE TABLE StockTransfer_Inputdetil (
+    GUID nvarchar(50) NOT NULL PRIMARY KEY,
+    TransferCode nvarchar(50) NULL,
+    TransferItem nvarchar(20) NULL,
+    cInvCode nvarchar(50) NULL,
+    OnlyLogo nvarchar(50) NULL,
+    Quantity decimal(18, 3) NULL
 )
 GO
 

@@ -47,7 +47,7 @@ namespace FenreZa.Stock
 
                 MIIPostStockLock.InputParams xInput = new MIIPostStockLock.InputParams();
                 xInput.inputXML = strRead.ToString();
-                MIIPostStockLock.XacuteWSSoap client = new MIIPostStockLock.XacuteWSSoapClient();
+                MIIPostStockLock.XacuteWSSoapClient client = new MIIPostStockLock.XacuteWSSoapClient();
                 MIIPostStockLock.Rowset MIIAPDPL = client.Xacute(loginname, loginpwd, xInput);
 
                 int count = MIIAPDPL.Row.Count();

@@ -78,7 +78,7 @@ namespace FenreZa.Inventory
                         string LockQuantity = node.ChildNodes[6].InnerText;
                         string SalesOrderNo = node.ChildNodes[3].InnerText;
                         string SalesItemNo = node.ChildNodes[4].InnerText;
-                        string WOCode = node.ChildNodes[5].InnerText;
+                        string WOCode = node.ChildNodes[7].InnerText;
                         Quantity = Quantity == "" || Quantity == null ? "0" : Quantity;
                         LockQuantity = LockQuantity == "" || LockQuantity == null ? "0" : LockQuantity;
 

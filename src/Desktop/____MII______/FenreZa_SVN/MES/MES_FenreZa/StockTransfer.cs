@@ -54,7 +54,7 @@ namespace FenreZa
 
                 MIIPostDumpingList.InputParams xInput = new MIIPostDumpingList.InputParams();
                 xInput.inputXML = strRead.ToString();
-                MIIPostDumpingList.XacuteWSSoap client = new MIIPostDumpingList.XacuteWSSoapClient();
+                MIIPostDumpingList.XacuteWSSoapClient client = new MIIPostDumpingList.XacuteWSSoapClient();
                 MIIPostDumpingList.Rowset MIIAPDPL = client.Xacute(loginname, loginpwd, xInput);
 
                 int count = MIIAPDPL.Row.Count();
@@ -120,7 +120,7 @@ namespace FenreZa
 
                 MIIPostOtherTransferOrder.InputParams xInput = new MIIPostOtherTransferOrder.InputParams();
                 xInput.inputXML = strRead.ToString();
-                MIIPostOtherTransferOrder.XacuteWSSoap client = new MIIPostOtherTransferOrder.XacuteWSSoapClient();
+                MIIPostOtherTransferOrder.XacuteWSSoapClient client = new MIIPostOtherTransferOrder.XacuteWSSoapClient();
                 MIIPostOtherTransferOrder.Rowset MIIAPDPL = client.Xacute(loginname, loginpwd, xInput);
 
                 int count = MIIAPDPL.Row.Count();
