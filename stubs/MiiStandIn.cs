@@ -223,6 +223,7 @@ namespace Stubs
             var standIn = new MiiStandIn(int.Parse(args[0]), Path.GetFullPath(args[1]));
             standIn.Start();
             Console.WriteLine("MII stand-in: http://127.0.0.1:" + args[0] + "/XacuteWS/<transaction>, log " + Path.GetFullPath(args[1]));
+            Console.Out.Flush();
             Thread.Sleep(Timeout.Infinite);
         }
     }
