@@ -71,6 +71,12 @@ namespace FenreZa.Tests
             return last;
         }
 
+        /// <summary>The last request of the transaction with its inputXML decoded.</summary>
+        public static string Sent(string transaction)
+        {
+            return LastRequest(transaction).Replace("&lt;", "<").Replace("&gt;", ">");
+        }
+
         /// <summary>Answers with another flag while the returned object is not disposed.</summary>
         public static System.IDisposable Answering(string flag)
         {

@@ -10,11 +10,6 @@ namespace FenreZa.Tests
             TestMii.Start();
         }
 
-        private static string Sent(string transaction)
-        {
-            return TestMii.LastRequest(transaction).Replace("&lt;", "<").Replace("&gt;", ">");
-        }
-
         [Fact]
         public void PostFeedingOrder_sends_the_feeding_order_to_EWMS()
         {
@@ -23,7 +18,7 @@ namespace FenreZa.Tests
             string oflag = "", messg = "";
             new MesWebService().PostFeedingOrder(dt, ref oflag, ref messg);
             Assert.Equal("S|EWMS已接收配料订单", oflag + "|" + messg);
-            Assert.Contains("<MaterialCode>MAT-FO-2</MaterialCode>", Sent("MIIPostFeedingOrder"));
+            Assert.Contains("<MaterialCode>MAT-FO-2</MaterialCode>", TestMii.Sent("MIIPostFeedingOrder"));
         }
 
         [Fact]
@@ -34,7 +29,7 @@ namespace FenreZa.Tests
             string oflag = "", messg = "";
             new MesWebService().PostFeedingOrderPK(dt, ref oflag, ref messg);
             Assert.Equal("S", oflag);
-            Assert.Contains("<MaterialCode>MAT-PK-2</MaterialCode>", Sent("MIIReceiveMESPickInfo"));
+            Assert.Contains("<MaterialCode>MAT-PK-2</MaterialCode>", TestMii.Sent("MIIReceiveMESPickInfo"));
         }
 
         [Fact]
@@ -46,7 +41,7 @@ namespace FenreZa.Tests
             new MesWebService().ProductionFeeding("1000142", "G-PF-1", dt, ref oflag, ref messg, ref mblnr, ref mjahr);
             Assert.Equal("S|" + System.DateTime.Now.Year, oflag + "|" + mjahr);
             Assert.NotEqual("", mblnr);
-            Assert.Contains("<RSPOS>2</RSPOS>", Sent("MIIProductionFeeding"));
+            Assert.Contains("<RSPOS>2</RSPOS>", TestMii.Sent("MIIProductionFeeding"));
         }
 
         [Fact]
@@ -88,10 +83,10 @@ namespace FenreZa.Tests
             string oflag = "", messg = "";
             new MesWebService().PostReturnFeedingOrder(dt, ref oflag, ref messg);
             Assert.Equal("S|EWMS已接收回库任务", oflag + "|" + messg);
-            Assert.Contains("BC-RF-2", Sent("MIIPostReturnFeedingOrder"));
+            Assert.Contains("BC-RF-2", TestMii.Sent("MIIPostReturnFeedingOrder"));
             new MesWebService().PostReturnFeedingOrderWMS(dt, ref oflag, ref messg);
             Assert.Equal("S|WMS已接收回库任务", oflag + "|" + messg);
-            Assert.Contains("BC-RF-2", Sent("MIIPostReturnFeedingOrderWMS"));
+            Assert.Contains("BC-RF-2", TestMii.Sent("MIIPostReturnFeedingOrderWMS"));
         }
 
         [Fact]
@@ -114,13 +109,13 @@ namespace FenreZa.Tests
             string oflag = "", messg = "";
             new MesWebService().PostDeliveryOrder(delivery, ref oflag, ref messg);
             Assert.Equal("S|EWMS已接收成本中心领料单", oflag + "|" + messg);
-            Assert.Contains("MAT-DO-2", Sent("MIIPostDeliveryOrder"));
+            Assert.Contains("MAT-DO-2", TestMii.Sent("MIIPostDeliveryOrder"));
 
             DataTable excess = TestDb.Input("dt", "OrderNo,ItemNo,MovementType,MovementReason,ProductionOrderNo,SalesOrderNo,SalesItemNo,Location,Plant,MaterialCode,Unit,Quantity",
                 "EX001,1,261,,1000144,,,2001,9004,MAT-EX-1,EA,1", "EX001,2,262,,1000144,,,2001,9004,MAT-EX-2,EA,1");
             new MesWebService().PostExcessOrder(excess, ref oflag, ref messg);
             Assert.Equal("S|EWMS已接收超额领料单", oflag + "|" + messg);
-            Assert.Contains("MAT-EX-2", Sent("MIIPostExcessOrder"));
+            Assert.Contains("MAT-EX-2", TestMii.Sent("MIIPostExcessOrder"));
         }
 
         [Fact]
@@ -167,7 +162,7 @@ namespace FenreZa.Tests
             string oflag = "", messg = "";
             new MesWebService().PickUpDemand(dt, ref oflag, ref messg);
             Assert.Equal("S|SRM已接收提货需求", oflag + "|" + messg);
-            Assert.Contains("<Material>MAT-PU-2</Material>", Sent("MIIPickUpDemand"));
+            Assert.Contains("<Material>MAT-PU-2</Material>", TestMii.Sent("MIIPickUpDemand"));
         }
     }
 }

@@ -11,11 +11,6 @@ namespace FenreZa.Tests
             TestMii.Start();
         }
 
-        private static string Sent(string transaction)
-        {
-            return TestMii.LastRequest(transaction).Replace("&lt;", "<").Replace("&gt;", ">");
-        }
-
         [Fact]
         public void PostInventory_returns_EWMSs_stock_per_item()
         {
@@ -35,7 +30,7 @@ namespace FenreZa.Tests
             string oflag = "", messg = "";
             new MesWebService().PostStockLock(dt, ref oflag, ref messg);
             Assert.Equal("S|EWMS已锁定/解锁库存", oflag + "|" + messg);
-            Assert.Contains("<MaterialCode>MAT-SL-2</MaterialCode>", Sent("MIIPostStockLock"));
+            Assert.Contains("<MaterialCode>MAT-SL-2</MaterialCode>", TestMii.Sent("MIIPostStockLock"));
         }
 
         [Fact]
@@ -46,10 +41,10 @@ namespace FenreZa.Tests
             string oflag = "", messg = "";
             new MesWebService().PostOtherTransferOrder(dt, ref oflag, ref messg);
             Assert.Equal("S|EWMS已接收转储单", oflag + "|" + messg);
-            Assert.Contains("MAT-ZC-2", Sent("MIIPostOtherTransferOrder"));
+            Assert.Contains("MAT-ZC-2", TestMii.Sent("MIIPostOtherTransferOrder"));
             new MesWebService().PostDumpingList(dt, ref oflag, ref messg);
             Assert.Equal("S|WMS已接收转储单", oflag + "|" + messg);
-            Assert.Contains("<InventoryLocation_In>3001</InventoryLocation_In>", Sent("MIIPostDumpingList"));
+            Assert.Contains("<InventoryLocation_In>3001</InventoryLocation_In>", TestMii.Sent("MIIPostDumpingList"));
         }
 
         [Fact]
@@ -94,7 +89,7 @@ namespace FenreZa.Tests
             string oflag = "", messg = "";
             new MesWebService().PostCenterPickingTask(dt, ref oflag, ref messg);
             Assert.Equal("S|WMS已接收成本中心领料任务", oflag + "|" + messg);
-            Assert.Contains("<CostCenter>CC01</CostCenter>", Sent("MIIPostCostCenterPickingTask"));
+            Assert.Contains("<CostCenter>CC01</CostCenter>", TestMii.Sent("MIIPostCostCenterPickingTask"));
 
             TestDb.Exec("INSERT INTO DepotPicking (DepotPickingCode, LogGroup, PrintName, DepotPickState) VALUES ('DP-CC-1','PK','领料单','2')");
             string massg = "";

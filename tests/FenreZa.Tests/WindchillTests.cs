@@ -44,7 +44,7 @@ namespace FenreZa.Tests
             string oflog = "", massg = "";
             new MesWebService().getDrawing("WO-DR-1", "12345678901", ref oflog, ref massg);
             Assert.Equal("S", oflog);
-            Assert.Contains("<SAP_MATERIAL_NUMBER>123456789</SAP_MATERIAL_NUMBER>", TestMii.LastRequest("WindchillDrawing").Replace("&lt;", "<").Replace("&gt;", ">"));
+            Assert.Contains("<SAP_MATERIAL_NUMBER>123456789</SAP_MATERIAL_NUMBER>", TestMii.Sent("WindchillDrawing"));
             new MesWebService().getDrawing("WO-DR-1", "12345678901", ref oflog, ref massg);
             Assert.Equal("S", oflog);
             Assert.Equal("1|123456789-I|INSPECTION_DRAWING", TestDb.Value("SELECT CONVERT(varchar(5), COUNT(*)) + '|' + MAX(DrawingCode) + '|' + MAX(DrawingType) FROM WC_Drawing WHERE WOCode='WO-DR-1'"));
