@@ -203,10 +203,11 @@ namespace Stubs
         private string GetSysNo(string type, string company)
         {
             string day = DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+            string key = "cType=" + Quote(type) + " AND cCmpNo=" + Quote(company) + " AND cDay='" + day + "'";
             Query("CREATE TABLE IF NOT EXISTS EIPAS_SysNo (cType TEXT, cCmpNo TEXT, cDay TEXT, nNo INTEGER, PRIMARY KEY (cType, cCmpNo, cDay))");
-            Query("INSERT INTO EIPAS_SysNo SELECT " + Quote(type) + "," + Quote(company) + ",'" + day + "',0 WHERE NOT EXISTS (SELECT 1 FROM EIPAS_SysNo WHERE cType=" + Quote(type) + " AND cCmpNo=" + Quote(company) + " AND cDay='" + day + "')");
-            Query("UPDATE EIPAS_SysNo SET nNo = nNo + 1 WHERE cType=" + Quote(type) + " AND cCmpNo=" + Quote(company) + " AND cDay='" + day + "'");
-            long no = Convert.ToInt64(Query("SELECT nNo FROM EIPAS_SysNo WHERE cType=" + Quote(type) + " AND cCmpNo=" + Quote(company) + " AND cDay='" + day + "'").Rows[0][0]);
+            Query("INSERT INTO EIPAS_SysNo SELECT " + Quote(type) + "," + Quote(company) + ",'" + day + "',0 WHERE NOT EXISTS (SELECT 1 FROM EIPAS_SysNo WHERE " + key + ")");
+            Query("UPDATE EIPAS_SysNo SET nNo = nNo + 1 WHERE " + key);
+            long no = Convert.ToInt64(Query("SELECT nNo FROM EIPAS_SysNo WHERE " + key).Rows[0][0]);
             string prefix = type.Length > 2 ? type.Substring(0, 2) : type;
             return prefix.ToUpperInvariant() + day + no.ToString("0000", CultureInfo.InvariantCulture);
         }
