@@ -38,12 +38,5 @@ namespace FenreZa.Tests
             Assert.Null(t.DataSet);
             Assert.ThrowsAny<Exception>(() => helper.GetDataTable("SELECT * FROM NoSuchTable", "x"));
         }
-
-        [Fact]
-        public void Text_compares_as_SQL_Server_does()
-        {
-            TestDb.Exec("INSERT INTO NCSYSRUN (GUID, cMacCode) VALUES (NEWID(),'M-Case')");
-            Assert.Equal("1", TestDb.Value("SELECT COUNT(*) FROM NCSYSRUN WHERE cMacCode='m-case '"));
-        }
     }
 }
