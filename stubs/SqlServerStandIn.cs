@@ -597,7 +597,7 @@ namespace Stubs
         public override object Invoke(object[] args) { return Guid.NewGuid().ToString().ToUpperInvariant(); }
     }
 
-    /// <summary>DATEDIFF(DD|D|DAY, start, end): day boundaries crossed.</summary>
+    /// <summary>DATEDIFF(DD|D|DAY, start, end): day boundaries crossed; DATEDIFF(QQ|Q|QUARTER, ...): quarter boundaries.</summary>
     [SqliteFunction(Name = "DATEDIFF", Arguments = 3, FuncType = FunctionType.Scalar)]
     public class DateDiffFunction : SqliteFunction
     {
@@ -605,6 +605,8 @@ namespace Stubs
         {
             DateTime? a = TSql.Date(args[1]), b = TSql.Date(args[2]);
             if (a == null || b == null) return null;
+            if (Regex.IsMatch(args[0].ToString(), "^(QQ|Q|QUARTER)$", RegexOptions.IgnoreCase))
+                return (long)(b.Value.Year * 4 + (b.Value.Month - 1) / 3 - a.Value.Year * 4 - (a.Value.Month - 1) / 3);
             return (long)(b.Value.Date - a.Value.Date).TotalDays;
         }
     }

@@ -40,7 +40,7 @@ namespace FenreZa.Tests
             string status = "", message = "", resolution = "";
             new MesWebService().GetBoms("SN-2", "", "1", ref message, ref status, ref resolution);
             Assert.Equal("1|S", status + "|" + message);
-            Assert.Equal("P-ID-2-C1——S1;P-ID-2-C1——S2;P-ID-2-C2——S3", resolution);
+            Assert.Equal("P-ID-2——S1;P-ID-2-C1——S2;P-ID-2-C2——S3", resolution);
 
             new MesWebService().GetBoms("SN-X", "", "1", ref message, ref status, ref resolution);
             Assert.Equal("-2|F", status + "|" + message);

@@ -101,6 +101,12 @@ namespace FenreZa.Tests
             new MesWebService().GetMoOrder(Head("MO-M-1"), Routes("MO-M-1"), Boms("MO-M-1"), ref oflag, ref messg);
             Assert.Equal("E", oflag);
             Assert.Equal("0|1", TestDb.Value("SELECT CONVERT(varchar(5), (SELECT COUNT(*) FROM MO_HEAD WHERE MoCode='MO-M-1')) + '|' + CONVERT(varchar(5), (SELECT COUNT(*) FROM MO_SyncError WHERE MoCode='MO-M-1'))"));
+
+            Seed("MO-M-2");
+            BOMClass[] boms = Boms("MO-M-2");
+            boms[1].MATNR = "LS-9999";
+            new MesWebService().GetMoOrder(Head("MO-M-2"), Routes("MO-M-2"), boms, ref oflag, ref messg);
+            Assert.Equal("E|1、BOM中物料号：LS-9999,不存在在物料主数据中！", oflag + "|" + messg);
         }
 
         [Fact]
@@ -117,6 +123,22 @@ namespace FenreZa.Tests
             Assert.Equal("10", TestDb.Value("SELECT CONVERT(INT, InvQty) FROM MO_BOM WHERE MoCode='MO-B-1' AND MoResSeq='0001'"));
             Assert.Equal("S", TestDb.Value("SELECT cFlag FROM PickUpDemand WHERE ProOrder='MO-B-1'"));
             Assert.Contains("&lt;ProOrder&gt;MO-B-1&lt;/ProOrder&gt;", TestMii.LastRequest("MIIPickUpDemand"));
+        }
+
+        [Fact]
+        public void GetMorderBom_moving_a_by_product_of_a_released_operation_opens_a_return_inspection()
+        {
+            Seed("MO-B-2");
+            TestDb.Exec("INSERT INTO MO_BOM (GUID, MoCode, MoCodeOpSeq, OpSeq, MoResCode, MoResSeq, cInvCodes, InvQty, InvWERKS, InvWhCode, MobileType) VALUES (NEWID(),'MO-B-2','MOMO-B-20020','0020','RMO-B-2','0004','MO-B-2-C1',3,'9004','2001','531')",
+                "INSERT INTO MO_WorkOrder (GUID, WOCode, MoCode, OpSeq, cType, cState, cWcCode, cCmpCode) VALUES (NEWID(),'MOMO-B-20020','MO-B-2','0020','BJ','3','W-BJ02','EIPAS')",
+                "INSERT INTO BD_Person (PersonCode, PersonName, PerJobs, cCmpCode) VALUES ('P-B-2','检验员','JYY','EIPAS')",
+                "INSERT INTO BD_WorkCenter_CheckPerson (GUID, MESWcCode, cType, PersonCode, cCmpCode) VALUES (NEWID(),'W-BJ02','BJ','P-B-2','EIPAS')");
+            var line = new BOMClass { AUFNR = "MO-B-2", VORNR = "0020", RSNUM = "RMO-B-2", RSPOS = "0004", MATNR = "MO-B-2-C1", BDMNG = "3.5", ENMNG = "0", WERKS = "9004", LGORT = "2003", BWART = "531" };
+            string oflag = "", messg = "";
+            new MesWebService().GetMorderBom(new[] { line }, ref oflag, ref messg);
+            Assert.Equal("S", oflag);
+            Assert.Equal("3.5|2003", TestDb.Value("SELECT InvQty + '|' + InvWhCode FROM MO_BOM WHERE MoCode='MO-B-2'"));
+            Assert.Equal("P-B-2|MO-B-2-C1|3.5", TestDb.Value("SELECT ci.SpecialPsn + '|' + cid.cInvCodes + '|' + CONVERT(varchar(10), cid.Qty) FROM Cancelling_Inspection ci INNER JOIN Cancelling_Inspection_Detail cid ON cid.cInspecCode = ci.cInspecCode WHERE ci.MoCode='MO-B-2'"));
         }
 
         [Fact]

@@ -143,11 +143,13 @@ namespace FenreZa.Tests
         }
 
         [Fact]
-        public void SendOrderOnTimeDeliveryRate_returns_the_view()
+        public void SendOrderOnTimeDeliveryRate_counts_the_orders_of_this_quarter()
         {
             TestDb.Exec(
-                "INSERT INTO MO_HEAD (MoCode, [Type], DispatcherUser, EndDate) VALUES ('MO-R-1','JJ','R01','2031-07-01 18:00:00')",
-                "INSERT INTO MO_WorkOrder (WOCode, MoCode, cType, dETime) VALUES ('WO-R-1','MO-R-1','JJ','2031-07-01 10:00:00')");
+                "INSERT INTO MO_HEAD (MoCode, [Type], DispatcherUser, EndDate) VALUES ('MO-R-1','JJ','R01',GETDATE())",
+                "INSERT INTO MO_WorkOrder (WOCode, MoCode, cType, dETime) VALUES ('WO-R-1','MO-R-1','JJ',DATEADD(DD, -1, GETDATE()))",
+                "INSERT INTO MO_HEAD (MoCode, [Type], DispatcherUser, EndDate) VALUES ('MO-R-2','JJ','R01',DATEADD(DD, -400, GETDATE()))",
+                "INSERT INTO MO_WorkOrder (WOCode, MoCode, cType, dETime) VALUES ('WO-R-2','MO-R-2','JJ',DATEADD(DD, -401, GETDATE()))");
             string oflog = "", massg = "", send = "";
             new MesWebService().SendOrderOnTimeDeliveryRate(ref oflog, ref massg, ref send);
             Assert.Equal("S", oflog);

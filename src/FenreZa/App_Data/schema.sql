@@ -530,7 +530,8 @@ CREATE TABLE BD_WorkCenter_CheckPerson (
     MESWcCode nvarchar(20) NULL,
     cType nvarchar(20) NULL,
     PersonCode nvarchar(50) NULL,
-    Special nvarchar(20) NULL
+    Special nvarchar(20) NULL,
+    cCmpCode nvarchar(20) NULL
 )
 GO
 
@@ -1094,7 +1095,7 @@ SELECT mh.DispatcherUser, COUNT(*) AS OrderQty,
     CAST(SUM(CASE WHEN mh.EndDate >= mw.dETime THEN 1 ELSE 0 END) AS DECIMAL(18,2)) / COUNT(*) AS OnTimeRate
 FROM MO_HEAD AS mh
 INNER JOIN (SELECT MoCode, MAX(dETime) AS dETime FROM MO_WorkOrder WHERE cType = 'JJ' GROUP BY MoCode) AS mw ON mw.MoCode = mh.MoCode
-WHERE mh.[Type] = 'JJ'
+WHERE mh.[Type] = 'JJ' AND DATEDIFF(QQ, mh.EndDate, GETDATE()) = 0
 GROUP BY mh.DispatcherUser
 GO
 

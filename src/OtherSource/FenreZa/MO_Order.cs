@@ -1160,6 +1160,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                     {
                                         OFLAG = "E";
                                         MESSG = "BOM中物料号：" + MATNRCode + ",不存在在物料主数据中！";
+                                        s = s + (++fiveth) + "、" + MESSG;
                                         string sAPFun = "SysMoOrder";
                                         LogHelper.WriteLog(sAPFun, "BOM物料号：" + MATNRCode + ",不存在在物料主数据中！");
 

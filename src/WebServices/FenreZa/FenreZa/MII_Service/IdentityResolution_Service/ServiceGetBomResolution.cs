@@ -121,7 +121,7 @@ a.cInvName, a.cSealNo, a.InvCode, a.InvName, a.BomcSealNo,
 	 )
    SELECT TOP 1  
    v.cInvName, v.cSealNo,v.cInvCode AS InvCode, v.cInvName AS  InvName,v.cSealNo as BomcSealNo  ,
-      ''+v.InvCode+'——'+v.cSealNo text
+      ''+v.cInvCode+'——'+v.cSealNo text
     FROM v_SealNo_Trace v WITH (NOLOCK) WHERE 1=1
     AND  cInvCode=" + EIPAS.eCommonLibrary.SqlHelper.SqlQ(cInvCode) + @"  AND cSealNo=" + EIPAS.eCommonLibrary.SqlHelper.SqlQ(cSealNo) + @"
     UNION ALL
