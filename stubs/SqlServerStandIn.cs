@@ -383,11 +383,11 @@ namespace Stubs
         }
 
         /// <summary>A schema batch: text columns compare as SQL Server does, decimal columns divide as decimals;
-        /// views are rewritten like queries.</summary>
+        /// views are rewritten like queries (a CAST AS DECIMAL keeps its scale).</summary>
         public static string TranslateDdl(string batch)
         {
             string sql = Regex.Replace(batch, @"\b(n?varchar|n?char)\s*\(\s*(\d+|max)\s*\)", "$0 COLLATE NOCASE", RegexOptions.IgnoreCase);
-            sql = Regex.Replace(sql, @"\bdecimal\s*\(\s*\d+\s*,\s*\d+\s*\)", "REAL", RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"(?<!\bAS\s+)\bdecimal\s*\(\s*\d+\s*,\s*\d+\s*\)", "REAL", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bint\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)\s+NOT\s+NULL\s+PRIMARY\s+KEY", "INTEGER PRIMARY KEY AUTOINCREMENT", RegexOptions.IgnoreCase);
             return Rewrite(sql);
         }

@@ -153,7 +153,7 @@ namespace FenreZa.Tests
             string oflog = "", massg = "", send = "";
             new MesWebService().SendOrderOnTimeDeliveryRate(ref oflog, ref massg, ref send);
             Assert.Equal("S", oflog);
-            Assert.Contains("<DispatcherUser>R01</DispatcherUser><OrderQty>1</OrderQty><OnTimeQty>1</OnTimeQty>", Flat(send));
+            Assert.Contains("<DispatcherUser>R01</DispatcherUser><OrderQty>1</OrderQty><OnTimeQty>1</OnTimeQty><OnTimeRate>1.00</OnTimeRate>", Flat(send));
         }
 
         private static string Flat(string xml)

@@ -1092,7 +1092,7 @@ GO
 CREATE VIEW V_OrderOnTimeDeliveryRate AS
 SELECT mh.DispatcherUser, COUNT(*) AS OrderQty,
     SUM(CASE WHEN mh.EndDate >= mw.dETime THEN 1 ELSE 0 END) AS OnTimeQty,
-    CAST(SUM(CASE WHEN mh.EndDate >= mw.dETime THEN 1 ELSE 0 END) AS DECIMAL(18,2)) / COUNT(*) AS OnTimeRate
+    CAST(CAST(SUM(CASE WHEN mh.EndDate >= mw.dETime THEN 1 ELSE 0 END) AS DECIMAL(18,2)) / COUNT(*) AS DECIMAL(18,2)) AS OnTimeRate
 FROM MO_HEAD AS mh
 INNER JOIN (SELECT MoCode, MAX(dETime) AS dETime FROM MO_WorkOrder WHERE cType = 'JJ' GROUP BY MoCode) AS mw ON mw.MoCode = mh.MoCode
 WHERE mh.[Type] = 'JJ' AND DATEDIFF(QQ, mh.EndDate, GETDATE()) = 0
