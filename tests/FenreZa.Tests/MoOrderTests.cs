@@ -15,7 +15,7 @@ namespace FenreZa.Tests
                 "IF NOT EXISTS (SELECT 1 FROM SAP_WorkCenter WHERE SAPWcCode='JJ01') INSERT INTO SAP_WorkCenter (SAPWcCode, SAPWERK, BusinessCode, DispatcherUser) VALUES ('JJ01','9004','JJ','M01')",
                 "IF NOT EXISTS (SELECT 1 FROM BD_WorkCenter WHERE SAPWcCode='JJ01') INSERT INTO BD_WorkCenter (SAPWcCode, SAPMachineCode, MESWcCode) VALUES ('JJ01','MT01','W01')",
                 "INSERT INTO Material_Maindata (GUID, MaterialCode, Plant, MaterialName, Unit, NetWeight, LogGroup, PurchasGroup, PLMCode) VALUES (NEWID(),'" + order + "-P','9004','底座','EA',12.5,'L1','11','A')",
-                "INSERT INTO Material_Maindata (GUID, MaterialCode, Plant, MaterialName, Unit, NetWeight, LogGroup, PurchasGroup, PLMCode) VALUES (NEWID(),'" + order + "-C1','9004','螺栓','EA',0.1,'L1','12','A')",
+                "INSERT INTO Material_Maindata (GUID, MaterialCode, Plant, MaterialName, Unit, NetWeight, LogGroup, PurchasGroup, PLMCode) VALUES (NEWID(),'" + order + "-C1','9004','螺栓&螺母','EA',0.1,'L1','12','A')",
                 "INSERT INTO Material_Maindata (GUID, MaterialCode, Plant, MaterialName, Unit, NetWeight, LogGroup, PurchasGroup, PLMCode) VALUES (NEWID(),'" + order + "-C2','9004','钢板','KG',1,'L2','11','A')");
         }
 
@@ -89,9 +89,11 @@ namespace FenreZa.Tests
             Assert.Equal("E", oflag);
             Assert.Contains("MT99", TestDb.Value("SELECT ErrowText FROM MO_SyncError WHERE MoCode='MO-W-1' AND OpSeq='0010'"));
 
-            TestDb.Exec("INSERT INTO MO_WorkOrder (GUID, WOCode, MoCode, OpSeq, cState, cCmpCode) VALUES (NEWID(),'WO-W-1','MO-W-1','0010','6','EIPAS')");
+            TestDb.Exec("INSERT INTO MO_WorkOrder (GUID, WOCode, MoCode, OpSeq, cState, cCmpCode) VALUES (NEWID(),'WO-W-1','MO-W-1','0010','6','EIPAS')",
+                "INSERT INTO T_OrderAbnormity (GUID, MoCode) VALUES ('AB-W-1','MO-W-1')", "INSERT INTO T_OrderAbnormity (GUID, MoCode) VALUES ('AB-W-2','MO-W-2')");
             new MesWebService().GetMoOrder(Head("MO-W-1"), routes, Boms("MO-W-1"), ref oflag, ref messg);
             Assert.Equal("S", oflag);
+            Assert.Equal("AB-W-1", TestDb.Value("SELECT GROUP_CONCAT(GUID, '|') FROM T_OrderAbnormity WHERE EndDate IS NOT NULL"));
         }
 
         [Fact]
@@ -122,7 +124,7 @@ namespace FenreZa.Tests
             Assert.Equal("S", oflag);
             Assert.Equal("10", TestDb.Value("SELECT CONVERT(INT, InvQty) FROM MO_BOM WHERE MoCode='MO-B-1' AND MoResSeq='0001'"));
             Assert.Equal("S", TestDb.Value("SELECT cFlag FROM PickUpDemand WHERE ProOrder='MO-B-1'"));
-            Assert.Contains("&lt;ProOrder&gt;MO-B-1&lt;/ProOrder&gt;", TestMii.LastRequest("MIIPickUpDemand"));
+            Assert.Contains("&lt;MaterialName&gt;螺栓&amp;amp;螺母&lt;/MaterialName&gt;   &lt;ProOrder&gt;MO-B-1&lt;/ProOrder&gt;", TestMii.LastRequest("MIIPickUpDemand"));
         }
 
         [Fact]

@@ -105,11 +105,11 @@ namespace FenreZa.Tests
         public void PostDeliveryOrder_and_PostExcessOrder_send_the_orders()
         {
             DataTable delivery = TestDb.Input("dt", "OrderNo,ItemNo,CostCenter,InteralOrderNo,Location,Plant,MaterialCode,MovementType,MovementReason,Unit,Quantity",
-                "CC001,1,CC01,,2001,9004,MAT-DO-1,201,,EA,1", "CC001,2,CC01,,2001,9004,MAT-DO-2,201,,EA,2");
+                "CC001,1,CC01,,2001,9004,MAT-DO-1,201,,EA,1", "CC001,2,CC01,IO&2,2001,9004,MAT-DO-2,201,,EA,2");
             string oflag = "", messg = "";
             new MesWebService().PostDeliveryOrder(delivery, ref oflag, ref messg);
             Assert.Equal("S|EWMS已接收成本中心领料单", oflag + "|" + messg);
-            Assert.Contains("MAT-DO-2", TestMii.Sent("MIIPostDeliveryOrder"));
+            Assert.Contains("<InteralOrderNo>IO&amp;amp;2</InteralOrderNo>", TestMii.Sent("MIIPostDeliveryOrder"));
 
             DataTable excess = TestDb.Input("dt", "OrderNo,ItemNo,MovementType,MovementReason,ProductionOrderNo,SalesOrderNo,SalesItemNo,Location,Plant,MaterialCode,Unit,Quantity",
                 "EX001,1,261,,1000144,,,2001,9004,MAT-EX-1,EA,1", "EX001,2,262,,1000144,,,2001,9004,MAT-EX-2,EA,1");
@@ -158,11 +158,11 @@ namespace FenreZa.Tests
         public void PickUpDemand_sends_the_demand_to_SRM()
         {
             DataTable dt = TestDb.Input("dt", "Material,MaterialName,ProOrder,cForNo,cForNoLine,cDemStatus,cDemPlant,cDemLocation,cDemQty,cDemTime",
-                "MAT-PU-1,护罩,1000146,R7,1,1,9004,2001,2,2026-12-20", "MAT-PU-2,护板,1000146,R7,2,1,9004,2001,1,2026-12-20");
+                "MAT-PU-1,护罩,1000146,R7,1,1,9004,2001,2,2026-12-20", "MAT-PU-2,护板<左>&垫片,1000146,R7,2,1,9004,2001,1,2026-12-20");
             string oflag = "", messg = "";
             new MesWebService().PickUpDemand(dt, ref oflag, ref messg);
             Assert.Equal("S|SRM已接收提货需求", oflag + "|" + messg);
-            Assert.Contains("<Material>MAT-PU-2</Material>", TestMii.Sent("MIIPickUpDemand"));
+            Assert.Contains("<Material>MAT-PU-2</Material>   <MaterialName>护板&amp;lt;左&amp;gt;&amp;amp;垫片</MaterialName>", TestMii.Sent("MIIPickUpDemand"));
         }
     }
 }

@@ -37,14 +37,15 @@ namespace FenreZa.Tests
         public void PostOtherTransferOrder_and_PostDumpingList_send_the_transfers()
         {
             DataTable dt = TestDb.Input("dt", "OrderNo,ItemNo,MovementType,MovementReason,SalesOrderNo,SalesItemNo,SrcLocation,SrcPlant,DstLocation,DstPlant,MaterialCode,Unit,Quantity,Batch,Barcode",
-                "ZC001,1,311,,,,2001,9004,3001,9004,MAT-ZC-1,EA,2,,BC-1", "ZC001,2,311,,,,2001,9004,3001,9004,MAT-ZC-2,EA,1,,BC-2");
+                "ZC001,1,311,,,,2001,9004,3001,9004,MAT-ZC-1,EA,2,,BC-1", "ZC001,2,311,,,,2001,9004,3001,9004,MAT-ZC-2,EA,1,B<2>,BC&2");
             string oflag = "", messg = "";
             new MesWebService().PostOtherTransferOrder(dt, ref oflag, ref messg);
             Assert.Equal("S|EWMS已接收转储单", oflag + "|" + messg);
-            Assert.Contains("MAT-ZC-2", TestMii.Sent("MIIPostOtherTransferOrder"));
+            Assert.Contains("<Batch>B&amp;lt;2&amp;gt;</Batch>      <Barcode>BC&amp;amp;2</Barcode>", TestMii.Sent("MIIPostOtherTransferOrder"));
             new MesWebService().PostDumpingList(dt, ref oflag, ref messg);
             Assert.Equal("S|WMS已接收转储单", oflag + "|" + messg);
             Assert.Contains("<InventoryLocation_In>3001</InventoryLocation_In>", TestMii.Sent("MIIPostDumpingList"));
+            Assert.Contains("<MaterialCode>MAT-ZC-2</MaterialCode>", TestMii.Sent("MIIPostDumpingList"));
         }
 
         [Fact]
@@ -55,7 +56,7 @@ namespace FenreZa.Tests
             new MesWebService().ReceiveStockTransferInfo(new[] {
                 new StockTransferClass { DumpNo = "ZC-ST-1", DumpItem = "1", MaterialCode = "MAT-ST-1", GUID = "G-ST-1", Quantity = "2" },
                 new StockTransferClass { DumpNo = "ZC-ST-1", DumpItem = "9", MaterialCode = "MAT-ST-9", GUID = "G-ST-9", Quantity = "1" } }, ref oflag, ref messg);
-            Assert.Equal("S", oflag);
+            Assert.Equal("E|未找到转储单【ZC-ST-1】，行项目【9】，物料【MAT-ST-9】的数据。", oflag + "|" + messg);
             Assert.Equal("3|G-ST-1", TestDb.Value("SELECT CONVERT(varchar(5), CONVERT(INT, Quantity)) + '|' + (SELECT OnlyLogo FROM StockTransfer_Inputdetil WHERE TransferCode='ZC-ST-1') FROM StockTransfer_Detail WHERE TransferCode='ZC-ST-1'"));
 
             messg = "";

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using System.Configuration;
+using System.Security;
 
 namespace FenreZa.Delivery
 {
@@ -27,17 +28,17 @@ namespace FenreZa.Delivery
                 foreach (DataRow dr in dtSend.Rows)
                 {
                     sb.Append("<DeliveryOrder> ");
-                    sb.Append("      <OrderNo>" + dr["OrderNo"].ToString() + "</OrderNo>");
-                    sb.Append("      <ItemNo>" + dr["ItemNo"].ToString() + "</ItemNo>");
-                    sb.Append("      <CostCenter>" + dr["CostCenter"].ToString() + "</CostCenter>");
-                    sb.Append("      <InteralOrderNo>" + dr["InteralOrderNo"].ToString() + "</InteralOrderNo>");
-                    sb.Append("      <Location>" + dr["Location"].ToString() + "</Location>");
-                    sb.Append("      <Plant>" + dr["Plant"].ToString() + "</Plant>");
-                    sb.Append("      <MaterialCode>" + dr["MaterialCode"].ToString() + "</MaterialCode>");
-                    sb.Append("      <MovementType>" + dr["MovementType"].ToString() + "</MovementType>");
-                    sb.Append("      <MovementReason>" + dr["MovementReason"].ToString() + "</MovementReason>");
-                    sb.Append("      <Unit>" + dr["Unit"].ToString() + "</Unit>");
-                    sb.Append("      <Quantity>" + dr["Quantity"].ToString() + "</Quantity>");
+                    sb.Append("      <OrderNo>" + SecurityElement.Escape(dr["OrderNo"].ToString()) + "</OrderNo>");
+                    sb.Append("      <ItemNo>" + SecurityElement.Escape(dr["ItemNo"].ToString()) + "</ItemNo>");
+                    sb.Append("      <CostCenter>" + SecurityElement.Escape(dr["CostCenter"].ToString()) + "</CostCenter>");
+                    sb.Append("      <InteralOrderNo>" + SecurityElement.Escape(dr["InteralOrderNo"].ToString()) + "</InteralOrderNo>");
+                    sb.Append("      <Location>" + SecurityElement.Escape(dr["Location"].ToString()) + "</Location>");
+                    sb.Append("      <Plant>" + SecurityElement.Escape(dr["Plant"].ToString()) + "</Plant>");
+                    sb.Append("      <MaterialCode>" + SecurityElement.Escape(dr["MaterialCode"].ToString()) + "</MaterialCode>");
+                    sb.Append("      <MovementType>" + SecurityElement.Escape(dr["MovementType"].ToString()) + "</MovementType>");
+                    sb.Append("      <MovementReason>" + SecurityElement.Escape(dr["MovementReason"].ToString()) + "</MovementReason>");
+                    sb.Append("      <Unit>" + SecurityElement.Escape(dr["Unit"].ToString()) + "</Unit>");
+                    sb.Append("      <Quantity>" + SecurityElement.Escape(dr["Quantity"].ToString()) + "</Quantity>");
                     sb.Append("</DeliveryOrder>");
                 }
                 sb.Append("           </DeliveryOrderList>\r\n                                </GetDeliveryOrder>");
@@ -45,6 +46,7 @@ namespace FenreZa.Delivery
                 inputPostDeliveryOrder.inputXML = sb.ToString();
                 MIIPostDeliveryOrder.XacuteWSSoapClient wsMIIPostDeliveryOrderClient = new MIIPostDeliveryOrder.XacuteWSSoapClient();
                 MIIPostDeliveryOrder.Rowset resultPostDeliveryOrder = wsMIIPostDeliveryOrderClient.Xacute(loginname, loginpwd, inputPostDeliveryOrder);
+                wsMIIPostDeliveryOrderClient.Close();
                 int iCount_PostDeliveryOrder = resultPostDeliveryOrder.Row.Count();
                 if (iCount_PostDeliveryOrder > 0)
                 {

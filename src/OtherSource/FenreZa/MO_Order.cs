@@ -70,7 +70,7 @@ namespace FenreZa
                         }
                     }
                     //SAP注销订单，同时删除同步异常表
-                    str7 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
+                    str7 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + strAUFNR + "' AND EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
                     list.Add(str7);
                     str7 = "DELETE FROM MO_SyncError WHERE MoCode='" + strAUFNR + "'";
                     list.Add(str7);
@@ -188,9 +188,9 @@ namespace FenreZa
                     string sAPFun = "SysMoOrder";
                     LogHelper.WriteLog(sAPFun, "物料号：" + MATNR + ",工厂：" + DWERK + ",不存在在物料主数据中！");
 
-                    str6 = "DELETE FROM MO_SyncError WHERE MoCode='" + strAUFNR + "'";
+                    str6 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + strAUFNR + "' AND EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
                     listExceptionError.Add(str6);
-                    str6 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
+                    str6 = "DELETE FROM MO_SyncError WHERE MoCode='" + strAUFNR + "'";
                     listExceptionError.Add(str6);
                     #region 同步异常信息
                     str3 = "INSERT INTO MO_SyncError(GUID,[type],Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode,BusinessType)" +
@@ -398,7 +398,7 @@ namespace FenreZa
                                         LogHelper.WriteLog(sAPFunxxx, "MoCode:" + strAUFNR + "OPSeq:" + VORNRCode + "DelLogo:" + DelLogoCode);
                                     }
 
-                                    str6 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
+                                    str6 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + strAUFNR + "' AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
                                     list.Add(str6);
                                     str6 = "DELETE FROM MO_SyncError WHERE MoCode='" + strAUFNR + "' AND OpSeq='" + VORNRCode + "'";
                                     list.Add(str6);
@@ -1230,7 +1230,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                 if (listExceptionError.Count > 0)//存在异常时记录同步异常并返回
                 {
                     //先删除同步异常记录
-                    str3 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
+                    str3 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + strAUFNR + "' AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
                     str5 = sqlHelper.ExecuteSql(str3);
                     str3 = "DELETE FROM MO_SyncError WHERE MoCode='" + strAUFNR + "'";
                     str5 = sqlHelper.ExecuteSql(str3);
@@ -1253,7 +1253,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                 else//如果没有异常那么清空同步异常记录
                 {
                     //先删除同步异常记录
-                    str3 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
+                    str3 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + strAUFNR + "' AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
                     list.Add(str3);
                     str3 = "DELETE FROM MO_SyncError WHERE MoCode='" + strAUFNR + "'";
                     list.Add(str3);

@@ -5,6 +5,7 @@ using System.Text;
 using FenreZa.MIIPickUpDemand;
 using System.Configuration;
 using System.Linq;
+using System.Security;
 using EIPAS.eCommonLibrary;
 using EIPAS.eDataAccess.MSSql;
 namespace FenreZa.PickUpDemand
@@ -16,9 +17,10 @@ namespace FenreZa.PickUpDemand
         public string loginpwd = ConfigurationManager.AppSettings["Loginpwd"];
         public void GivePickUpDemandToSRM(DataTable dtSend, ref string OFLAG, ref string MESSG)
         {
-            string strProOrder = dtSend.Rows[0]["ProOrder"].ToString();
+            string strProOrder = "";
             try
             {
+                strProOrder = dtSend.Rows[0]["ProOrder"].ToString();
 
                 StringBuilder stbSend = new StringBuilder();
                 stbSend.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
@@ -27,16 +29,16 @@ namespace FenreZa.PickUpDemand
                 foreach (DataRow dr in dtSend.Rows)
                 {
                     stbSend.Append("<GetPickUpDemandCls>");
-                    stbSend.Append("   <Material>" + dr["Material"].ToString() + "</Material>");
-                    stbSend.Append("   <MaterialName>" + dr["MaterialName"].ToString() + "</MaterialName>");
-                    stbSend.Append("   <ProOrder>" + dr["ProOrder"].ToString() + "</ProOrder>");
-                    stbSend.Append("   <cForNo>" + dr["cForNo"].ToString() + "</cForNo>");
-                    stbSend.Append("   <cForNoLine>" + dr["cForNoLine"].ToString() + "</cForNoLine>");
-                    stbSend.Append("   <cDemStatus>" + dr["cDemStatus"].ToString() + "</cDemStatus>");
-                    stbSend.Append("   <cDemPlant>" + dr["cDemPlant"].ToString() + "</cDemPlant>");
-                    stbSend.Append("   <cDemLocation>" + dr["cDemLocation"].ToString() + "</cDemLocation>");
-                    stbSend.Append("   <cDemQty>" + dr["cDemQty"].ToString() + "</cDemQty>");
-                    stbSend.Append("   <cDemTime>" + dr["cDemTime"].ToString() + "</cDemTime>");
+                    stbSend.Append("   <Material>" + SecurityElement.Escape(dr["Material"].ToString()) + "</Material>");
+                    stbSend.Append("   <MaterialName>" + SecurityElement.Escape(dr["MaterialName"].ToString()) + "</MaterialName>");
+                    stbSend.Append("   <ProOrder>" + SecurityElement.Escape(dr["ProOrder"].ToString()) + "</ProOrder>");
+                    stbSend.Append("   <cForNo>" + SecurityElement.Escape(dr["cForNo"].ToString()) + "</cForNo>");
+                    stbSend.Append("   <cForNoLine>" + SecurityElement.Escape(dr["cForNoLine"].ToString()) + "</cForNoLine>");
+                    stbSend.Append("   <cDemStatus>" + SecurityElement.Escape(dr["cDemStatus"].ToString()) + "</cDemStatus>");
+                    stbSend.Append("   <cDemPlant>" + SecurityElement.Escape(dr["cDemPlant"].ToString()) + "</cDemPlant>");
+                    stbSend.Append("   <cDemLocation>" + SecurityElement.Escape(dr["cDemLocation"].ToString()) + "</cDemLocation>");
+                    stbSend.Append("   <cDemQty>" + SecurityElement.Escape(dr["cDemQty"].ToString()) + "</cDemQty>");
+                    stbSend.Append("   <cDemTime>" + SecurityElement.Escape(dr["cDemTime"].ToString()) + "</cDemTime>");
                     stbSend.Append("</GetPickUpDemandCls>");
                 }
                 stbSend.Append(@"    </_GetPickUpDemandCls>
@@ -49,6 +51,7 @@ namespace FenreZa.PickUpDemand
                 XacuteWSSoapClient XacuteWSAccount = new XacuteWSSoapClient();
                 //获取XacuteWS返回值
                 Rowset Rowsets = XacuteWSAccount.Xacute(loginname, loginpwd, MIIPickUpDemand);
+                XacuteWSAccount.Close();
                 int intRowCount = Rowsets.Row.Count();
                 //处理MII返回值，并记录返回值
                 if (intRowCount > 0)
@@ -58,7 +61,7 @@ namespace FenreZa.PickUpDemand
                     //写入日志
                     for (int i = 0; i < intRowCount; i++)
                     {
-                        LogHelper.WriteLog("205 推送提货需求", strProOrder + "-" + OFLAG + "-" + MESSG);
+                        LogHelper.WriteLog("205 推送提货需求", strProOrder + "-" + Rowsets.Row[i].OFLAG + "-" + Rowsets.Row[i].MESSG);
                        
                     }
                 }

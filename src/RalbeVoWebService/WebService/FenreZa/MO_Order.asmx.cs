@@ -45,7 +45,7 @@ WHERE mwo.MoCode='" + MoCode + "' AND mwo.cState NOT IN ('6','5','7') AND NOT EX
                         Sql = "UPDATE MO_WorkOrder SET cState = '7' WHERE MoCode='" + MoCode + "' AND cState NOT IN ('6','5','7') ";
                         sqlList.Add(Sql);
                     }
-                    Sql = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + MoCode + "')";
+                    Sql = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + MoCode + "' AND EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + MoCode + "')";
                     sqlList.Add(Sql);
                     Sql = "DELETE FROM MO_SyncError WHERE MoCode='" + MoCode + "'";
                     sqlList.Add(Sql);
@@ -310,7 +310,7 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                                         sqlList.Add(Sql);
                                     }
 
-                                    Sql = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + MoCode + "')";
+                                    Sql = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + MoCode + "' AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + MoCode + "')";
                                     sqlList.Add(Sql);
                                     Sql = "DELETE FROM MO_SyncError WHERE MoCode='" + MoCode + "' AND OpSeq='" + VORNR + "'";
                                     sqlList.Add(Sql);
@@ -1037,7 +1037,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                 }
 
                 #endregion
-                Sql = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + MoCode + "')";
+                Sql = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + MoCode + "' AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + MoCode + "')";
                 sqlList.Add(Sql);
                 Sql = "DELETE FROM MO_SyncError WHERE MoCode='" + MoCode + "'";
                 sqlList.Add(Sql);

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Security;
 using System.Text;
 using FenreZa.MIIPickUpDemand;
 
@@ -29,9 +30,10 @@ namespace FenreZa
         /// <param name="MESSG_PD"></param>
         private void GivePickUpDemandToSRM(DataTable dtSend, ref string OFLAG_PD,ref string MESSG_PD)
         {
-            string MoCode = dtSend.Rows[0]["ProOrder"].ToString();
+            string MoCode = "";
             try
             {
+                MoCode = dtSend.Rows[0]["ProOrder"].ToString();
                 StringBuilder inputstr = new StringBuilder();
                 inputstr.Append(@"<?xml version=""1.0"" encoding=""utf-8""?>");
                 inputstr.Append(@"<PickUpDemand>  
@@ -40,16 +42,16 @@ namespace FenreZa
                 foreach (DataRow row in dtSend.Rows)
                 {
                     inputstr.Append("<GetPickUpDemandCls>");
-                    inputstr.Append("   <Material>" + row["Material"].ToString() + "</Material>");
-                    inputstr.Append("   <MaterialName>" + row["MaterialName"].ToString() + "</MaterialName>");
-                    inputstr.Append("   <ProOrder>" + row["ProOrder"].ToString() + "</ProOrder>");
-                    inputstr.Append("   <cForNo>" + row["cForNo"].ToString() + "</cForNo>");
-                    inputstr.Append("   <cForNoLine>" + row["cForNoLine"].ToString() + "</cForNoLine>");
-                    inputstr.Append("   <cDemStatus>" + row["cDemStatus"].ToString() + "</cDemStatus>");
-                    inputstr.Append("   <cDemPlant>" + row["cDemPlant"].ToString() + "</cDemPlant>");
-                    inputstr.Append("   <cDemLocation>" + row["cDemLocation"].ToString() + "</cDemLocation>");
-                    inputstr.Append("   <cDemQty>" + row["cDemQty"].ToString() + "</cDemQty>");
-                    inputstr.Append("   <cDemTime>" + row["cDemTime"].ToString() + "</cDemTime>");
+                    inputstr.Append("   <Material>" + SecurityElement.Escape(row["Material"].ToString()) + "</Material>");
+                    inputstr.Append("   <MaterialName>" + SecurityElement.Escape(row["MaterialName"].ToString()) + "</MaterialName>");
+                    inputstr.Append("   <ProOrder>" + SecurityElement.Escape(row["ProOrder"].ToString()) + "</ProOrder>");
+                    inputstr.Append("   <cForNo>" + SecurityElement.Escape(row["cForNo"].ToString()) + "</cForNo>");
+                    inputstr.Append("   <cForNoLine>" + SecurityElement.Escape(row["cForNoLine"].ToString()) + "</cForNoLine>");
+                    inputstr.Append("   <cDemStatus>" + SecurityElement.Escape(row["cDemStatus"].ToString()) + "</cDemStatus>");
+                    inputstr.Append("   <cDemPlant>" + SecurityElement.Escape(row["cDemPlant"].ToString()) + "</cDemPlant>");
+                    inputstr.Append("   <cDemLocation>" + SecurityElement.Escape(row["cDemLocation"].ToString()) + "</cDemLocation>");
+                    inputstr.Append("   <cDemQty>" + SecurityElement.Escape(row["cDemQty"].ToString()) + "</cDemQty>");
+                    inputstr.Append("   <cDemTime>" + SecurityElement.Escape(row["cDemTime"].ToString()) + "</cDemTime>");
                     inputstr.Append("</GetPickUpDemandCls>");
                 }
 
@@ -61,6 +63,7 @@ namespace FenreZa
                 inputParams.inputXML = inputstr.ToString();
                 XacuteWSSoapClient ws = new XacuteWSSoapClient();
                 Rowset Rows = ws.Xacute(loginname, loginpwd, inputParams);
+                ws.Close();
                 int rownum = Rows.Row.Count();
                 if (rownum > 0)
                 {
@@ -68,7 +71,7 @@ namespace FenreZa
                     MESSG_PD = Rows.Row[0].MESSG;
                     for (int i = 0; i < rownum; i++)
                     {
-                        LogHelper.WriteLog("205 推送提货需求", MoCode + "-" + OFLAG_PD + "-" + MESSG_PD);
+                        LogHelper.WriteLog("205 推送提货需求", MoCode + "-" + Rows.Row[i].OFLAG + "-" + Rows.Row[i].MESSG);
                     }
                 }
                 else

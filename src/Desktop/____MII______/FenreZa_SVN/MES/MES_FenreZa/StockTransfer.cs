@@ -5,6 +5,7 @@ using System.Text;
 using System.Data;
 using System.Configuration;
 using System.Globalization;
+using System.Security;
 using EIPAS.eDataAccess;
 using FenreZa.Models;
 using EIPAS.eCommonLibrary;
@@ -35,18 +36,18 @@ namespace FenreZa
                 foreach (DataRow row in dt.Rows)
                 {
                     strRead.Append("<clsEntityReceiveTask109>");
-                    strRead.Append("   <Bill_Number>" + row["OrderNo"].ToString() + "</Bill_Number>");
-                    strRead.Append("   <Bill_Irowno>" + row["ItemNo"].ToString() + "</Bill_Irowno>");
-                    strRead.Append("   <MoveTypeCode>" + row["MovementType"].ToString() + "</MoveTypeCode>");
-                    strRead.Append("   <Factory_In>" + row["DstPlant"].ToString() + "</Factory_In> ");
-                    strRead.Append("   <InventoryLocation_In>" + row["DstLocation"].ToString() + "</InventoryLocation_In>");
-                    strRead.Append("   <Factory_Out>" + row["SrcPlant"].ToString() + "</Factory_Out>");
-                    strRead.Append("   <InventoryLocation_Out>" + row["SrcLocation"].ToString() + "</InventoryLocation_Out> ");
-                    strRead.Append("   <SO_NUMBER>" + row["SalesOrderNo"].ToString() + "</SO_NUMBER>");
-                    strRead.Append("   <SO_IROWNO>" + row["SalesItemNo"].ToString() + "</SO_IROWNO>");
-                    strRead.Append("   <MaterialCode>" + row["MaterialCode"].ToString() + "</MaterialCode>");
-                    strRead.Append("   <Quantity>" + row["Quantity"].ToString() + "</Quantity>");
-                    strRead.Append("   <UNIT>" + row["Unit"].ToString() + "</UNIT>");
+                    strRead.Append("   <Bill_Number>" + SecurityElement.Escape(row["OrderNo"].ToString()) + "</Bill_Number>");
+                    strRead.Append("   <Bill_Irowno>" + SecurityElement.Escape(row["ItemNo"].ToString()) + "</Bill_Irowno>");
+                    strRead.Append("   <MoveTypeCode>" + SecurityElement.Escape(row["MovementType"].ToString()) + "</MoveTypeCode>");
+                    strRead.Append("   <Factory_In>" + SecurityElement.Escape(row["DstPlant"].ToString()) + "</Factory_In> ");
+                    strRead.Append("   <InventoryLocation_In>" + SecurityElement.Escape(row["DstLocation"].ToString()) + "</InventoryLocation_In>");
+                    strRead.Append("   <Factory_Out>" + SecurityElement.Escape(row["SrcPlant"].ToString()) + "</Factory_Out>");
+                    strRead.Append("   <InventoryLocation_Out>" + SecurityElement.Escape(row["SrcLocation"].ToString()) + "</InventoryLocation_Out> ");
+                    strRead.Append("   <SO_NUMBER>" + SecurityElement.Escape(row["SalesOrderNo"].ToString()) + "</SO_NUMBER>");
+                    strRead.Append("   <SO_IROWNO>" + SecurityElement.Escape(row["SalesItemNo"].ToString()) + "</SO_IROWNO>");
+                    strRead.Append("   <MaterialCode>" + SecurityElement.Escape(row["MaterialCode"].ToString()) + "</MaterialCode>");
+                    strRead.Append("   <Quantity>" + SecurityElement.Escape(row["Quantity"].ToString()) + "</Quantity>");
+                    strRead.Append("   <UNIT>" + SecurityElement.Escape(row["Unit"].ToString()) + "</UNIT>");
                     strRead.Append("</clsEntityReceiveTask109>");
                 }
                 strRead.Append("  </_clsEntityReceiveTask109>\r\n" +
@@ -56,6 +57,7 @@ namespace FenreZa
                 xInput.inputXML = strRead.ToString();
                 MIIPostDumpingList.XacuteWSSoapClient client = new MIIPostDumpingList.XacuteWSSoapClient();
                 MIIPostDumpingList.Rowset MIIAPDPL = client.Xacute(loginname, loginpwd, xInput);
+                client.Close();
 
                 int count = MIIAPDPL.Row.Count();
                 if (count > 0)
@@ -98,21 +100,21 @@ namespace FenreZa
                 foreach (DataRow row in dt.Rows)
                 {
                     strRead.Append("<OtherTransferOrder> ");
-                    strRead.Append("      <OrderNo>" + row["OrderNo"].ToString() + "</OrderNo>");
-                    strRead.Append("      <ItemNo>" + row["ItemNo"].ToString() + "</ItemNo>");
-                    strRead.Append("      <MovementType>" + row["MovementType"].ToString() + "</MovementType>");
-                    strRead.Append("      <MovementReason>" + row["MovementReason"].ToString() + "</MovementReason>");
-                    strRead.Append("      <SalesOrderNo>" + row["SalesOrderNo"].ToString() + "</SalesOrderNo>");
-                    strRead.Append("      <SalesItemNo>" + row["SalesItemNo"].ToString() + "</SalesItemNo>");
-                    strRead.Append("      <SrcLocation>" + row["SrcLocation"].ToString() + "</SrcLocation>");
-                    strRead.Append("      <SrcPlant>" + row["SrcPlant"].ToString() + "</SrcPlant>");
-                    strRead.Append("      <DstLocation>" + row["DstLocation"].ToString() + "</DstLocation>");
-                    strRead.Append("      <DstPlant>" + row["DstPlant"].ToString() + "</DstPlant>");
-                    strRead.Append("      <MaterialCode>" + row["MaterialCode"].ToString() + "</MaterialCode>");
-                    strRead.Append("      <Unit>" + row["Unit"].ToString() + "</Unit>");
-                    strRead.Append("      <Quantity>" + row["Quantity"].ToString() + "</Quantity>");
-                    strRead.Append("      <Batch>" + row["Batch"].ToString() + "</Batch>");
-                    strRead.Append("      <Barcode>" + row["Barcode"].ToString() + "</Barcode>");
+                    strRead.Append("      <OrderNo>" + SecurityElement.Escape(row["OrderNo"].ToString()) + "</OrderNo>");
+                    strRead.Append("      <ItemNo>" + SecurityElement.Escape(row["ItemNo"].ToString()) + "</ItemNo>");
+                    strRead.Append("      <MovementType>" + SecurityElement.Escape(row["MovementType"].ToString()) + "</MovementType>");
+                    strRead.Append("      <MovementReason>" + SecurityElement.Escape(row["MovementReason"].ToString()) + "</MovementReason>");
+                    strRead.Append("      <SalesOrderNo>" + SecurityElement.Escape(row["SalesOrderNo"].ToString()) + "</SalesOrderNo>");
+                    strRead.Append("      <SalesItemNo>" + SecurityElement.Escape(row["SalesItemNo"].ToString()) + "</SalesItemNo>");
+                    strRead.Append("      <SrcLocation>" + SecurityElement.Escape(row["SrcLocation"].ToString()) + "</SrcLocation>");
+                    strRead.Append("      <SrcPlant>" + SecurityElement.Escape(row["SrcPlant"].ToString()) + "</SrcPlant>");
+                    strRead.Append("      <DstLocation>" + SecurityElement.Escape(row["DstLocation"].ToString()) + "</DstLocation>");
+                    strRead.Append("      <DstPlant>" + SecurityElement.Escape(row["DstPlant"].ToString()) + "</DstPlant>");
+                    strRead.Append("      <MaterialCode>" + SecurityElement.Escape(row["MaterialCode"].ToString()) + "</MaterialCode>");
+                    strRead.Append("      <Unit>" + SecurityElement.Escape(row["Unit"].ToString()) + "</Unit>");
+                    strRead.Append("      <Quantity>" + SecurityElement.Escape(row["Quantity"].ToString()) + "</Quantity>");
+                    strRead.Append("      <Batch>" + SecurityElement.Escape(row["Batch"].ToString()) + "</Batch>");
+                    strRead.Append("      <Barcode>" + SecurityElement.Escape(row["Barcode"].ToString()) + "</Barcode>");
                     strRead.Append("</OtherTransferOrder>"); 
                 }
                 strRead.Append("           </OtherTransferOrderList>\r\n" +
@@ -122,6 +124,7 @@ namespace FenreZa
                 xInput.inputXML = strRead.ToString();
                 MIIPostOtherTransferOrder.XacuteWSSoapClient client = new MIIPostOtherTransferOrder.XacuteWSSoapClient();
                 MIIPostOtherTransferOrder.Rowset MIIAPDPL = client.Xacute(loginname, loginpwd, xInput);
+                client.Close();
 
                 int count = MIIAPDPL.Row.Count();
                 if (count > 0)
@@ -206,6 +209,10 @@ namespace FenreZa
                         OFLAG = "E";
                         MESSG += result;
                         LogHelper.WriteLog("SysBD_ROUTE", "3执行异常时发生异常，异常原因：" + result);
+                    }
+                    else if (strErrors != "")
+                    {
+                        OFLAG = "E";
                     }
                     else
                     {
