@@ -62,6 +62,7 @@ namespace FenreZa
 
                     WindchillNCProgram.XacuteWSSoapClient xacuteWSS = new WindchillNCProgram.XacuteWSSoapClient();
                     WindchillNCProgram.Rowset row = xacuteWSS.Xacute(loginname, loginpwd, input1);
+                    xacuteWSS.Close();
                     XmlDocument ouput = new XmlDocument();
                     int num = Enumerable.Count(row.Row);
                     if (num > 0)
@@ -171,6 +172,7 @@ namespace FenreZa
                 InputParams.cWoCode = WOCode;
                 MIIncDownload.XacuteWSSoapClient xacuteWSS = new MIIncDownload.XacuteWSSoapClient();
                 MIIncDownload.Rowset row = xacuteWSS.Xacute(loginname, loginpwd, InputParams);
+                xacuteWSS.Close();
                 int num = row.Row.Count();
                 if (num > 0)
                 {

@@ -61,7 +61,7 @@ namespace FenreZa
             StringBuilder stbPostXML = new StringBuilder();
             stbPostXML.Append("<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\"?>");
             stbPostXML.Append("<ZRFC_PROCESS_PO_DELETE> \r\n" +
-                                "                                <TABLES>\r\n" + "                                        <T_LIST>>");
+                                "                                <TABLES>\r\n" + "                                        <T_LIST>");
             foreach (DataRow drHead in dtSend.Rows)
             {
                 stbPostXML.Append("<item>\r\n" +
@@ -79,6 +79,7 @@ namespace FenreZa
                 xInput.inputXML = stbPostXML.ToString();
                 MIIDelProcessPo.XacuteWSSoapClient client = new MIIDelProcessPo.XacuteWSSoapClient();
                 MIIDelProcessPo.Rowset MIIDPP = client.Xacute(loginname, loginpwd, xInput);
+                client.Close();
 
                 int count = MIIDPP.Row.Count();
                 if (count > 0)
@@ -115,9 +116,14 @@ namespace FenreZa
                     }
                     catch (Exception ex)
                     {
-                        OFLAG = oflag;
-                        MESSG = messg;
+                        OFLAG = "E";
+                        MESSG = messg + ex.Message;
                     }
+                }
+                else
+                {
+                    OFLAG = "E";
+                    MESSG = "未接收到MII返回数据！";
                 }
             }
             catch (Exception ex)
@@ -237,6 +243,7 @@ namespace FenreZa
 
             WasteIn.XacuteWSSoapClient client = new WasteIn.XacuteWSSoapClient();
             WasteIn.Rowset MIIWI = client.Xacute(loginname, loginpwd, xInput);
+            client.Close();
 
             int count = MIIWI.Row.Count();
             if (count > 0)
@@ -288,6 +295,7 @@ namespace FenreZa
                 xInput.rptQtySpecified = true;
                 WasteOut.XacuteWSSoapClient client = new WasteOut.XacuteWSSoapClient();
                 WasteOut.Rowset MIIWI = client.Xacute(loginname, loginpwd, xInput);
+                client.Close();
 
                 int count = MIIWI.Row.Count();
                 if (count > 0)
@@ -340,6 +348,7 @@ namespace FenreZa
                 xInput.I_MJAHR = Years;
                 MIICelGoodsDoc.XacuteWSSoapClient client = new MIICelGoodsDoc.XacuteWSSoapClient();
                 MIICelGoodsDoc.Rowset MIICGD = client.Xacute(loginname, loginpwd, xInput);
+                client.Close();
 
                 int count = MIICGD.Row.Count();
                 if (count > 0)

@@ -87,15 +87,6 @@ namespace FenreZa.SCADA
                             continue;
                         }
 
-                        //判断查询数据库里有没有，如果有则删除
-                        strSql = "SELECT *  FROM BD_UpkeepPlan WITH(NOLOCK) WHERE StateNo='" + SqlEscape(StateNo) + "'";
-                        DataTable dt = sql.GetDataTable(strSql,"BD_UpkeepPlan");
-                        if (dt.Rows.Count > 0)
-                        {
-                            strSql = " DELETE FROM BD_UpkeepPlan WHERE StateNo='" + SqlEscape(StateNo) + "'";
-                            MES_Sql.Add(strSql);
-                        }
-
                         //开始日期
                         string dStartDateTime = _BD_UpkeepPlanClass[i].dStartDateTime;
                         if (dStartDateTime == "" || dStartDateTime == null)
@@ -110,6 +101,15 @@ namespace FenreZa.SCADA
                         {
                             ERRMSG = ERRMSG + "状态单" + StateNo + "的结束日期为空";
                             continue;
+                        }
+
+                        //判断查询数据库里有没有，如果有则删除
+                        strSql = "SELECT *  FROM BD_UpkeepPlan WITH(NOLOCK) WHERE StateNo='" + SqlEscape(StateNo) + "'";
+                        DataTable dt = sql.GetDataTable(strSql,"BD_UpkeepPlan");
+                        if (dt.Rows.Count > 0)
+                        {
+                            strSql = " DELETE FROM BD_UpkeepPlan WHERE StateNo='" + SqlEscape(StateNo) + "'";
+                            MES_Sql.Add(strSql);
                         }
 
                         //接收的数据插到数据库
@@ -187,6 +187,7 @@ VALUES('"+SqlEscape(MacCode)+"','"+SqlEscape(StateNo)+"','"+SqlEscape(State)+"',
 
                 MIIDevRepairStaff.XacuteWSSoapClient Client = new MIIDevRepairStaff.XacuteWSSoapClient();
                 MIIDevRepairStaff.Rowset Row = Client.Xacute(loginname, loginpwd, Params);
+                Client.Close();
                 int count = Row.Row.Count();
 
                 if (count > 0)
@@ -251,6 +252,7 @@ VALUES('"+SqlEscape(MacCode)+"','"+SqlEscape(StateNo)+"','"+SqlEscape(State)+"',
 
                 MIISCADAequipmentrepair.XacuteWSSoapClient Client = new MIISCADAequipmentrepair.XacuteWSSoapClient();
                 MIISCADAequipmentrepair.Rowset result = Client.Xacute(loginname, loginpwd, Params);
+                Client.Close();
 
                 int count = result.Row.Count();
 
@@ -340,6 +342,7 @@ VALUES('"+SqlEscape(MacCode)+"','"+SqlEscape(StateNo)+"','"+SqlEscape(State)+"',
 
                 MIIOAfinishrepair.XacuteWSSoapClient Client = new MIIOAfinishrepair.XacuteWSSoapClient();
                 MIIOAfinishrepair.Rowset result = Client.Xacute(loginname, loginpwd, Params);
+                Client.Close();
 
                 int count = result.Row.Count();
 
@@ -406,6 +409,7 @@ VALUES('"+SqlEscape(MacCode)+"','"+SqlEscape(StateNo)+"','"+SqlEscape(State)+"',
                 Params.cNGText = ProcessState; //过程状态(S:开始、W：处理中、E：结束)
                 MIIDeviceException.XacuteWSSoapClient Client = new MIIDeviceException.XacuteWSSoapClient();
                 MIIDeviceException.Rowset Row = Client.Xacute(loginname, loginpwd, Params);
+                Client.Close();
 
                 int count = Row.Row.Count();
 
@@ -423,6 +427,11 @@ VALUES('"+SqlEscape(MacCode)+"','"+SqlEscape(StateNo)+"','"+SqlEscape(State)+"',
                         OFLAG = ErrorCode;
                         MESSG = ErrorDesc;
                     }
+                }
+                else
+                {
+                    OFLAG = "E";
+                    MESSG = "未接收到MII返回的数据，请联系管理员!";
                 }
 
             }
@@ -457,6 +466,7 @@ VALUES('"+SqlEscape(MacCode)+"','"+SqlEscape(StateNo)+"','"+SqlEscape(State)+"',
                 Params.cNGText = ShutMacReason;
                 MIIDeviceHalt.XacuteWSSoapClient Client = new MIIDeviceHalt.XacuteWSSoapClient();
                 MIIDeviceHalt.Rowset Row = Client.Xacute(loginname, loginpwd, Params);
+                Client.Close();
 
                 int count = Row.Row.Count();
 
@@ -474,6 +484,11 @@ VALUES('"+SqlEscape(MacCode)+"','"+SqlEscape(StateNo)+"','"+SqlEscape(State)+"',
                         OFLAG = ErrorCode;
                         MESSG = ErrorDesc;
                     }
+                }
+                else
+                {
+                    OFLAG = "E";
+                    MESSG = "未接收到MII返回的数据，请联系管理员!";
                 }
 
             }
@@ -504,6 +519,7 @@ VALUES('"+SqlEscape(MacCode)+"','"+SqlEscape(StateNo)+"','"+SqlEscape(State)+"',
 
                 MIISCADAMachineRunTime.XacuteWSSoapClient Client = new MIISCADAMachineRunTime.XacuteWSSoapClient();
                 MIISCADAMachineRunTime.Rowset Row = Client.Xacute(loginname, loginpwd, Params);
+                Client.Close();
                 int count = Row.Row.Count();
 
                 if (count > 0)
@@ -544,6 +560,7 @@ VALUES('"+SqlEscape(MacCode)+"','"+SqlEscape(StateNo)+"','"+SqlEscape(State)+"',
 
                 MIISCADAMachineOpenTime.XacuteWSSoapClient Client = new MIISCADAMachineOpenTime.XacuteWSSoapClient();
                 MIISCADAMachineOpenTime.Rowset Row = Client.Xacute(loginname, loginpwd, Params);
+                Client.Close();
                 int count = Row.Row.Count();
 
                 if (count > 0)

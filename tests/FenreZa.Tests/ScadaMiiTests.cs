@@ -104,6 +104,8 @@ namespace FenreZa.Tests
             plan.Complated = "1";
             new MesWebService().GetUpkeepPlan(new[] { plan }, ref oflog, ref massg);
             Assert.Equal("1|1", TestDb.Value("SELECT COUNT(*) FROM BD_UpkeepPlan WHERE StateNo='WB-100'") + "|" + TestDb.Value("SELECT Complated FROM BD_UpkeepPlan WHERE StateNo='WB-100'"));
+            new MesWebService().GetUpkeepPlan(new[] { new BD_UpkeepPlanClass { StateNo = "WB-101", MacCode = "M-WB-2", State = "1", Complated = "1", dStartDateTime = "2026-12-06 08:00:00" } }, ref oflog, ref massg);
+            Assert.Equal("E|1", oflog + "|" + TestDb.Value("SELECT COUNT(*) FROM BD_UpkeepPlan WHERE StateNo='WB-101'"));
 
             new MesWebService().GetUpkeepPlan(new[] { new BD_UpkeepPlanClass { StateNo = "WB-102", State = "1" } }, ref oflog, ref massg);
             Assert.Equal("E|状态单WB-102的设备代号为空", oflog + "|" + massg);

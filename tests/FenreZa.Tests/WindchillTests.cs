@@ -47,7 +47,7 @@ namespace FenreZa.Tests
             Assert.Contains("<SAP_MATERIAL_NUMBER>123456789</SAP_MATERIAL_NUMBER>", TestMii.Sent("WindchillDrawing"));
             new MesWebService().getDrawing("WO-DR-1", "12345678901", ref oflog, ref massg);
             Assert.Equal("S", oflog);
-            Assert.Equal("1|123456789-I|INSPECTION_DRAWING", TestDb.Value("SELECT CONVERT(varchar(5), COUNT(*)) + '|' + MAX(DrawingCode) + '|' + MAX(DrawingType) FROM WC_Drawing WHERE WOCode='WO-DR-1'"));
+            Assert.Equal("2|123456789-P|PROCESSING_DRAWING", TestDb.Value("SELECT CONVERT(varchar(5), COUNT(*)) + '|' + MAX(DrawingCode) + '|' + MAX(DrawingType) FROM WC_Drawing WHERE WOCode='WO-DR-1'"));
 
             using (TestMii.Returning("E"))
                 new MesWebService().getDrawing("WO-DR-2", "MAT-DR-2", ref oflog, ref massg);

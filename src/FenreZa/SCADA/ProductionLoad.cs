@@ -28,8 +28,8 @@ namespace FenreZa.SCADA
                 ProductionLoadDate = ProductionLoadDate.Replace("'", "''");
 
                 string SqlString = "SELECT CAST( ROUND((SELECT COUNT(mwo.RptQty) FROM MO_WorkOrder AS mwo WHERE mwo.cType='BJ' AND mwo.cState ='6' and convert(varchar(7),mwo.DueDate,120)='"
-                    + ProductionLoadDate + "')/CAST((SELECT COUNT(mwo.Qty) FROM MO_WorkOrder AS mwo WHERE mwo.cType='BJ' and convert(varchar(7),mwo.DueDate,120)='"
-                     + ProductionLoadDate + "') AS DECIMAL(18,3)) ,3) AS DECIMAL(18,3)) AS PRODUCTIVITY";
+                    + ProductionLoadDate + "')/CAST(NULLIF((SELECT COUNT(mwo.Qty) FROM MO_WorkOrder AS mwo WHERE mwo.cType='BJ' and convert(varchar(7),mwo.DueDate,120)='"
+                     + ProductionLoadDate + "'),0) AS DECIMAL(18,3)) ,3) AS DECIMAL(18,3)) AS PRODUCTIVITY";
                 DataTable dt = new DataTable();
                 dt = oFileHelper.GetDataTable(SqlString);
                 if (dt.Rows.Count < 1)

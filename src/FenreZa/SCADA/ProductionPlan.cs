@@ -29,7 +29,7 @@ namespace FenreZa.SCADA
 
                 EIPAS.eDataAccess.SqlMESHelper oFileHelper = new EIPAS.eDataAccess.SqlMESHelper();
                 EfficiencyDate = (EfficiencyDate ?? "").Replace("'", "''");
-                SqlString = "SELECT A.cSAPWcCode AS WorkCenter,ISNULL(CONVERT(DECIMAL(8,2),(A.SumHour/B.RptQty)),0) AS Efficiency FROM (\r\n"
+                SqlString = "SELECT A.cSAPWcCode AS WorkCenter,ISNULL(CONVERT(DECIMAL(8,2),(A.SumHour/NULLIF(B.RptQty,0))),0) AS Efficiency FROM (\r\n"
                           + "SELECT A.cSAPWcCode,ISNULL(C.SumHour,0) AS SumHour,ISNULL(C.cCalDate,'" + EfficiencyDate + "') AS cCalDate FROM MO_WorkOrder AS A\r\n"
                           + "LEFT JOIN MO_DemandPlan AS B\r\n"
                           + "ON B.MoCode = A.MoCode AND B.OpSeq = A.OpSeq\r\n"
@@ -367,6 +367,7 @@ namespace FenreZa.SCADA
                 XacuteWSSoapClient client = new XacuteWSSoapClient();
 
                 Rowset outputParam = client.Xacute(loginname, loginpwd, inputParams);
+                client.Close();
 
                 int output = outputParam.Row.Count();
                 if (output > 0)
@@ -419,6 +420,7 @@ namespace FenreZa.SCADA
                 FenreZa.MIISCADAOrderDeliver.XacuteWSSoapClient client = new FenreZa.MIISCADAOrderDeliver.XacuteWSSoapClient();
 
                 FenreZa.MIISCADAOrderDeliver.Rowset outputParam = client.Xacute(loginname, loginpwd, inputParams);
+                client.Close();
 
                 int output = outputParam.Row.Count();
                 if (output > 0)

@@ -24,6 +24,7 @@ namespace FenreZa
 
                 MIIProductReceiving.XacuteWSSoapClient subProAllLog = new MIIProductReceiving.XacuteWSSoapClient();
                 MIIProductReceiving.Rowset resultData = subProAllLog.Xacute(loginname, loginpwd, xx);
+                subProAllLog.Close();
                 int result = resultData.Row.Count();
                 if (result > 0)
                 {

@@ -42,6 +42,7 @@ namespace FenreZa
                 xx.inputXML = stxml.ToString();
                 MIIPuRequestToPo.XacuteWSSoapClient subProAllLog = new MIIPuRequestToPo.XacuteWSSoapClient();
                 MIIPuRequestToPo.Rowset resultData = subProAllLog.Xacute(loginname, loginpwd, xx);
+                subProAllLog.Close();
                 int result = resultData.Row.Count();
                 if (result > 0)
                 {
@@ -121,7 +122,7 @@ namespace FenreZa
             stxml.Append("<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\"?>");
             stxml.Append(@"<ZRFC_PROCESS_PO_DELETE> 
                                 <TABLES>
-                                        <T_LIST>>");
+                                        <T_LIST>");
             foreach (DataRow row in dt.Rows)
             {
                 stxml.Append(@"<item>
@@ -140,6 +141,7 @@ namespace FenreZa
                 xx.inputXML = stxml.ToString();
                 MIIDelProcessPo.XacuteWSSoapClient subProAllLog = new MIIDelProcessPo.XacuteWSSoapClient();
                 MIIDelProcessPo.Rowset resultData = subProAllLog.Xacute(loginname, loginpwd, xx);
+                subProAllLog.Close();
                 int result = resultData.Row.Count();
                 if (result > 0)
                 {

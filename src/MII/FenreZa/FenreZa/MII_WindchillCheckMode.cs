@@ -64,6 +64,7 @@ namespace FenreZa
                 para.inputXML = sbInputXML.ToString();
                 WindchillCheckMode.XacuteWSSoapClient pContext = new WindchillCheckMode.XacuteWSSoapClient();
                 WindchillCheckMode.Rowset XacuteResult = pContext.Xacute(loginname, loginpwd, para);
+                pContext.Close();
                 int i = XacuteResult.Row.Count();
                 if (i > 0)
                 {

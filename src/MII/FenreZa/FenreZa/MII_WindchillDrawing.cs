@@ -123,7 +123,7 @@ namespace FenreZa
                                 }
                                 strSql = "INSERT INTO WC_Drawing (GUID,WOCode,cInvCode,DrawingType,Version,DrawingCode,StoragePath,CreateUser,CreateDate,cCmpCode)"
                                         + "\r\nSELECT NEWID(),'" + SqlValue(WoCode) + "','" + SqlValue(cInvCodes) + "','" + SqlValue(DRAWING_TYPE) + "','" + SqlValue(DRAWING_VERSION) + "','" + SqlValue(DRAWING_NUMBER) + "','" + SqlValue(DRAWING_STORAGE_PATH) + "','',GETDATE(),'EIPAS'"
-                                        + "\r\nWHERE NOT EXISTS (SELECT WOCode FROM WC_Drawing WHERE WOCode='" + SqlValue(WoCode) + "')";
+                                        + "\r\nWHERE NOT EXISTS (SELECT WOCode FROM WC_Drawing WHERE WOCode='" + SqlValue(WoCode) + "' AND cInvCode='" + SqlValue(cInvCodes) + "' AND DrawingCode='" + SqlValue(DRAWING_NUMBER) + "' AND Version='" + SqlValue(DRAWING_VERSION) + "')";
                                 listStr.Add(strSql);
                             }
                         }

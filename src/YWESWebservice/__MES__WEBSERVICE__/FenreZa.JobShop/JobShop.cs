@@ -22,6 +22,7 @@ namespace FenreZa
                 xmlParam.GUID = GUID;
                 MIIJobShop.XacuteWSSoapClient clinet = new MIIJobShop.XacuteWSSoapClient();
                 MIIJobShop.Rowset result = clinet.Xacute(loginname, loginpwd, xmlParam);
+                clinet.Close();
                 int n = result.Row.Count();
                 if (n > 0)
                 {
@@ -40,6 +41,11 @@ namespace FenreZa
                         SureLine = result.Row[0].rmzhl;
                     }
                 }
+                else
+                {
+                    OFLAG = "E";
+                    MESSG = "报工未接收到MII数据。";
+                }
             }
             catch (Exception)
             {
@@ -54,6 +60,7 @@ namespace FenreZa
             xmlParam.rmzhl = SureLine;
             MIIReJobShop.XacuteWSSoapClient clinet = new MIIReJobShop.XacuteWSSoapClient();
             MIIReJobShop.Rowset result = clinet.Xacute(loginname, loginpwd, xmlParam);
+            clinet.Close();
             int n = result.Row.Count();
             if (n > 0)
             {
@@ -95,6 +102,7 @@ namespace FenreZa
                 xmlParam.aufnr = aufnr;
                 FenreZa.MIIGetPrdoLack.XacuteWSSoapClient client = new MIIGetPrdoLack.XacuteWSSoapClient();
                 FenreZa.MIIGetPrdoLack.Rowset result = client.Xacute(loginname, loginpwd, xmlParam);
+                client.Close();
 
                 int n = result.Row.Count();
                 if (n > 0)
