@@ -205,7 +205,7 @@ namespace FenreZa
             }
             catch (Exception ex)
             {
-                LogHelper.WriteLog("011 SAP-MES   SAP推静态工艺", "执行时发生异常，异常原因：" + strReturn);
+                LogHelper.WriteLog("011 SAP-MES   SAP推静态工艺", "执行时发生异常，异常原因：" + ex.Message);
                 OFLAG = "E";
                 MESSG = "执行过程发生错误，错误原因：" + ex.Message;
             }
@@ -248,6 +248,7 @@ namespace FenreZa
 
             MIIPlanOrder.XacuteWSSoapClient WS = new MIIPlanOrder.XacuteWSSoapClient();
             MIIPlanOrder.Rowset results = WS.Xacute(loginname, loginpwd, input);
+            WS.Close();
             int sum = results.Row.Count();
             if (sum > 0)
             {
@@ -274,7 +275,7 @@ namespace FenreZa
                     {
 
                         sqlroutes = "DELETE FROM BD_ROUTE WHERE MaterialCode='" + SqlText(children["MATNR"].InnerText) + "'";
-                        sqlroute = eHelper.ExecuteSql(sqlroutes);
+                        sqlroute = "操作成功!"; //删除与添加在同一事务中执行
 
                         string matnr = children["MATNR"].InnerText;//物料编码
                         string werks = children["WERKS"].InnerText;//工厂
@@ -342,7 +343,7 @@ namespace FenreZa
                             if (ename == "" || ename == null)
                             {
                                 //<!--方法一：根据SAP工作中心查询相应的MES工作中心，若查询的MES工作中心存在，则推产品工艺相应的数据-->
-                                string strMESWcCode = "SELECT * FROM SAP_WorkCenter AS bwc with(nolock) WHERE bwc.cDepCode='JJ' AND bwc.SAPWcCode='" + SqlText(arbpl) + "'";
+                                string strMESWcCode = "SELECT * FROM SAP_WorkCenter AS bwc with(nolock) WHERE bwc.SAPWcCode='" + SqlText(arbpl) + "'";
                                 var strMESWcCodeTbl = eHelper.GetDataRow(strMESWcCode, "SAP_WorkCenter");
                                 if (strMESWcCodeTbl == null)
                                 {
@@ -391,12 +392,13 @@ namespace FenreZa
                             + SqlText(children["MEINH"].InnerText) + "','"
                             + SqlText(children["UMREN"].InnerText) + "','"
                             + SqlText(children["UMREZ"].InnerText) + "','"
-                            + SqlText(children["BMSCH"].InnerText) + "',";
+                            + SqlText(wqratios) + "',";
 
                             string yieds = children["USR00"].InnerText;
                             if (yieds == "" || yieds == null) { yieds = "0"; }
 
                             sql = sql + "'" + SqlText(yieds) + "','系统同步',GETDATE(),'EIPAS')";
+                            if (!sList.Contains(sqlroutes)) sList.Add(sqlroutes);
                             sList.Add(sql);
                         }
                     }

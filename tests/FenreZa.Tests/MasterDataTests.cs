@@ -45,6 +45,7 @@ namespace FenreZa.Tests
             new MesWebService().GETMaterial_Maindata(new[] { m, new Material_MaindataClass { MATNR = "MAT-MD-2", MAKTX = "螺母", MEINS = "EA", WERKS = "9004", LGPRO = "1001" } }, ref oflag, ref messg);
             Assert.Equal("S", oflag);
             m.MAKTX = "法兰 B";
+            m.LGPRO = "1002";
             new MesWebService().GETMaterial_Maindata(new[] { m }, ref oflag, ref messg);
             Assert.Equal("1|法兰B|10", TestDb.Value("SELECT CONVERT(varchar(5), COUNT(*)) + '|' + MAX(MaterialName) + '|' + CONVERT(varchar(10), CONVERT(INT, MAX(RoundingV))) FROM Material_Maindata WHERE MaterialCode='MAT-MD-1'"));
             Assert.Equal("修改后|修改后|修改前", TestDb.Value("SELECT GROUP_CONCAT(cType, '|') FROM (SELECT cType FROM Material_Maindata_History WHERE MaterialCode='MAT-MD-1' ORDER BY cType DESC)"));
@@ -73,7 +74,8 @@ namespace FenreZa.Tests
         [Fact]
         public void SynBD_Route_pulls_the_routes_of_the_materials_from_SAP()
         {
-            TestDb.Exec("IF NOT EXISTS (SELECT 1 FROM SAP_WorkCenter WHERE SAPWcCode='JJ01') INSERT INTO SAP_WorkCenter (SAPWcCode, SAPWERK, BusinessCode, DispatcherUser, cDepCode) VALUES ('JJ01','9004','JJ','M01','JJ') ELSE UPDATE SAP_WorkCenter SET cDepCode='JJ' WHERE SAPWcCode='JJ01'");
+            TestDb.Exec("IF NOT EXISTS (SELECT 1 FROM SAP_WorkCenter WHERE SAPWcCode='JJ01') INSERT INTO SAP_WorkCenter (SAPWcCode, SAPWERK, BusinessCode, DispatcherUser, cDepCode) VALUES ('JJ01','9004','JJ','M01','JX') ELSE UPDATE SAP_WorkCenter SET cDepCode='JX' WHERE SAPWcCode='JJ01'",
+                "INSERT INTO BD_ROUTE (GUID, MaterialCode, OpSeq, WorkCenter) VALUES (NEWID(),'MAT-SR-3','0010','JJ01')");
             var dt = new DataTable("PlanOrderMaterial");
             dt.Columns.Add("MaterialCode");
             dt.Columns.Add("ProductionWorks");
@@ -81,6 +83,11 @@ namespace FenreZa.Tests
             dt.Rows.Add("MAT-SR-2", "9004");
             Assert.Equal("操作成功!", new MesWebService().SynBD_Route(dt));
             Assert.Equal("JJ01|机加工", TestDb.Value("SELECT WorkCenter + '|' + TextCodeName FROM BD_ROUTE WHERE MaterialCode='MAT-SR-2'"));
+
+            dt.Rows.Clear();
+            dt.Rows.Add("MAT-SR-3", "9005");
+            new MesWebService().SynBD_Route(dt);
+            Assert.Equal("1", TestDb.Value("SELECT COUNT(*) FROM BD_ROUTE WHERE MaterialCode='MAT-SR-3'"));
         }
 
         [Fact]

@@ -35,7 +35,7 @@ namespace FenreZa
                     for (int i = 0; i < Material_Maindata.Length; i++)
                     {
                         string MATNR = EscapeSql(Material_Maindata[i].MATNR);//物料编码
-                        string MAKTX = Material_Maindata[i].MAKTX.Replace("\n", "").Replace(" ", "").Replace("\t", "").Replace("\r", "").Replace("\"", "/").Replace("\\", "//").Replace(",","，").Replace("<","《").Replace(">","》").Replace("'","’").Replace("\"","”");//物料名称
+                        string MAKTX = (Material_Maindata[i].MAKTX ?? "").Replace("\n", "").Replace(" ", "").Replace("\t", "").Replace("\r", "").Replace("\"", "/").Replace("\\", "//").Replace(",","，").Replace("<","《").Replace(">","》").Replace("'","’").Replace("\"","”");//物料名称
                         string MTART = EscapeSql(Material_Maindata[i].MTART);//物料类型
                         string MEINS = EscapeSql(Material_Maindata[i].MEINS);//单位
                         string MATKL = EscapeSql(Material_Maindata[i].MATKL);//物料组织 
@@ -68,7 +68,7 @@ namespace FenreZa
 
 
                         //先判断是否存在物料编码,若源数据有,则备份
-                        DataTable dt = sql.GetDataTable("SELECT TOP 1 mm.MaterialCode,mm.GUID FROM Material_Maindata AS mm WITH(NOLOCK) WHERE mm.MaterialCode='" + MATNR + " 'AND InvWhCode='" + LGPRO + "' ");
+                        DataTable dt = sql.GetDataTable("SELECT TOP 1 mm.MaterialCode,mm.GUID FROM Material_Maindata AS mm WITH(NOLOCK) WHERE mm.MaterialCode='" + MATNR + " 'AND Plant='" + WERKS + "' ");
                         if (dt.Rows.Count > 0)
                         {
                             Newsql = @"INSERT INTO [dbo].[Material_Maindata_History]

@@ -355,6 +355,12 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                         }
                                         //更新
                                         String UPdateSql = AccHelper.ExecComplexSQL(slqlist, true);
+                                        if (UPdateSql != "操作成功!")
+                                        {
+                                            LogHelper.WriteLog("SAP-MES   SAP推工作日", "更新设备状态时长时发生异常，异常原因：" + UPdateSql);
+                                            OFLAG = "E";
+                                            MESSG = MESSG + "设备状态：" + UPdateSql;
+                                        }
                                     }
 
 
@@ -362,7 +368,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                 #endregion
                             }
                             LogHelper.WriteLog("SAP-MES   SAP推工作日", "添加设备日历成功!");
-                            OFLAG = "S";
+                            OFLAG = OFLAG == "E" ? "E" : "S";
                             MESSG = MESSG + "添加执行添加设备日历成功!";
                         }
                         else
@@ -378,7 +384,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                         if (sql == "操作成功!")
                         {
                             LogHelper.WriteLog("SAP-MES   SAP推工作日", "执行添加人员日历成功!");
-                            OFLAG = "S";
+                            OFLAG = OFLAG == "E" ? "E" : "S";
                             MESSG = MESSG + "执行添加人员日历成功!";
                         }
                         else
@@ -394,7 +400,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                         if (sql == "操作成功!")
                         {
                             LogHelper.WriteLog("SAP-MES   SAP推工作日", "执行添加工作中心日历成功!");
-                            OFLAG = "S";
+                            OFLAG = OFLAG == "E" ? "E" : "S";
                             MESSG = MESSG + "执行工作中心日历成功!";
                         }
                         else
