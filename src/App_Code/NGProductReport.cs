@@ -92,7 +92,7 @@ namespace FenreZa
                 string ErrSubmitDtlTable = "T_ProErrSubmitDtl";
                 string ErrSubmitTable = "SubmitCode";
                 strSql = "";
-                if (NGCode.Substring(0, 2) == "NG")
+                if (NGCode.StartsWith("NG"))
                 {
                     IsJJ = "JY";
                     ErrSubmitDtlTable = "T_NGVoucher";

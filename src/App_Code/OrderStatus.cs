@@ -43,6 +43,7 @@ namespace FenreZa
                 //接口调用
                 FenreZa.MIIOrderStatus.XacuteWSSoapClient OrderStatusServices = new FenreZa.MIIOrderStatus.XacuteWSSoapClient();
                 FenreZa.MIIOrderStatus.Rowset rowSet = OrderStatusServices.Xacute(loginname, loginpwd, OrderStatus);
+                OrderStatusServices.Close();
 
                 //返回值
                 int resVal = rowSet.Row.Count();

@@ -49,6 +49,7 @@ namespace FenreZa.Stock
                 xInput.inputXML = strRead.ToString();
                 MIIPostStockLock.XacuteWSSoapClient client = new MIIPostStockLock.XacuteWSSoapClient();
                 MIIPostStockLock.Rowset MIIAPDPL = client.Xacute(loginname, loginpwd, xInput);
+                client.Close();
 
                 int count = MIIAPDPL.Row.Count();
                 if (count > 0)

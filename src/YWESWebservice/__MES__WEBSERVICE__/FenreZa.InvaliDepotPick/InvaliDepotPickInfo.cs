@@ -45,6 +45,7 @@ namespace FenreZa.InvaliDepotPick
                         if (Result == "操作成功!")
                         {
                             OFLAG = "S";
+                            MESSG = "操作成功!";
                         }
                         else
                         {
@@ -132,6 +133,7 @@ namespace FenreZa.InvaliDepotPick
                     xmlParam.DeliveryOrderNo = DepotPickingCode;
                     MIIPostCancelDeliveryOrderNo.XacuteWSSoapClient client = new MIIPostCancelDeliveryOrderNo.XacuteWSSoapClient();
                     MIIPostCancelDeliveryOrderNo.Rowset result = client.Xacute(loginname, loginpwd, xmlParam);
+                    client.Close();
                     int n = result.Row.Count();
                     if (n > 0)
                     {
@@ -211,6 +213,7 @@ namespace FenreZa.InvaliDepotPick
                 inputParams.Bill_Number = DepotPickingCode;
                 MIIReceiveMESDelPickInfo.XacuteWSSoapClient client = new MIIReceiveMESDelPickInfo.XacuteWSSoapClient();
                 FenreZa.MIIReceiveMESDelPickInfo.Rowset result = client.Xacute(loginname, loginpwd, inputParams);
+                client.Close();
                 int n = result.Row.Count();
                 if (n > 0)
                 {
@@ -343,6 +346,7 @@ namespace FenreZa.InvaliDepotPick
 
                 MIIPostCostCenterPickingTask.XacuteWSSoapClient client = new MIIPostCostCenterPickingTask.XacuteWSSoapClient();
                 MIIPostCostCenterPickingTask.Rowset result = client.Xacute(loginname, loginpwd, XmlParam);
+                client.Close();
                 int n = result.Row.Count();
                 if (n > 0)
                 {

@@ -45,6 +45,7 @@ namespace FenreZa.Inventory
                 
                 MIIPostInventory.XacuteWSSoapClient client = new MIIPostInventory.XacuteWSSoapClient();
                 MIIPostInventory.Rowset result = client.Xacute(loginname, loginpwd, XmlParam);
+                client.Close();
                 int n = result.Row.Count();
                 if (n > 0)
                 {

@@ -49,6 +49,7 @@ namespace FenreZa.Excess
                 proxy.inputXML = strxml.ToString();
                 MIIPostExcessOrder.XacuteWSSoapClient XacuteWSSoapClient = new MIIPostExcessOrder.XacuteWSSoapClient();
                 MIIPostExcessOrder.Rowset rowset = XacuteWSSoapClient.Xacute(loginname,loginpwd,proxy);
+                XacuteWSSoapClient.Close();
                 int countrow = rowset.Row.Count();
                 if (countrow > 0)
                 {

@@ -5,6 +5,7 @@ using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Security;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting;
 using System.Text;
@@ -35,23 +36,23 @@ namespace FenreZa.Feeding
                 {
 
                     strTemp.Append("<FeedingOrder> ");
-                    strTemp.Append("      <OrderNo>" + dr["OrderNo"] + "</OrderNo>");
-                    strTemp.Append("      <ItemNo>" + dr["ItemNo"] + "</ItemNo>");
-                    strTemp.Append("      <ProductionOrderNo>" + dr["ProductionOrderNo"] + "</ProductionOrderNo>");
-                    strTemp.Append("      <ReserveOrderNo>" + dr["ReserveOrderNo"] + "</ReserveOrderNo>");
-                    strTemp.Append("      <ReserveItemNo>" + dr["ReserveItemNo"] + "</ReserveItemNo>");
-                    strTemp.Append("      <SalesOrderNo>" + dr["SalesOrderNo"] + "</SalesOrderNo>");
-                    strTemp.Append("      <SalesItemNo>" + dr["SalesItemNo"] + "</SalesItemNo>");
-                    strTemp.Append("      <MovementType>" + dr["MovementType"] + "</MovementType>");
-                    strTemp.Append("      <Location>" + dr["Location"] + "</Location>");
-                    strTemp.Append("      <Plant>" + dr["Plant"] + "</Plant>");
-                    strTemp.Append("      <MaterialCode>" + dr["MaterialCode"] + "</MaterialCode>");
-                    strTemp.Append("      <Unit>" + dr["Unit"] + "</Unit>");
-                    strTemp.Append("      <Quantity>" + dr["Quantity"] + "</Quantity>");
-                    strTemp.Append("      <WorkOrderNo>" + dr["WorkOrderNo"] + "</WorkOrderNo>");
-                    strTemp.Append("      <OperationPoint>" + dr["OperationPoint"] + "</OperationPoint>");
-                    strTemp.Append("      <Picker>" + dr["Picker"] + "</Picker>");
-                    strTemp.Append("      <LockFlag>" + dr["LockFlag"] + "</LockFlag>");
+                    strTemp.Append("      <OrderNo>" + SecurityElement.Escape(dr["OrderNo"].ToString()) + "</OrderNo>");
+                    strTemp.Append("      <ItemNo>" + SecurityElement.Escape(dr["ItemNo"].ToString()) + "</ItemNo>");
+                    strTemp.Append("      <ProductionOrderNo>" + SecurityElement.Escape(dr["ProductionOrderNo"].ToString()) + "</ProductionOrderNo>");
+                    strTemp.Append("      <ReserveOrderNo>" + SecurityElement.Escape(dr["ReserveOrderNo"].ToString()) + "</ReserveOrderNo>");
+                    strTemp.Append("      <ReserveItemNo>" + SecurityElement.Escape(dr["ReserveItemNo"].ToString()) + "</ReserveItemNo>");
+                    strTemp.Append("      <SalesOrderNo>" + SecurityElement.Escape(dr["SalesOrderNo"].ToString()) + "</SalesOrderNo>");
+                    strTemp.Append("      <SalesItemNo>" + SecurityElement.Escape(dr["SalesItemNo"].ToString()) + "</SalesItemNo>");
+                    strTemp.Append("      <MovementType>" + SecurityElement.Escape(dr["MovementType"].ToString()) + "</MovementType>");
+                    strTemp.Append("      <Location>" + SecurityElement.Escape(dr["Location"].ToString()) + "</Location>");
+                    strTemp.Append("      <Plant>" + SecurityElement.Escape(dr["Plant"].ToString()) + "</Plant>");
+                    strTemp.Append("      <MaterialCode>" + SecurityElement.Escape(dr["MaterialCode"].ToString()) + "</MaterialCode>");
+                    strTemp.Append("      <Unit>" + SecurityElement.Escape(dr["Unit"].ToString()) + "</Unit>");
+                    strTemp.Append("      <Quantity>" + SecurityElement.Escape(dr["Quantity"].ToString()) + "</Quantity>");
+                    strTemp.Append("      <WorkOrderNo>" + SecurityElement.Escape(dr["WorkOrderNo"].ToString()) + "</WorkOrderNo>");
+                    strTemp.Append("      <OperationPoint>" + SecurityElement.Escape(dr["OperationPoint"].ToString()) + "</OperationPoint>");
+                    strTemp.Append("      <Picker>" + SecurityElement.Escape(dr["Picker"].ToString()) + "</Picker>");
+                    strTemp.Append("      <LockFlag>" + SecurityElement.Escape(dr["LockFlag"].ToString()) + "</LockFlag>");
                     strTemp.Append("</FeedingOrder>");
                 }
                 strTemp.Append("           </FeedingOrderList>\r\n" +
@@ -61,6 +62,7 @@ namespace FenreZa.Feeding
                 model.inputXML = strTemp.ToString();
                 XacuteWSSoapClient c = new XacuteWSSoapClient();
                 Rowset row = c.Xacute(loginname, loginpwd, model);
+                c.Close();
 
                 int toutalCount = row.Row.Count();
                 if (toutalCount > 0)
@@ -109,27 +111,27 @@ namespace FenreZa.Feeding
                 {
 
                     strTemp.Append("<clsEntityReceiveMESPick> ");
-                    strTemp.Append("      <Bill_Number>" + dr["Bill_Number"] + "</Bill_Number>");
-                    strTemp.Append("      <Bill_Irowno>" + dr["Bill_Irowno"] + "</Bill_Irowno>");
-                    strTemp.Append("      <WorkCenter>" + dr["WorkCenter"] + "</WorkCenter>");
-                    strTemp.Append("      <MO_NumberMES>" + dr["MO_NumberMES"] + "</MO_NumberMES>");
-                    strTemp.Append("      <MO_CODEMES>" + dr["MO_CODEMES"] + "</MO_CODEMES>");
-                    strTemp.Append("      <ReserveNumber>" + dr["ReserveNumber"] + "</ReserveNumber>");
-                    strTemp.Append("      <ReserveIrowno>" + dr["ReserveIrowno"] + "</ReserveIrowno>");
-                    strTemp.Append("      <SO_NUMBER>" + dr["SO_NUMBER"] + "</SO_NUMBER>");
-                    strTemp.Append("      <SO_IROWNO>" + dr["SO_IROWNO"] + "</SO_IROWNO>");
-                    strTemp.Append("      <MoveTypeCode>" + dr["MoveTypeCode"] + "</MoveTypeCode>");
-                    strTemp.Append("      <InventoryLocationCode>" + dr["InventoryLocationCode"] + "</InventoryLocationCode>");
-                    strTemp.Append("      <FactoryCode>" + dr["FactoryCode"] + "</FactoryCode>");
-                    strTemp.Append("      <MaterialCode>" + dr["MaterialCode"] + "</MaterialCode>");
-                    strTemp.Append("      <UNIT>" + dr["UNIT"] + "</UNIT>");
-                    strTemp.Append("      <CreateMan>" + dr["CreateMan"] + "</CreateMan>");
-                    strTemp.Append("      <CreateDate>" + dr["CreateDate"] + "</CreateDate>");
-                    strTemp.Append("      <PickMan>" + dr["PickMan"] + "</PickMan>");
-                    strTemp.Append("      <BillType>" + dr["BillType"] + "</BillType>");
-                    strTemp.Append("      <IsContainLK>" + dr["IsContainLK"] + "</IsContainLK>");
-                    strTemp.Append("      <Quantity>" + dr["Quantity"] + "</Quantity>");
-                    strTemp.Append("      <IsLockStock>" + dr["IsLockStock"] + "</IsLockStock>");
+                    strTemp.Append("      <Bill_Number>" + SecurityElement.Escape(dr["Bill_Number"].ToString()) + "</Bill_Number>");
+                    strTemp.Append("      <Bill_Irowno>" + SecurityElement.Escape(dr["Bill_Irowno"].ToString()) + "</Bill_Irowno>");
+                    strTemp.Append("      <WorkCenter>" + SecurityElement.Escape(dr["WorkCenter"].ToString()) + "</WorkCenter>");
+                    strTemp.Append("      <MO_NumberMES>" + SecurityElement.Escape(dr["MO_NumberMES"].ToString()) + "</MO_NumberMES>");
+                    strTemp.Append("      <MO_CODEMES>" + SecurityElement.Escape(dr["MO_CODEMES"].ToString()) + "</MO_CODEMES>");
+                    strTemp.Append("      <ReserveNumber>" + SecurityElement.Escape(dr["ReserveNumber"].ToString()) + "</ReserveNumber>");
+                    strTemp.Append("      <ReserveIrowno>" + SecurityElement.Escape(dr["ReserveIrowno"].ToString()) + "</ReserveIrowno>");
+                    strTemp.Append("      <SO_NUMBER>" + SecurityElement.Escape(dr["SO_NUMBER"].ToString()) + "</SO_NUMBER>");
+                    strTemp.Append("      <SO_IROWNO>" + SecurityElement.Escape(dr["SO_IROWNO"].ToString()) + "</SO_IROWNO>");
+                    strTemp.Append("      <MoveTypeCode>" + SecurityElement.Escape(dr["MoveTypeCode"].ToString()) + "</MoveTypeCode>");
+                    strTemp.Append("      <InventoryLocationCode>" + SecurityElement.Escape(dr["InventoryLocationCode"].ToString()) + "</InventoryLocationCode>");
+                    strTemp.Append("      <FactoryCode>" + SecurityElement.Escape(dr["FactoryCode"].ToString()) + "</FactoryCode>");
+                    strTemp.Append("      <MaterialCode>" + SecurityElement.Escape(dr["MaterialCode"].ToString()) + "</MaterialCode>");
+                    strTemp.Append("      <UNIT>" + SecurityElement.Escape(dr["UNIT"].ToString()) + "</UNIT>");
+                    strTemp.Append("      <CreateMan>" + SecurityElement.Escape(dr["CreateMan"].ToString()) + "</CreateMan>");
+                    strTemp.Append("      <CreateDate>" + SecurityElement.Escape(dr["CreateDate"].ToString()) + "</CreateDate>");
+                    strTemp.Append("      <PickMan>" + SecurityElement.Escape(dr["PickMan"].ToString()) + "</PickMan>");
+                    strTemp.Append("      <BillType>" + SecurityElement.Escape(dr["BillType"].ToString()) + "</BillType>");
+                    strTemp.Append("      <IsContainLK>" + SecurityElement.Escape(dr["IsContainLK"].ToString()) + "</IsContainLK>");
+                    strTemp.Append("      <Quantity>" + SecurityElement.Escape(dr["Quantity"].ToString()) + "</Quantity>");
+                    strTemp.Append("      <IsLockStock>" + SecurityElement.Escape(dr["IsLockStock"].ToString()) + "</IsLockStock>");
                     strTemp.Append("</clsEntityReceiveMESPick>");
                 }
                 strTemp.Append("           </_clsEntityPickList>");
@@ -139,6 +141,7 @@ namespace FenreZa.Feeding
 
                 FenreZa.MIIReceiveMESPickInfo.XacuteWSSoapClient c = new FenreZa.MIIReceiveMESPickInfo.XacuteWSSoapClient();
                 FenreZa.MIIReceiveMESPickInfo.Rowset row = c.Xacute(loginname, loginpwd, model);
+                c.Close();
 
                 int toutalCount = row.Row.Count();
                 if (toutalCount > 0)
@@ -192,15 +195,15 @@ namespace FenreZa.Feeding
 
                     strTemp.Append("<item> ");
                     strTemp.Append("      <ZLLDH></ZLLDH>");
-                    strTemp.Append("      <RSNUM>" + dr["MoResCode"] + "</RSNUM>");
-                    strTemp.Append("      <RSPOS>" + dr["MoResSeq"] + "</RSPOS>");
-                    strTemp.Append("      <MATNR>" + dr["cInvCode"] + "</MATNR>");
-                    strTemp.Append("      <BDMNG>" + dr["Qty"] + "</BDMNG>");
-                    strTemp.Append("      <MEINS>" + dr["Unit"] + "</MEINS>");
-                    strTemp.Append("      <WERKS>" + dr["InvWERKS"] + "</WERKS>");
-                    strTemp.Append("      <LGORT>" + dr["InvWhCode"] + "</LGORT>");
-                    strTemp.Append("      <SOBKZ>" + dr["SOBKZ"] + "</SOBKZ>");
-                    strTemp.Append("      <BWART>" + dr["MobileType"] + "</BWART>");
+                    strTemp.Append("      <RSNUM>" + SecurityElement.Escape(dr["MoResCode"].ToString()) + "</RSNUM>");
+                    strTemp.Append("      <RSPOS>" + SecurityElement.Escape(dr["MoResSeq"].ToString()) + "</RSPOS>");
+                    strTemp.Append("      <MATNR>" + SecurityElement.Escape(dr["cInvCode"].ToString()) + "</MATNR>");
+                    strTemp.Append("      <BDMNG>" + SecurityElement.Escape(dr["Qty"].ToString()) + "</BDMNG>");
+                    strTemp.Append("      <MEINS>" + SecurityElement.Escape(dr["Unit"].ToString()) + "</MEINS>");
+                    strTemp.Append("      <WERKS>" + SecurityElement.Escape(dr["InvWERKS"].ToString()) + "</WERKS>");
+                    strTemp.Append("      <LGORT>" + SecurityElement.Escape(dr["InvWhCode"].ToString()) + "</LGORT>");
+                    strTemp.Append("      <SOBKZ>" + SecurityElement.Escape(dr["SOBKZ"].ToString()) + "</SOBKZ>");
+                    strTemp.Append("      <BWART>" + SecurityElement.Escape(dr["MobileType"].ToString()) + "</BWART>");
                     strTemp.Append("</item>");
                 }
                 strTemp.Append("           </T_FEED>");
@@ -210,6 +213,7 @@ namespace FenreZa.Feeding
                 model.inputOrder = MoCode;
                 FenreZa.MIIProductionFeeding.XacuteWSSoapClient c = new FenreZa.MIIProductionFeeding.XacuteWSSoapClient();
                 FenreZa.MIIProductionFeeding.Rowset row = c.Xacute(loginname, loginpwd, model);
+                c.Close();
 
                 int toutalCount = row.Row.Count();
                 if (toutalCount > 0)
@@ -295,8 +299,8 @@ namespace FenreZa.Feeding
                 {
                     SQL = " select top 1 DepotPickState FROM  T_PaintVoucher with(nolock) where PaintCode = '" + safeCode + "' ";
                     DepotPickPaintState = sqlhelper.GetFiedValue(SQL);
-                    intState = Convert.ToInt32(DepotPickPaintState.ToString().Trim());
-                    if(DepotPickPaintState == null || intState >= 3)
+                    intState = DepotPickPaintState == "" ? 0 : Convert.ToInt32(DepotPickPaintState.ToString().Trim());
+                    if(DepotPickPaintState == "" || intState >= 3)
                     {
                         OFLAG = "E";
                         MESSG = "领料单" + DepotPickcode + "为油漆清单，领料单状态不符，不允许修改状态为配盘已完成!";

@@ -53,6 +53,7 @@ namespace FenreZa.Feeding
                 //实例化调用的接口
                 MIIPostReturnFeedingOrderWMS.XacuteWSSoapClient XacuteWSSoapClient = new MIIPostReturnFeedingOrderWMS.XacuteWSSoapClient();
                 MIIPostReturnFeedingOrderWMS.Rowset Rowset = XacuteWSSoapClient.Xacute(loginname, loginpwd, InputParams);
+                XacuteWSSoapClient.Close();
 
                 int count = Rowset.Row.Count();
                 if (count > 0)
@@ -91,6 +92,7 @@ namespace FenreZa.Feeding
                 //实例化调用的接口
                 MIIPostCancelReturnOrderNoWMS.XacuteWSSoapClient XacuteWSSoapClient = new MIIPostCancelReturnOrderNoWMS.XacuteWSSoapClient();
                 MIIPostCancelReturnOrderNoWMS.Rowset Rowset = XacuteWSSoapClient.Xacute(loginname, loginpwd, InputParams);
+                XacuteWSSoapClient.Close();
 
                 int count = Rowset.Row.Count();
                 if (count > 0)
@@ -157,6 +159,7 @@ namespace FenreZa.Feeding
                 //实例化调用的接口
                 MIIPostReturnFeedingOrder.XacuteWSSoapClient XacuteWSSoapClient = new MIIPostReturnFeedingOrder.XacuteWSSoapClient();
                 MIIPostReturnFeedingOrder.Rowset Rowset = XacuteWSSoapClient.Xacute(loginname, loginpwd, InputParams);
+                XacuteWSSoapClient.Close();
 
                 int count = Rowset.Row.Count();
                 if (count > 0)
@@ -197,6 +200,7 @@ namespace FenreZa.Feeding
                 //实例化调用的接口
                 MIIPostCancelReturnOrderNo.XacuteWSSoapClient XacuteWSSoapClient = new MIIPostCancelReturnOrderNo.XacuteWSSoapClient();
                 MIIPostCancelReturnOrderNo.Rowset Rowset = XacuteWSSoapClient.Xacute(loginname, loginpwd, InputParams);
+                XacuteWSSoapClient.Close();
 
                 int count = Rowset.Row.Count();
                 if (count > 0)
