@@ -206,10 +206,10 @@ namespace FenreZa
                 if (hasMo.Rows.Count > 0)
                 {
                     str5 = "UPDATE MO_HEAD";
-                    str4 += " SET [STATUS] =' " + strDNREL + "',DWERK = '" + DWERK + "',PWERK ='" + PWERK + "', PLMoCode = '" + PLNUM + "', MoType = '" + AUART + "',[Type]='" + sAPBus + "',onlineLoge='" + onlineLoge + "',GoDownDate = '" + FTRMI + "',";
+                    str4 += " SET [STATUS] ='" + strDNREL + "',DWERK = '" + DWERK + "',PWERK ='" + PWERK + "', PLMoCode = '" + PLNUM + "', MoType = '" + AUART + "',[Type]='" + sAPBus + "',onlineLoge='" + onlineLoge + "',GoDownDate = '" + FTRMI + "',";
                     str4 += " cInvCode = '" + MATNR + "',Qty = '" + PSMNG + "',  StartDate = '" + GSTRP + "',";
                     str4 += "  EndDate = '" + GLTRP + "', MrpConUser = '" + DISPO + "',  DispatcherUser = '" + FEVOR + "', InWhCode = '" + LGORT + "',  SoCode = '" + KDAUF + "',RespGroup='" + REORG + "',";
-                    str4 += " SoSortSeq = '" + KDPOS + "', CusName = '" + NAME1 + "',InOverLogo='" + ELIKZ + "', BatchNo = '" + CY_SEQNR + "', Material =' " + PAITY + "', ModifyDate =  GETDATE()";
+                    str4 += " SoSortSeq = '" + KDPOS + "', CusName = '" + NAME1 + "',InOverLogo='" + ELIKZ + "', BatchNo = '" + CY_SEQNR + "', Material ='" + PAITY + "', ModifyDate =  GETDATE()";
                     str6 = str5 + str4 + "WHERE MoCode='" + strAUFNR + "'";
                     list.Add(str6);
                     //更新相应工单基本信息
@@ -1237,6 +1237,8 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                     if (str5 == "操作成功!")//如果成功的话
                     {
                         str6 = sqlHelper.ExecMSTCComplexSQL(listExceptionError);         //添加新的错误
+                        if (str6 != "操作成功!")
+                            s = s + "；同步异常记录添加失败，失败原因：" + str6;
                         OFLAG = "E";
                         MESSG = s;
                         LogHelper.WriteLog("GetMoOrderDetail", MESSG + "同步结束时间:" + DateTime.Now.ToString());

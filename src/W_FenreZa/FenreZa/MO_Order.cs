@@ -32,7 +32,7 @@ namespace FenreZa
                 string sql = "";
                 SqlMESHelper objHelper = new SqlMESHelper();
                 string strResult;
-                sql = "IF EXISTS (SELECT TOP 1 1 FROM MO_SyncError WHERE MoCode='" + SqlText(MoCode) + "' AND ErrowText='" + SqlText(ErrowText) + "')\r\n" +
+                sql = "IF EXISTS (SELECT TOP 1 1 FROM MO_SyncError WHERE MoCode='" + SqlText(MoCode) + "' AND OpSeq='" + SqlText(OpSeq) + "' AND ErrowText='" + SqlText(ErrowText) + "')\r\n" +
                       "UPDATE MO_SyncError SET LastDate=GETDATE(),Num=ISNULL(Num,0)+1 WHERE MoCode='" + SqlText(MoCode) + "' AND OpSeq='" + SqlText(OpSeq) + "' AND ErrowText='" + SqlText(ErrowText) + "'\r\n" +
                       "ELSE\r\n" +
                       "INSERT INTO MO_SyncError(GUID,MoCode,OpSeq,cInvCode,cInvName,[type],Identification,BusinessType,ErrowText,CreateUser,CreateDate,cCmpCode,Num)VALUES\r\n" +
@@ -439,7 +439,11 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                             string cMess = "";
                             GivePickUpDemandToSRM(dt2, ref cFlag, ref cMess);
                             sql = " UPDATE PickUpDemand set cFlag = '" + SqlText(cFlag) + "' , cMess = '" + SqlText(cMess) + "' , LastDate = getdate() where ProOrder = '" + SqlText(MoCode) + "' ";
-                            objHelper.ExecuteSql(sql);
+                            string strUpdate = objHelper.ExecuteSql(sql);
+                            if (strUpdate != "操作成功!")
+                            {
+                                LogHelper.WriteLog("PickUpDemand", "GetMorderBom护罩件提货计划推送状态更新失败，失败原因：" + strUpdate);
+                            }
                             if (cFlag != "S")
                             {
                                 LogHelper.WriteLog("PickUpDemand", "GetMorderBom2护罩件提货计划推送不成功，请再次推送，不成功原因：" + cMess);
@@ -468,7 +472,11 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                             string cMess = "";
                             GivePickUpDemandToSRM(dt2, ref cFlag, ref cMess);
                             sql = " UPDATE PickUpDemand set cFlag = '" + SqlText(cFlag) + "' , cMess = '" + SqlText(cMess) + "' , LastDate = getdate() where ProOrder = '" + SqlText(MoCode) + "' ";
-                            objHelper.ExecuteSql(sql);
+                            string strUpdate = objHelper.ExecuteSql(sql);
+                            if (strUpdate != "操作成功!")
+                            {
+                                LogHelper.WriteLog("PickUpDemand", "GetMorderBom护罩件提货计划推送状态更新失败，失败原因：" + strUpdate);
+                            }
                             if (cFlag != "S")
                             {
                                 LogHelper.WriteLog("PickUpDemand", "GetMorderBom2护罩件提货计划推送不成功，请再次推送，不成功原因：" + cMess);
@@ -482,7 +490,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
             {
                 OFLAG = "E";
                 MESSG = ex.Message;
-                LogHelper.WriteLog("150 SAP-MES 推送生产订单BOM修改信息", MoCode + "-同步结束时间:" + DateTime.Now.ToString());
+                LogHelper.WriteLog("150 SAP-MES 推送生产订单BOM修改信息", MoCode + "-同步结束时间:" + DateTime.Now.ToString() + "-" + ex.Message);
             }
         }
         #endregion

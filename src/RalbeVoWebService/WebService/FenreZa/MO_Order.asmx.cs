@@ -148,7 +148,7 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                 {
                     #region 更新订单表头数据
                     Sql = @"UPDATE MO_HEAD";
-                    Sql += " SET [STATUS] =' " + cLogoPLK + "',DWERK = '" + web + "',PWERK ='" + pWerks + "', PLMoCode = '" + plnum + "', MoType = '" + auart + "',[Type]='" + cDefine16
+                    Sql += " SET [STATUS] ='" + cLogoPLK + "',DWERK = '" + web + "',PWERK ='" + pWerks + "', PLMoCode = '" + plnum + "', MoType = '" + auart + "',[Type]='" + cDefine16
                         + "',onlineLoge='" + OnlineLog + "',GoDownDate = '" + strFTRMI + "',";
                     Sql += @" cInvCode = '" + matnr + "',Qty = '" + psmng
                         + "',  StartDate = '" + gstrp + "',";
@@ -157,7 +157,7 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                         + "',  SoCode = '" + kdauf + "',RespGroup='" + strREORG
                         + "',";
                     Sql += @" SoSortSeq = '" + kdpos + "', CusName = '" + cusName + "',InOverLogo='" + en
-                        + "', BatchNo = '" + strKSSCHL + "', Material =' " + strPAITY
+                        + "', BatchNo = '" + strKSSCHL + "', Material ='" + strPAITY
                         + "', ModifyDate =  GETDATE()";
                     Sql += "WHERE MoCode='" + MoCode + "'";
                     sqlList.Add(Sql);
@@ -362,7 +362,7 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                                                 InsertSyn_Error(MoCode, VORNR, matnr, "", cDefine16, MESSG, ClassName);//写入同步失败表
                                                 return;
                                             }
-                                            if (BusinessCode == "JJ" || BusinessCode == "JB" && ARBPL.ToUpper() != "MJ07" && ARBPL.ToUpper() != "YJ11" && ARBPL.ToUpper() != "YJ13" && ARBPL.ToUpper() != "MJ21")//成都电机检漏工序 发动机装配、拆分工序不考虑
+                                            if ((BusinessCode == "JJ" || BusinessCode == "JB") && ARBPL.ToUpper() != "MJ07" && ARBPL.ToUpper() != "YJ11" && ARBPL.ToUpper() != "YJ13" && ARBPL.ToUpper() != "MJ21")//成都电机检漏工序 发动机装配、拆分工序不考虑
                                             {
                                                 if (machineDt.Rows.Count == 0)
                                                 {
@@ -866,7 +866,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                                 InsertSyn_Error(MoCode, VORNR, matnr, "", cDefine16, MESSG, ClassName);//写入同步失败表
                                                 return;
                                             }
-                                            if (BusinessCode == "JJ" || BusinessCode == "JB" && ARBPL.ToUpper() != "MJ07" && ARBPL.ToUpper() != "YJ11" && ARBPL.ToUpper() != "YJ13" && ARBPL.ToUpper() != "MJ21")//成都电机检漏工序 发动机装配、拆分工序不考虑
+                                            if ((BusinessCode == "JJ" || BusinessCode == "JB") && ARBPL.ToUpper() != "MJ07" && ARBPL.ToUpper() != "YJ11" && ARBPL.ToUpper() != "YJ13" && ARBPL.ToUpper() != "MJ21")//成都电机检漏工序 发动机装配、拆分工序不考虑
                                             {
                                                 if (machineDt.Rows.Count == 0)
                                                 {
