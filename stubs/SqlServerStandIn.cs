@@ -148,6 +148,7 @@ namespace Stubs
         {
             var cmd = ((SqlServerConnection)DbConnection).Inner.CreateCommand();
             cmd.CommandText = sql;
+            foreach (SqliteParameter p in parameters.Parameters) cmd.Parameters.Add(new SqliteParameter(p.ParameterName, p.Value));
             if (DbTransaction != null) cmd.Transaction = ((SqlServerTransaction)DbTransaction).Inner;
             return cmd;
         }

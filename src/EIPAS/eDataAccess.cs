@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
+using System.Text.RegularExpressions;
 
 namespace EIPAS.eDataAccess
 {
@@ -12,6 +13,33 @@ namespace EIPAS.eDataAccess
     public class SqlMESHelper
     {
         public const string Success = "操作成功!";
+
+        private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+
+        /// <summary>
+        /// 登记一个SQL参数值，返回参数名（@p0、@p1…），供本实例此后执行的语句引用
+        /// </summary>
+        public string Param(string value)
+        {
+            string name = "@p" + parameters.Count;
+            parameters[name] = value ?? "";
+            return name;
+        }
+
+        private DbCommand Command(DbConnection conn, string sql)
+        {
+            DbCommand cmd = conn.CreateCommand();
+            cmd.CommandText = sql;
+            foreach (Match m in Regex.Matches(sql, @"@p\d+\b"))
+            {
+                if (cmd.Parameters.Contains(m.Value) || !parameters.ContainsKey(m.Value)) continue;
+                DbParameter p = cmd.CreateParameter();
+                p.ParameterName = m.Value;
+                p.Value = parameters[m.Value];
+                cmd.Parameters.Add(p);
+            }
+            return cmd;
+        }
 
         private DbConnection Open()
         {
@@ -34,9 +62,8 @@ namespace EIPAS.eDataAccess
         {
             DataTable dt = new DataTable(tableName ?? "");
             using (DbConnection conn = Open())
-            using (DbCommand cmd = conn.CreateCommand())
+            using (DbCommand cmd = Command(conn, sql))
             {
-                cmd.CommandText = sql;
                 using (DbDataReader reader = cmd.ExecuteReader())
                 {
                     for (int i = 0; i < reader.FieldCount; i++)
@@ -102,10 +129,9 @@ namespace EIPAS.eDataAccess
                 {
                     foreach (string sql in sqlList)
                     {
-                        using (DbCommand cmd = conn.CreateCommand())
+                        using (DbCommand cmd = Command(conn, sql))
                         {
                             cmd.Transaction = tran;
-                            cmd.CommandText = sql;
                             cmd.ExecuteNonQuery();
                         }
                     }

@@ -51,11 +51,12 @@ namespace FenreZa.Tests
 
             HeadClass changed = Head("MO-N-1");
             changed.PSMNG = "3";
+            changed.KDAUF = "SO'7";
             RouteClass[] routes = Routes("MO-N-1");
             routes[1].LTXA1 = "精铣顶面及侧面";
             new MesWebService().GetMoOrder(changed, routes, Boms("MO-N-1"), ref oflag, ref messg);
             Assert.Equal("S", oflag);
-            Assert.Equal("3", TestDb.Value("SELECT CONVERT(INT, Qty) FROM MO_HEAD WHERE MoCode='MO-N-1'"));
+            Assert.Equal("3|SO'7", TestDb.Value("SELECT CONVERT(varchar(5), CONVERT(INT, Qty)) + '|' + SoCode FROM MO_HEAD WHERE MoCode='MO-N-1'"));
             Assert.Equal("精铣顶面及侧面", TestDb.Value("SELECT OpName FROM MO_ROUTE WHERE MoCode='MO-N-1' AND OpSeq='0020'"));
         }
 

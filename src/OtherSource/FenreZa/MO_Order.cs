@@ -41,20 +41,20 @@ namespace FenreZa
 
                 if (strDNREL == "X")//订单关闭
                 {
-                    string _sqlSelect = "SELECT 1 FROM MO_HEAD AS mh with(nolock) WHERE mh.MoCode='" + strAUFNR + "' ";
+                    string _sqlSelect = "SELECT 1 FROM MO_HEAD AS mh with(nolock) WHERE mh.MoCode=" + sqlHelper.Param(strAUFNR) + " ";
                     DataRow moRow = sqlHelper.GetDataRow(_sqlSelect, "MO_HEAD");
                     if (moRow != null)
                     {
-                        strInserted = " UPDATE MO_HEAD SET [STATUS] ='" + strDNREL + "' WHERE MoCode='" + strAUFNR + "'";
+                        strInserted = " UPDATE MO_HEAD SET [STATUS] =" + sqlHelper.Param(strDNREL) + " WHERE MoCode=" + sqlHelper.Param(strAUFNR);
                         list.Add(strInserted);
                         //工序也注销
-                        strInserted = "UPDATE MO_ROUTE SET DelLogo = 'X' WHERE MoCode='" + strAUFNR + "'";
+                        strInserted = "UPDATE MO_ROUTE SET DelLogo = 'X' WHERE MoCode=" + sqlHelper.Param(strAUFNR);
                         list.Add(strInserted);
                         //BOM也注销
-                        strInserted = "UPDATE MO_BOM SET DelLogo = 'X' WHERE MoCode='" + strAUFNR + "'";
+                        strInserted = "UPDATE MO_BOM SET DelLogo = 'X' WHERE MoCode=" + sqlHelper.Param(strAUFNR);
                         list.Add(strInserted);
                         //把生产订单生成的工单也停止
-                        string _getWO = "SELECT * FROM MO_WorkOrder AS mwo WHERE mwo.MoCode='" + strAUFNR + "' AND mwo.cState!='6' and mwo.cState!='5'";
+                        string _getWO = "SELECT * FROM MO_WorkOrder AS mwo WHERE mwo.MoCode=" + sqlHelper.Param(strAUFNR) + " AND mwo.cState!='6' and mwo.cState!='5'";
                         DataTable dt_wo = sqlHelper.GetDataTable(_getWO, "MO_WorkOrder");
                         foreach (DataRow dr in dt_wo.Rows)
                         {
@@ -63,16 +63,16 @@ namespace FenreZa
                             string cMESCode = dr["cMESCode"].ToString();
                             string cOrderGUID = dr["GUID"].ToString();
                             str7 = "INSERT INTO MO_StopOrderHis(GUID, WOCode , cMESCode, cStopStates, cStopPsn, cStopDate, cStopWhy, cOrderGUID, cCmpCode)" +
-                                            "VALUES(NEWID(),'" + cWorkOrderCode + "','" + cMESCode + "','" + cWorkOrderState + "','系统添加',GETDATE(),'SAP进行TECO','" + cOrderGUID + "','EIPAS')";
+                                            "VALUES(NEWID()," + sqlHelper.Param(cWorkOrderCode) + "," + sqlHelper.Param(cMESCode) + "," + sqlHelper.Param(cWorkOrderState) + ",'系统添加',GETDATE(),'SAP进行TECO'," + sqlHelper.Param(cOrderGUID) + ",'EIPAS')";
                             list.Add(str7);
-                            str7 = "UPDATE MO_WorkOrder SET cState = '7' WHERE WOCode='" + cWorkOrderCode + "'";
+                            str7 = "UPDATE MO_WorkOrder SET cState = '7' WHERE WOCode=" + sqlHelper.Param(cWorkOrderCode);
                             list.Add(str7);
                         }
                     }
                     //SAP注销订单，同时删除同步异常表
-                    str7 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + strAUFNR + "' AND EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
+                    str7 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode=" + sqlHelper.Param(strAUFNR) + ")";
                     list.Add(str7);
-                    str7 = "DELETE FROM MO_SyncError WHERE MoCode='" + strAUFNR + "'";
+                    str7 = "DELETE FROM MO_SyncError WHERE MoCode=" + sqlHelper.Param(strAUFNR);
                     list.Add(str7);
 
                     str6 = sqlHelper.ExecComplexSQL(list, true);
@@ -92,21 +92,21 @@ namespace FenreZa
                 }
                 else //订单没有被注销
                 {
-                    string _sqlSelect = "SELECT 1 FROM MO_HEAD AS mh WHERE mh.MoCode='" + strAUFNR + "' AND mh.[STATUS]='X'";
+                    string _sqlSelect = "SELECT 1 FROM MO_HEAD AS mh WHERE mh.MoCode=" + sqlHelper.Param(strAUFNR) + " AND mh.[STATUS]='X'";
                     DataRow moRow = sqlHelper.GetDataRow(_sqlSelect, "MO_HEAD");
                     if (moRow != null)
                     {
-                        string _getWO = "SELECT * FROM MO_WorkOrder AS mwo WHERE mwo.MoCode='" + strAUFNR + "' AND mwo.cState='7'";
+                        string _getWO = "SELECT * FROM MO_WorkOrder AS mwo WHERE mwo.MoCode=" + sqlHelper.Param(strAUFNR) + " AND mwo.cState='7'";
                         DataTable dt_wo = sqlHelper.GetDataTable(_getWO, "MO_WorkOrder");
                         foreach (DataRow dr in dt_wo.Rows)
                         {
                             string cWorkOrderCode = dr["WOCode"].ToString();
-                            string _getStopState = "SELECT TOP 1 cStopStates,GUID FROM MO_StopOrderHis AS msoh WHERE msoh.WOCode='" + cWorkOrderCode + "' ORDER BY msoh.cStopDate DESC";
+                            string _getStopState = "SELECT TOP 1 cStopStates,GUID FROM MO_StopOrderHis AS msoh WHERE msoh.WOCode=" + sqlHelper.Param(cWorkOrderCode) + " ORDER BY msoh.cStopDate DESC";
                             string cWOState = sqlHelper.GetFiedValue(_getStopState, "cStopStates");
                             string cMESCode = sqlHelper.GetFiedValue(_getStopState, "GUID");
-                            str3 = "UPDATE MO_WorkOrder SET cState = '" + cWOState + "'" + "WHERE WOCode='" + cWorkOrderCode + "'";
+                            str3 = "UPDATE MO_WorkOrder SET cState = " + sqlHelper.Param(cWOState) + " WHERE WOCode=" + sqlHelper.Param(cWorkOrderCode);
                             list.Add(str3);
-                            str3 = "UPDATE MO_StopOrderHis SET cOpenPsn='系统恢复',cOpenDate=GETDATE() WHERE GUID='" + cMESCode + "'";
+                            str3 = "UPDATE MO_StopOrderHis SET cOpenPsn='系统恢复',cOpenDate=GETDATE() WHERE GUID=" + sqlHelper.Param(cMESCode);
                             list.Add(str3);
                         }
                     }
@@ -154,14 +154,14 @@ namespace FenreZa
                     LogHelper.WriteLog("SysMoOrder", "订单号：" + strAUFNR + ",工作中心不可为空！");
                     #region 同步异常信息
                     str3 = "INSERT INTO MO_SyncError(GUID,[type],Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode)" +
-                   "                    VALUES (NEWID(),'获取生产订单','同步异常','工作中心为空!','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNR + "')";
+                   "                    VALUES (NEWID(),'获取生产订单','同步异常','工作中心为空!','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                     #endregion
                     str6 = sqlHelper.ExecuteSql(str3);
                     return;
                 }
                 else
                 {
-                    string getMatBus = "SELECT BusinessCode FROM SAP_WorkCenter AS bot with(nolock) WHERE bot.SAPWERK='" + DWERK + "' AND bot.DispatcherUser='" + FEVOR + "'";
+                    string getMatBus = "SELECT BusinessCode FROM SAP_WorkCenter AS bot with(nolock) WHERE bot.SAPWERK=" + sqlHelper.Param(DWERK) + " AND bot.DispatcherUser=" + sqlHelper.Param(FEVOR);
                     sAPBus = sqlHelper.GetFiedValue(getMatBus, "BusinessCode");
                 }
 
@@ -172,13 +172,13 @@ namespace FenreZa
                     LogHelper.WriteLog(sAPFun, "生产工厂:" + DWERK + ",调度员：" + FEVOR + ",订单号：" + strAUFNR + "。未找到事业部类别！");
                     #region 同步异常信息
                     str3 = "INSERT INTO MO_SyncError(GUID,[type],Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode)" +
-                   "                    VALUES (NEWID(),'获取生产订单','同步异常','生产工厂" + DWERK + ",调度员：" + FEVOR + "未找到事业部类别！','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNR + "')";
+                   "                    VALUES (NEWID(),'获取生产订单','同步异常','生产工厂' + " + sqlHelper.Param(DWERK) + " + ',调度员：' + " + sqlHelper.Param(FEVOR) + " + '未找到事业部类别！','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                     #endregion
                     listExceptionError.Add(str3);
                     s = s + (++fiveth) + "、处理生产订单明细表时发生异常，生产订单号：" + strAUFNR + "。未找到事业部类型";
                 }
 
-                string getMatDae = "SELECT 1 FROM Material_Maindata AS mm WHERE mm.MaterialCode='" + MATNR + "' AND mm.Plant='" + DWERK + "'";
+                string getMatDae = "SELECT 1 FROM Material_Maindata AS mm WHERE mm.MaterialCode=" + sqlHelper.Param(MATNR) + " AND mm.Plant=" + sqlHelper.Param(DWERK);
 
                 DataRow matRow = sqlHelper.GetDataRow(getMatDae, "Material_Maindata");//判断物料主数据是否存在订单头物料
                 if (matRow == null)
@@ -188,42 +188,42 @@ namespace FenreZa
                     string sAPFun = "SysMoOrder";
                     LogHelper.WriteLog(sAPFun, "物料号：" + MATNR + ",工厂：" + DWERK + ",不存在在物料主数据中！");
 
-                    str6 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + strAUFNR + "' AND EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
+                    str6 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode=" + sqlHelper.Param(strAUFNR) + ")";
                     listExceptionError.Add(str6);
-                    str6 = "DELETE FROM MO_SyncError WHERE MoCode='" + strAUFNR + "'";
+                    str6 = "DELETE FROM MO_SyncError WHERE MoCode=" + sqlHelper.Param(strAUFNR);
                     listExceptionError.Add(str6);
                     #region 同步异常信息
                     str3 = "INSERT INTO MO_SyncError(GUID,[type],Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode,BusinessType)" +
-                    "                    VALUES (NEWID(),'获取生产订单','同步异常','物料号：" + MATNR + ",工厂：" + DWERK + ",不存在在物料主数据中!','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNR + "','" + sAPBus + "')";
+                    "                    VALUES (NEWID(),'获取生产订单','同步异常','物料号：' + " + sqlHelper.Param(MATNR) + " + ',工厂：' + " + sqlHelper.Param(DWERK) + " + ',不存在在物料主数据中!','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + "," + sqlHelper.Param(sAPBus) + ")";
                     #endregion
                     listExceptionError.Add(str3);
                     str6 = sqlHelper.ExecComplexSQL(listExceptionError, true);
                     return;
                 }
 
-                str3 = "SELECT TOP 1 GUID FROM MO_HEAD AS mh with(nolock) WHERE mh.MoCode='" + strAUFNR + "'";
+                str3 = "SELECT TOP 1 GUID FROM MO_HEAD AS mh with(nolock) WHERE mh.MoCode=" + sqlHelper.Param(strAUFNR);
                 DataTable hasMo = sqlHelper.GetDataTable(str3);
                 if (hasMo.Rows.Count > 0)
                 {
                     str5 = "UPDATE MO_HEAD";
-                    str4 += " SET [STATUS] ='" + strDNREL + "',DWERK = '" + DWERK + "',PWERK ='" + PWERK + "', PLMoCode = '" + PLNUM + "', MoType = '" + AUART + "',[Type]='" + sAPBus + "',onlineLoge='" + onlineLoge + "',GoDownDate = '" + FTRMI + "',";
-                    str4 += " cInvCode = '" + MATNR + "',Qty = '" + PSMNG + "',  StartDate = '" + GSTRP + "',";
-                    str4 += "  EndDate = '" + GLTRP + "', MrpConUser = '" + DISPO + "',  DispatcherUser = '" + FEVOR + "', InWhCode = '" + LGORT + "',  SoCode = '" + KDAUF + "',RespGroup='" + REORG + "',";
-                    str4 += " SoSortSeq = '" + KDPOS + "', CusName = '" + NAME1 + "',InOverLogo='" + ELIKZ + "', BatchNo = '" + CY_SEQNR + "', Material ='" + PAITY + "', ModifyDate =  GETDATE()";
-                    str6 = str5 + str4 + "WHERE MoCode='" + strAUFNR + "'";
+                    str4 += " SET [STATUS] =" + sqlHelper.Param(strDNREL) + ",DWERK = " + sqlHelper.Param(DWERK) + ",PWERK =" + sqlHelper.Param(PWERK) + ", PLMoCode = " + sqlHelper.Param(PLNUM) + ", MoType = " + sqlHelper.Param(AUART) + ",[Type]=" + sqlHelper.Param(sAPBus) + ",onlineLoge=" + sqlHelper.Param(onlineLoge) + ",GoDownDate = " + sqlHelper.Param(FTRMI) + ",";
+                    str4 += " cInvCode = " + sqlHelper.Param(MATNR) + ",Qty = " + sqlHelper.Param(PSMNG) + ",  StartDate = " + sqlHelper.Param(GSTRP) + ",";
+                    str4 += "  EndDate = " + sqlHelper.Param(GLTRP) + ", MrpConUser = " + sqlHelper.Param(DISPO) + ",  DispatcherUser = " + sqlHelper.Param(FEVOR) + ", InWhCode = " + sqlHelper.Param(LGORT) + ",  SoCode = " + sqlHelper.Param(KDAUF) + ",RespGroup=" + sqlHelper.Param(REORG) + ",";
+                    str4 += " SoSortSeq = " + sqlHelper.Param(KDPOS) + ", CusName = " + sqlHelper.Param(NAME1) + ",InOverLogo=" + sqlHelper.Param(ELIKZ) + ", BatchNo = " + sqlHelper.Param(CY_SEQNR) + ", Material =" + sqlHelper.Param(PAITY) + ", ModifyDate =  GETDATE()";
+                    str6 = str5 + str4 + "WHERE MoCode=" + sqlHelper.Param(strAUFNR);
                     list.Add(str6);
                     //更新相应工单基本信息
-                    str3 = " UPDATE MO_WorkOrder SET StartDate='" + GSTRP + "',DueDate = '" + GLTRP + "', Qty = '" + PSMNG + "' WHERE MoCode='" + strAUFNR + "' ";
+                    str3 = " UPDATE MO_WorkOrder SET StartDate=" + sqlHelper.Param(GSTRP) + ",DueDate = " + sqlHelper.Param(GLTRP) + ", Qty = " + sqlHelper.Param(PSMNG) + " WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " ";
                     list.Add(str3);
                     //更新订单物料信息
                     str3 = "UPDATE MO_HEAD SET cInvName = mm.MaterialName,cUnit = mm.Unit,[Weight] = mm.NetWeight FROM MO_HEAD AS mh" +
                               " INNER JOIN Material_Maindata AS mm ON mh.cInvCode=mm.MaterialCode AND MH.PWERK=MM.Plant" +
-                              " WHERE mm.MaterialCode='" + MATNR + "' AND mh.MoCode='" + strAUFNR + "'";
+                              " WHERE mm.MaterialCode=" + sqlHelper.Param(MATNR) + " AND mh.MoCode=" + sqlHelper.Param(strAUFNR);
                     list.Add(str3);
 
                     //当订单修改的时候顺带着生产分析表信息
-                    str3 = "UPDATE MO_OrderAnalyse SET MoType='" + AUART + "',Qty='" + PSMNG + "',StartDate='" + GSTRP + "',DueDate='" + GLTRP + "',DWERK='" +
-                    DWERK + "',PWERK='" + PWERK + "',SoCode='" + KDAUF + "',SoSortSeq='" + KDPOS + "' WHERE MoCode='" + strAUFNR + "'";
+                    str3 = "UPDATE MO_OrderAnalyse SET MoType=" + sqlHelper.Param(AUART) + ",Qty=" + sqlHelper.Param(PSMNG) + ",StartDate=" + sqlHelper.Param(GSTRP) + ",DueDate=" + sqlHelper.Param(GLTRP) + ",DWERK=" +
+                    sqlHelper.Param(DWERK) + ",PWERK=" + sqlHelper.Param(PWERK) + ",SoCode=" + sqlHelper.Param(KDAUF) + ",SoSortSeq=" + sqlHelper.Param(KDPOS) + " WHERE MoCode=" + sqlHelper.Param(strAUFNR);
                     list.Add(str3);
 
                     if (mo_route != null)
@@ -231,7 +231,7 @@ namespace FenreZa
                         DataTable dtLink = new DataTable("DELETEROUTE");
                         DataColumn lColumn = dtLink.Columns.Add("RouteCode", Type.GetType("System.String"));
                         //订单未下达MES时，先清除不存在的工序
-                        str3 = "SELECT  1  FROM MO_HEAD WITH (NOLOCK) WHERE MoCode=" + EIPAS.eCommonLibrary.SqlHelper.SqlQ(strAUFNR) + " and MesState='0' ";
+                        str3 = "SELECT  1  FROM MO_HEAD WITH (NOLOCK) WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " and MesState='0' ";
                         DataRow stateInit = sqlHelper.GetDataRow(str3, "MO_ROUTE");
                         if (stateInit != null)
                         {
@@ -244,11 +244,11 @@ namespace FenreZa
                                     string VORNRCode = mo_route[i].VORNR;
                                     if (i == 0)
                                     {
-                                        str50 = "'" + VORNRCode + "'";
+                                        str50 = sqlHelper.Param(VORNRCode);
                                     }
                                     else
                                     {
-                                        str50 = str50 + ",'" + VORNRCode + "'";
+                                        str50 = str50 + "," + sqlHelper.Param(VORNRCode);
                                     }
                                 }
                             }
@@ -258,15 +258,15 @@ namespace FenreZa
                             }
 
                             //删除不存在的工序及BOM
-                            str51 = "DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + strAUFNR + "'";
+                            str51 = "DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + sqlHelper.Param(strAUFNR);
                             list.Add(str51);
-                            str51 = "DELETE FROM MO_BOM WHERE MoCode='" + strAUFNR + "' ";
+                            str51 = "DELETE FROM MO_BOM WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " ";
                             list.Add(str51);
-                            str51 = "DELETE FROM MO_WorkOrder WHERE MoCode='" + strAUFNR + "' AND OPSeq NOT IN (" + str50 + ")";
+                            str51 = "DELETE FROM MO_WorkOrder WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq NOT IN (" + str50 + ")";
                             list.Add(str51);
-                            str51 = "DELETE FROM MO_DemandPlan WHERE MoCode='" + strAUFNR + "' AND OPSeq NOT IN (" + str50 + ")";
+                            str51 = "DELETE FROM MO_DemandPlan WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq NOT IN (" + str50 + ")";
                             list.Add(str51);
-                            str51 = "DELETE FROM MO_ROUTE WHERE MoCode='" + strAUFNR + "' AND OpSeq NOT IN (" + str50 + ")";
+                            str51 = "DELETE FROM MO_ROUTE WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq NOT IN (" + str50 + ")";
                             list.Add(str51);
                         }
                         for (int i = 0; i < mo_route.Length; i++)
@@ -281,32 +281,32 @@ namespace FenreZa
                             //如果是组的话
                             if (STEUSCode == "ZP01")
                             {
-                                string _sqlSelect = "SELECT * FROM MO_ROUTE AS mr WHERE mr.MoCode='" + strAUFNR + "' AND mr.OpSeq='" + VORNRCode + "'";
+                                string _sqlSelect = "SELECT * FROM MO_ROUTE AS mr WHERE mr.MoCode=" + sqlHelper.Param(strAUFNR) + " AND mr.OpSeq=" + sqlHelper.Param(VORNRCode);
                                 DataRow moRow = sqlHelper.GetDataRow(_sqlSelect, "MO_ROUTE");
 
                                 if (moRow != null)
                                 {
                                     string str42 = "";
-                                    str3 = "SELECT 1 FROM MO_WorkOrder AS mwo WITH (NOLOCK) WHERE mwo.MoCode='" + strAUFNR + "' AND mwo.OpSeq='" + VORNRCode + "'";
+                                    str3 = "SELECT 1 FROM MO_WorkOrder AS mwo WITH (NOLOCK) WHERE mwo.MoCode=" + sqlHelper.Param(strAUFNR) + " AND mwo.OpSeq=" + sqlHelper.Param(VORNRCode);
                                     DataRow hasWorkOrder = sqlHelper.GetDataRow(str3, "MO_WorkOrder");
 
                                     #region 如果工单表不为空则判断工序是否锁定
                                     if (hasWorkOrder != null)
                                     {
-                                        str3 = "SELECT 1 FROM MO_WorkOrder AS mwo WITH (NOLOCK) WHERE mwo.MoCode='" + strAUFNR + "' AND mwo.OpSeq='" + VORNRCode + "' AND mwo.cState='-1' ";
+                                        str3 = "SELECT 1 FROM MO_WorkOrder AS mwo WITH (NOLOCK) WHERE mwo.MoCode=" + sqlHelper.Param(strAUFNR) + " AND mwo.OpSeq=" + sqlHelper.Param(VORNRCode) + " AND mwo.cState='-1' ";
                                         DataRow hasAvable = sqlHelper.GetDataRow(str3, "MO_ROUTE");
                                         if (hasAvable != null)//工单未下达可以删除
                                         {
                                             str42 = "";
-                                            str42 = "DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + strAUFNR + "' AND OPSeq ='" + VORNRCode + "'";
+                                            str42 = "DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq =" + sqlHelper.Param(VORNRCode);
                                             list.Add(str42);
-                                            str42 = "DELETE FROM MO_BOM WHERE MoCode='" + strAUFNR + "' AND OPSeq='" + VORNRCode + "'";
+                                            str42 = "DELETE FROM MO_BOM WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq=" + sqlHelper.Param(VORNRCode);
                                             list.Add(str42);
-                                            str42 = "DELETE FROM MO_WorkOrder WHERE MoCode='" + strAUFNR + "' AND OPSeq='" + VORNRCode + "' ";
+                                            str42 = "DELETE FROM MO_WorkOrder WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq=" + sqlHelper.Param(VORNRCode) + " ";
                                             list.Add(str42);
-                                            str42 = "DELETE FROM MO_DemandPlan WHERE MoCode='" + strAUFNR + "' AND OPSeq='" + VORNRCode + "'";
+                                            str42 = "DELETE FROM MO_DemandPlan WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq=" + sqlHelper.Param(VORNRCode);
                                             list.Add(str42);
-                                            str42 = "DELETE FROM MO_ROUTE WHERE MoCode='" + strAUFNR + "' AND OpSeq ='" + VORNRCode + "'";
+                                            str42 = "DELETE FROM MO_ROUTE WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq =" + sqlHelper.Param(VORNRCode);
                                             list.Add(str42);
                                         }
                                         else
@@ -315,7 +315,7 @@ namespace FenreZa
                                             #region 同步异常信息
                                             //插入同步异常表
                                             str3 = "INSERT INTO MO_SyncError(GUID,[type],OpSeq,BusinessType,Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode)" +
-                                           "VALUES (NEWID(),'获取生产订单','" + VORNRCode + "','" + sAPBus + "','同步异常','检测到mes工单已锁定，不能将控制码修改为ZP01','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNR + "')";
+                                           "VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','检测到mes工单已锁定，不能将控制码修改为ZP01','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                             #endregion
                                             listExceptionError.Add(str3);
                                             s = s + (++fiveth) + "、设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "。";
@@ -328,9 +328,9 @@ namespace FenreZa
                                     {
                                         //处理删掉标准工序的情况
                                         str42 = "";
-                                        str42 = "DELETE FROM MO_BOM WHERE MoCode='" + strAUFNR + "' AND OPSeq='" + VORNRCode + "'";
+                                        str42 = "DELETE FROM MO_BOM WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq=" + sqlHelper.Param(VORNRCode);
                                         list.Add(str42);
-                                        str42 = "DELETE FROM MO_ROUTE WHERE MoCode='" + strAUFNR + "' AND OpSeq ='" + VORNRCode + "'";
+                                        str42 = "DELETE FROM MO_ROUTE WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq =" + sqlHelper.Param(VORNRCode);
                                         list.Add(str42);
                                     }
                                     #endregion
@@ -380,16 +380,16 @@ namespace FenreZa
                                 if (DelLogoCode == "X")
                                 {
                                     //工单未下达则删除相关数据，否则记录日志
-                                    str3 = "SELECT 1 FROM MO_WorkOrder AS mwo WITH (NOLOCK) WHERE mwo.MoCode='" + strAUFNR + "' AND mwo.OpSeq='" + VORNRCode + "' AND mwo.cState='-1'";
+                                    str3 = "SELECT 1 FROM MO_WorkOrder AS mwo WITH (NOLOCK) WHERE mwo.MoCode=" + sqlHelper.Param(strAUFNR) + " AND mwo.OpSeq=" + sqlHelper.Param(VORNRCode) + " AND mwo.cState='-1'";
                                     DataRow hasAvable = sqlHelper.GetDataRow(str3, "MO_ROUTE");
                                     if (hasAvable != null)
                                     {
                                         string str42 = "";
-                                        str42 = "DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + strAUFNR + "' AND OPSeq ='" + VORNRCode + "'";
+                                        str42 = "DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq =" + sqlHelper.Param(VORNRCode);
                                         list.Add(str42);
-                                        str42 = "DELETE FROM MO_WorkOrder WHERE MoCode='" + strAUFNR + "' AND OPSeq='" + VORNRCode + "'";
+                                        str42 = "DELETE FROM MO_WorkOrder WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq=" + sqlHelper.Param(VORNRCode);
                                         list.Add(str42);
-                                        str42 = "DELETE FROM MO_DemandPlan WHERE MoCode='" + strAUFNR + "' AND OPSeq='" + VORNRCode + "'";
+                                        str42 = "DELETE FROM MO_DemandPlan WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq=" + sqlHelper.Param(VORNRCode);
                                         list.Add(str42);
                                     }
                                     else
@@ -398,9 +398,9 @@ namespace FenreZa
                                         LogHelper.WriteLog(sAPFunxxx, "MoCode:" + strAUFNR + "OPSeq:" + VORNRCode + "DelLogo:" + DelLogoCode);
                                     }
 
-                                    str6 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + strAUFNR + "' AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
+                                    str6 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode=" + sqlHelper.Param(strAUFNR) + ")";
                                     list.Add(str6);
-                                    str6 = "DELETE FROM MO_SyncError WHERE MoCode='" + strAUFNR + "' AND OpSeq='" + VORNRCode + "'";
+                                    str6 = "DELETE FROM MO_SyncError WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq=" + sqlHelper.Param(VORNRCode);
                                     list.Add(str6);
 
                                     DataRow newDr = dtLink.NewRow();
@@ -444,14 +444,14 @@ namespace FenreZa
                                     {
                                         if (ENAMECode == "" || ENAMECode == null)//设备型号为空时从工作中心获得事业部
                                         {
-                                            string getMatBus1 = "SELECT BusinessCode  FROM SAP_WorkCenter AS bwc with(nolock) WHERE  bwc.SAPWcCode='" + ARBPLCode + "'";
+                                            string getMatBus1 = "SELECT BusinessCode  FROM SAP_WorkCenter AS bwc with(nolock) WHERE  bwc.SAPWcCode=" + sqlHelper.Param(ARBPLCode);
                                             string sBusyCode = sqlHelper.GetFiedValue(getMatBus1, "BusinessCode");
                                             if (sBusyCode == null || sBusyCode == "")
                                             {
                                                 #region 同步异常信息
                                                 //插入同步异常表
                                                 str3 = "INSERT INTO MO_SyncError(GUID,[type],OpSeq,BusinessType,Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode)" +
-                                               "                    VALUES (NEWID(),'获取生产订单','" + VORNRCode + "','" + sAPBus + "','同步异常','设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "！。','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNR + "')";
+                                               "                    VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','设备型号为空，且检测到MES工作中心中不存在SAP工作中心:' + " + sqlHelper.Param(ARBPLCode) + " + '！。','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                                 #endregion
                                                 listExceptionError.Add(str3);
                                                 s = s + (++fiveth) + "、设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "。";
@@ -470,17 +470,17 @@ namespace FenreZa
                                                     }
                                                     else
                                                     {
-                                                        string _sqlBD_WorkCenter = "SELECT 1 FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode='" + ARBPLCode + "'";
+                                                        string _sqlBD_WorkCenter = "SELECT 1 FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode=" + sqlHelper.Param(ARBPLCode);
                                                         DataRow hasBd_WorkCenter = sqlHelper.GetDataRow(_sqlBD_WorkCenter, "BD_WorkCenter");
                                                         if (hasBd_WorkCenter == null)
                                                         {
                                                             DelLogoCode = "X";
                                                             cDefine1 = "修改成不在本期上线范围工作中心";
 
-                                                            str3 = " IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode='" + strAUFNR + "' AND OpSeq='" + VORNRCode + "' AND cState < 0 )" +
+                                                            str3 = " IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq=" + sqlHelper.Param(VORNRCode) + " AND cState < 0 )" +
                                                                     " BEGIN " +
-                                                                    "   DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + strAUFNR + "' AND OPSeq ='" + VORNRCode + "'" +
-                                                                    "   DELETE FROM MO_WorkOrder WHERE MoCode='" + strAUFNR + "' AND OpSeq='" + VORNRCode + "'" +
+                                                                    "   DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq =" + sqlHelper.Param(VORNRCode) +
+                                                                    "   DELETE FROM MO_WorkOrder WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq=" + sqlHelper.Param(VORNRCode) +
                                                                     " END";
                                                             list.Add(str3);
                                                         }
@@ -492,7 +492,7 @@ namespace FenreZa
                                                                 #region 同步异常信息
                                                                 //插入同步异常表
                                                                 str3 = "INSERT INTO MO_SyncError(GUID,[type],OpSeq,BusinessType,Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode)" +
-                                                               "                              VALUES (NEWID(),'获取生产订单','" + VORNRCode + "','" + sAPBus + "','同步异常','MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNR + "')";
+                                                               "                              VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','MES工作中心中不存在工作中心:' + " + sqlHelper.Param(ARBPLCode) + " + ',设备型号：' + " + sqlHelper.Param(ENAMECode) + " + '的数据','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                                                 #endregion
                                                                 listExceptionError.Add(str3);
                                                                 s = s + (++fiveth) + "、MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据";
@@ -507,26 +507,26 @@ namespace FenreZa
                                         }
                                         else//设备型号不为空
                                         {
-                                            string getMatBus = "SELECT BusinessCode FROM SAP_WorkCenter AS swc WITH(NOLOCK) WHERE swc.SAPWcCode='" + ARBPLCode + "' AND swc.BusinessCode in ('JJ','JB')";
+                                            string getMatBus = "SELECT BusinessCode FROM SAP_WorkCenter AS swc WITH(NOLOCK) WHERE swc.SAPWcCode=" + sqlHelper.Param(ARBPLCode) + " AND swc.BusinessCode in ('JJ','JB')";
                                             DataRow getMatBusRow = sqlHelper.GetDataRow(getMatBus, "SAP_WorkCenter");
                                             if (getMatBusRow != null)//MES工作中心中存在工作中心再检测设备型号
                                             {
-                                                string _sqlBD_WorkCenter = "SELECT 1 FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode='" + ARBPLCode + "'";
+                                                string _sqlBD_WorkCenter = "SELECT 1 FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode=" + sqlHelper.Param(ARBPLCode);
                                                 DataRow hasBd_WorkCenter = sqlHelper.GetDataRow(_sqlBD_WorkCenter, "BD_WorkCenter");
                                                 if (hasBd_WorkCenter == null)//MES中工作中心存在，但是还不被本期采集使用
                                                 {
                                                     DelLogoCode = "X";
                                                     cDefine1 = "修改成不在本期上线范围工作中心";
-                                                    str3 = " IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode='" + strAUFNR + "' AND OpSeq='" + VORNRCode + "' AND cState < 0 )" +
+                                                    str3 = " IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq=" + sqlHelper.Param(VORNRCode) + " AND cState < 0 )" +
                                                                      " BEGIN " +
-                                                                     "   DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + strAUFNR + "' AND OPSeq ='" + VORNRCode + "'" +
-                                                                     "   DELETE FROM MO_WorkOrder WHERE MoCode='" + strAUFNR + "' AND OpSeq='" + VORNRCode + "'" +
+                                                                     "   DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq =" + sqlHelper.Param(VORNRCode) +
+                                                                     "   DELETE FROM MO_WorkOrder WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq=" + sqlHelper.Param(VORNRCode) +
                                                                      " END";
                                                     list.Add(str3);
                                                 }
                                                 else//本期使用的工作中心不存在本期设备型号
                                                 {
-                                                    str3 = "SELECT 1 FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode='" + ARBPLCode + "' AND  ISNULL(bwc.SAPMachineCode,'')='" + ENAMECode + "'";
+                                                    str3 = "SELECT 1 FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode=" + sqlHelper.Param(ARBPLCode) + " AND  ISNULL(bwc.SAPMachineCode,'')=" + sqlHelper.Param(ENAMECode);
                                                     DataRow hasBd_WorkCenteInfo = sqlHelper.GetDataRow(str3, "SAP_WorkCenter");
                                                     if (hasBd_WorkCenteInfo == null)
                                                     {
@@ -536,7 +536,7 @@ namespace FenreZa
                                                             #region 同步异常信息
                                                             //插入同步异常表
                                                             str3 = "INSERT INTO MO_SyncError(GUID,[type],OpSeq,BusinessType,Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode)" +
-                                                           "                                VALUES (NEWID(),'获取生产订单','" + VORNRCode + "','" + sAPBus + "','同步异常','MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNR + "')";
+                                                           "                                VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','MES工作中心中不存在工作中心:' + " + sqlHelper.Param(ARBPLCode) + " + ',设备型号：' + " + sqlHelper.Param(ENAMECode) + " + '的数据','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                                             #endregion
                                                             listExceptionError.Add(str3);
                                                             s = s + (++fiveth) + "、MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据";
@@ -557,7 +557,7 @@ namespace FenreZa
                                     }
                                     else
                                     {
-                                        string dispatcherSql = "SELECT DispatcherUser FROM SAP_WorkCenter AS swc  with(nolock) WHERE SAPWcCode='" + ARBPLCode + "' AND SAPWERK='" + DWERKCode + "'";
+                                        string dispatcherSql = "SELECT DispatcherUser FROM SAP_WorkCenter AS swc  with(nolock) WHERE SAPWcCode=" + sqlHelper.Param(ARBPLCode) + " AND SAPWERK=" + sqlHelper.Param(DWERKCode);
                                         Dispatcher = sqlHelper.GetFiedValue(dispatcherSql, "DispatcherUser");
                                     }
                                     if (Dispatcher == "" || Dispatcher == null)//没有维护调度员
@@ -568,83 +568,83 @@ namespace FenreZa
                                         #region 同步异常信息
                                         //插入同步异常表
                                         str3 = "INSERT INTO MO_SyncError(GUID,[type],OpSeq,BusinessType,Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode)" +
-                                       "VALUES (NEWID(),'获取订单工艺表','" + VORNRCode + "','" + sAPBus + "','同步异常','SAP工作中心" + ARBPLCode + ",生产工厂：" + DWERKCode + "未找到调度员！','系统同步',getdate(),'EIPAS','" + AUFNRCode + "','" + MATNR + "')";
+                                       "VALUES (NEWID(),'获取订单工艺表'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','SAP工作中心' + " + sqlHelper.Param(ARBPLCode) + " + ',生产工厂：' + " + sqlHelper.Param(DWERKCode) + " + '未找到调度员！','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(AUFNRCode) + "," + sqlHelper.Param(MATNR) + ")";
                                         #endregion
                                         listExceptionError.Add(str3);
                                         s = s + (++fiveth) + "、处理工艺表时发生异常，生产订单号:" + AUFNRCode + ",工序号：" + VORNRCode + "。未找到调度员！";
 
                                     }
                                 }
-                                string str41 = "IF EXISTS (SELECT TOP 1   GUID FROM MO_ROUTE WITH (NOLOCK) WHERE MoCode=" + EIPAS.eCommonLibrary.SqlHelper.SqlQ(AUFNRCode) + " AND OpSeq=" + EIPAS.eCommonLibrary.SqlHelper.SqlQ(VORNRCode) + " )";
+                                string str41 = "IF EXISTS (SELECT TOP 1   GUID FROM MO_ROUTE WITH (NOLOCK) WHERE MoCode=" + sqlHelper.Param(AUFNRCode) + " AND OpSeq=" + sqlHelper.Param(VORNRCode) + " )";
                                 str3 = str41;
-                                str3 += "UPDATE MO_ROUTE SET  SAPWcenter ='" + ARBPLCode + "' , SAPMacType = '" + ENAMECode + "', OpWERK ='" + DWERKCode + "',ConCode = '" + STEUSCode + "',";
-                                str3 += " OpCode ='" + SAPWcenterCode + "' ,OpName ='" + OPNAMECode + "' ,OpText ='" + OpTextCode + "',LinkType = '" + LinkTypeCode + "',SingleHours_m = '" + SingleHours_MCode + "' ,LinkHours_m ='" + LinkHours_MCode + "',OutSourceUnit ='" + OutSourceUnitCode + "' ,";
-                                str3 += " BaseQtyN ='" + BaseQtyDCode + "' ,BaseQtyD ='" + BaseQtyNCode + "' ,OpQty ='" + OpQtyCode + "' ,RepQty ='" + RepQtyCode + "' ,OriginalQuota ='" + OriginalQuotaCode + "', DispatcherUser = '" + Dispatcher + "',ModifyUser ='系统修改' ,ModifyDate =GETDATE(),";
-                                str3 += "SRMCode='" + SRMCode + "',SRMName='" + SRMName + "',PuRequestCode='" + PuRequestCode + "',PuReauestOpSeq='" + PuReauestOpSeq + "',PrepareHours_m='" + PrepareHours_MCode + "',cDefine1='" + cDefine1 + "', ";
-                                str3 += " ScrapQty ='" + ScrapQtyCode + "' , ReworkQty ='" + ReworkQtyCode + "' , DelLogo ='" + DelLogoCode + "',RejectCode='" + RejectCode + "',ReworkQuota='" + ReworkQuotaCode + "',RespGroup='" + RespGroup + "'";
-                                str3 += "WHERE MoCode='" + strAUFNR + "' and OpSeq='" + VORNRCode + "'";
+                                str3 += "UPDATE MO_ROUTE SET  SAPWcenter =" + sqlHelper.Param(ARBPLCode) + " , SAPMacType = " + sqlHelper.Param(ENAMECode) + ", OpWERK =" + sqlHelper.Param(DWERKCode) + ",ConCode = " + sqlHelper.Param(STEUSCode) + ",";
+                                str3 += " OpCode =" + sqlHelper.Param(SAPWcenterCode) + " ,OpName =" + sqlHelper.Param(OPNAMECode) + " ,OpText =" + sqlHelper.Param(OpTextCode) + ",LinkType = " + sqlHelper.Param(LinkTypeCode) + ",SingleHours_m = " + sqlHelper.Param(SingleHours_MCode) + " ,LinkHours_m =" + sqlHelper.Param(LinkHours_MCode) + ",OutSourceUnit =" + sqlHelper.Param(OutSourceUnitCode) + " ,";
+                                str3 += " BaseQtyN =" + sqlHelper.Param(BaseQtyDCode) + " ,BaseQtyD =" + sqlHelper.Param(BaseQtyNCode) + " ,OpQty =" + sqlHelper.Param(OpQtyCode) + " ,RepQty =" + sqlHelper.Param(RepQtyCode) + " ,OriginalQuota =" + sqlHelper.Param(OriginalQuotaCode) + ", DispatcherUser = " + sqlHelper.Param(Dispatcher) + ",ModifyUser ='系统修改' ,ModifyDate =GETDATE(),";
+                                str3 += "SRMCode=" + sqlHelper.Param(SRMCode) + ",SRMName=" + sqlHelper.Param(SRMName) + ",PuRequestCode=" + sqlHelper.Param(PuRequestCode) + ",PuReauestOpSeq=" + sqlHelper.Param(PuReauestOpSeq) + ",PrepareHours_m=" + sqlHelper.Param(PrepareHours_MCode) + ",cDefine1=" + sqlHelper.Param(cDefine1) + ", ";
+                                str3 += " ScrapQty =" + sqlHelper.Param(ScrapQtyCode) + " , ReworkQty =" + sqlHelper.Param(ReworkQtyCode) + " , DelLogo =" + sqlHelper.Param(DelLogoCode) + ",RejectCode=" + sqlHelper.Param(RejectCode) + ",ReworkQuota=" + sqlHelper.Param(ReworkQuotaCode) + ",RespGroup=" + sqlHelper.Param(RespGroup) + " ";
+                                str3 += "WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " and OpSeq=" + sqlHelper.Param(VORNRCode);
 
                                 str3 += "   ELSE   ";
                                 str3 += "INSERT INTO MO_ROUTE (GUID,HEADGUID,MoCodeOpSeq,MoCode,OpSeq,SAPWcenter,SAPMacType,OpWERK,ConCode,OpCode,OpName, OpText,LinkType,SingleHours_m,RespGroup,cDefine1,\t\r\n" +
                                                                    "LinkHours_m,\tOutSourceUnit, BaseQtyN,ReworkQuota,RejectCode,PrepareHours_m,BaseQtyD,OpQty,RepQty,OriginalQuota,DispatcherUser,ScrapQty,ReworkQty,DelLogo,CreateUser,CreateDate,cCmpCode,SRMCode,SRMName,PuRequestCode,PuReauestOpSeq )" +
-                                                                    "VALUES (NEWID()," + "'" + hasMo.Rows[0]["GUID"].ToString() + "'" + ",'" + MoCodeOpSeq + "','" + AUFNRCode + "','" + VORNRCode + "','" + ARBPLCode + "','" + ENAMECode + "',";
-                                str3 += "'" + DWERKCode + "','" + STEUSCode + "','" + SAPWcenterCode + "','" + OPNAMECode + "'," + "'" + OpTextCode + "',";
-                                str3 += "'" + LinkTypeCode + "','" + SingleHours_MCode + "','" + RespGroup + "','" + cDefine1 + "',";
-                                str3 += "'" + LinkHours_MCode + "','" + OutSourceUnitCode + "','" + BaseQtyDCode + "','" + ReworkQuotaCode + "','" + RejectCode + "','" + PrepareHours_MCode + "',";
-                                str3 += "'" + BaseQtyNCode + "','" + OpQtyCode + "','" + RepQtyCode + "','" + OriginalQuotaCode + "','" + Dispatcher + "',";
-                                str3 += "'" + ScrapQtyCode + "','" + ReworkQtyCode + "','" + DelLogoCode + "','系统同步',getdate(),'EIPAS','" + SRMCode + "','" + SRMName + "','" + PuRequestCode + "','" + PuReauestOpSeq + "')";
+                                                                    "VALUES (NEWID()," + sqlHelper.Param(hasMo.Rows[0]["GUID"].ToString()) + "," + sqlHelper.Param(MoCodeOpSeq) + "," + sqlHelper.Param(AUFNRCode) + "," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(ARBPLCode) + "," + sqlHelper.Param(ENAMECode) + ",";
+                                str3 += sqlHelper.Param(DWERKCode) + "," + sqlHelper.Param(STEUSCode) + "," + sqlHelper.Param(SAPWcenterCode) + "," + sqlHelper.Param(OPNAMECode) + "," + sqlHelper.Param(OpTextCode) + ",";
+                                str3 += sqlHelper.Param(LinkTypeCode) + "," + sqlHelper.Param(SingleHours_MCode) + "," + sqlHelper.Param(RespGroup) + "," + sqlHelper.Param(cDefine1) + ",";
+                                str3 += sqlHelper.Param(LinkHours_MCode) + "," + sqlHelper.Param(OutSourceUnitCode) + "," + sqlHelper.Param(BaseQtyDCode) + "," + sqlHelper.Param(ReworkQuotaCode) + "," + sqlHelper.Param(RejectCode) + "," + sqlHelper.Param(PrepareHours_MCode) + ",";
+                                str3 += sqlHelper.Param(BaseQtyNCode) + "," + sqlHelper.Param(OpQtyCode) + "," + sqlHelper.Param(RepQtyCode) + "," + sqlHelper.Param(OriginalQuotaCode) + "," + sqlHelper.Param(Dispatcher) + ",";
+                                str3 += sqlHelper.Param(ScrapQtyCode) + "," + sqlHelper.Param(ReworkQtyCode) + "," + sqlHelper.Param(DelLogoCode) + ",'系统同步',getdate(),'EIPAS'," + sqlHelper.Param(SRMCode) + "," + sqlHelper.Param(SRMName) + "," + sqlHelper.Param(PuRequestCode) + "," + sqlHelper.Param(PuReauestOpSeq) + ")";
                                 list.Add(str3);
 
                                 //更新未下达工单的工序信息
-                                str3 = " IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode='" + strAUFNR + "' AND OpSeq='" + VORNRCode + "' AND cState < 0 )" +
+                                str3 = " IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq=" + sqlHelper.Param(VORNRCode) + " AND cState < 0 )" +
                                        " BEGIN " +
-                                       "   UPDATE MO_WorkOrder SET cSAPWcCode='" + ARBPLCode + "',Dispatcher = '" + Dispatcher + "'" +
-                                       ", OpCode='" + SAPWcenterCode + "',OpName='" + OPNAMECode + "',ConCode='" + STEUSCode + "' WHERE MoCode='" + strAUFNR + "' AND OpSeq='" + VORNRCode + "' " +
+                                       "   UPDATE MO_WorkOrder SET cSAPWcCode=" + sqlHelper.Param(ARBPLCode) + ",Dispatcher = " + sqlHelper.Param(Dispatcher) +
+                                       ", OpCode=" + sqlHelper.Param(SAPWcenterCode) + ",OpName=" + sqlHelper.Param(OPNAMECode) + ",ConCode=" + sqlHelper.Param(STEUSCode) + " WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq=" + sqlHelper.Param(VORNRCode) + " " +
                                        " END";
                                 list.Add(str3);
                                 //更新需求计划
-                                str3 = "update MO_DemandPlan set OPCode='" + SAPWcenterCode + "',OPName='" + OPNAMECode + "',StartDate='" + GSTRP + "',DueDate='" + GLTRP + "'," +
-                                   "SAPWcenter='" + ARBPLCode + "',SAPMacType='" + ENAMECode + "',LinkType='" + LinkTypeCode + "'," +
-                                   "DispatcherUser='" + Dispatcher + "',ConCode='" + STEUSCode + "' where MoCode='" + strAUFNR + "' and OpSeq='" + VORNRCode + "'";
+                                str3 = "update MO_DemandPlan set OPCode=" + sqlHelper.Param(SAPWcenterCode) + ",OPName=" + sqlHelper.Param(OPNAMECode) + ",StartDate=" + sqlHelper.Param(GSTRP) + ",DueDate=" + sqlHelper.Param(GLTRP) + "," +
+                                   "SAPWcenter=" + sqlHelper.Param(ARBPLCode) + ",SAPMacType=" + sqlHelper.Param(ENAMECode) + ",LinkType=" + sqlHelper.Param(LinkTypeCode) + "," +
+                                   "DispatcherUser=" + sqlHelper.Param(Dispatcher) + ",ConCode=" + sqlHelper.Param(STEUSCode) + " where MoCode=" + sqlHelper.Param(strAUFNR) + " and OpSeq=" + sqlHelper.Param(VORNRCode);
                                 list.Add(str3);
                             }
                         }
 
                         if (mo_bom != null)
                         {
-                            str1 = "SELECT mwo.MoCode,mwo.OpSeq,mwo.cState FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + strAUFNR + "'";
+                            str1 = "SELECT mwo.MoCode,mwo.OpSeq,mwo.cState FROM MO_WorkOrder mwo WHERE mwo.MoCode=" + sqlHelper.Param(strAUFNR);
                             DataTable routeStateTable = sqlHelper.GetDataTable(str1);
                             DataView routeState = routeStateTable.DefaultView;
 
-                            str1 = "SELECT  MoCode,OpSeq,MoResCode,MoResSeq,cInvCodes,InvQty,MobileType,DelLogo,RecoilLogo FROM MO_BOM mb WITH(NOLOCK) WHERE mb.MoCode='" + strAUFNR + "'";
+                            str1 = "SELECT  MoCode,OpSeq,MoResCode,MoResSeq,cInvCodes,InvQty,MobileType,DelLogo,RecoilLogo FROM MO_BOM mb WITH(NOLOCK) WHERE mb.MoCode=" + sqlHelper.Param(strAUFNR);
                             DataTable Bomdt = sqlHelper.GetDataTable(str1, "Bomdt");
                             DataView bomView = Bomdt.DefaultView;
 
                             str1 = @"
 SELECT dp.DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'领料单' AS PrintName  FROM DepotPickingItem dpi WITH(NOLOCK)
 LEFT JOIN DepotPicking dp WITH(NOLOCK) ON dp.DepotPickingCode = dpi.DepotPickingCode AND dp.LogGroup = dpi.LogGroup
-WHERE dp.DepotPickState NOT IN ('3','6') and dpi.MoCode='" + strAUFNR + @"'
+WHERE dp.DepotPickState NOT IN ('3','6') and dpi.MoCode=" + sqlHelper.Param(strAUFNR) + @"
 UNION 
-SELECT PaintCode AS DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'油漆清单' AS PrintName  FROM T_PaintVoucherdtl dpi WITH(NOLOCK) WHERE dpi.MoCode='" + strAUFNR + @"'
+SELECT PaintCode AS DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'油漆清单' AS PrintName  FROM T_PaintVoucherdtl dpi WITH(NOLOCK) WHERE dpi.MoCode=" + sqlHelper.Param(strAUFNR) + @"
 UNION
-SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoResCode AS MoResCode,pbi.PickMoResSeq AS MoResSeq,'一退一领' as PrintName  FROM PickBackItem pbi WHERE pbi.PickMoCode='" + strAUFNR + "' AND isnull(pbi.bDel,'')!='X'";
+SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoResCode AS MoResCode,pbi.PickMoResSeq AS MoResSeq,'一退一领' as PrintName  FROM PickBackItem pbi WHERE pbi.PickMoCode=" + sqlHelper.Param(strAUFNR) + " AND isnull(pbi.bDel,'')!='X'";
                             DataTable DepotPickingIdCodedt = sqlHelper.GetDataTable(str1, "Depotdt");
                             DataView DepotPickingIdCodedtView = DepotPickingIdCodedt.DefaultView;
 
                             str1 = @"
-SELECT dpi.DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'领料单' AS PrintName,isnull(Quantity,0) as Qty FROM DepotPickingItem dpi WITH(NOLOCK) WHERE  ISNULL(dpi.Quantity,0)!=0 AND  dpi.MoCode='" + strAUFNR + @"'
+SELECT dpi.DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'领料单' AS PrintName,isnull(Quantity,0) as Qty FROM DepotPickingItem dpi WITH(NOLOCK) WHERE  ISNULL(dpi.Quantity,0)!=0 AND  dpi.MoCode=" + sqlHelper.Param(strAUFNR) + @"
 UNION 
-SELECT PaintCode AS DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'油漆清单' AS PrintName,isnull(FeedQty,0) as Qty FROM T_PaintVoucherdtl dpi WITH(NOLOCK) WHERE ISNULL(dpi.FeedQty,0)!=0 AND  dpi.MoCode='" + strAUFNR + @"'
+SELECT PaintCode AS DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'油漆清单' AS PrintName,isnull(FeedQty,0) as Qty FROM T_PaintVoucherdtl dpi WITH(NOLOCK) WHERE ISNULL(dpi.FeedQty,0)!=0 AND  dpi.MoCode=" + sqlHelper.Param(strAUFNR) + @"
 UNION
-SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoResCode AS MoResCode,pbi.PickMoResSeq AS MoResSeq,'一退一领' as PrintName,ISNULL(Qty,0) as Qty  FROM PickBackItem pbi WHERE pbi.PickMoCode='" + strAUFNR + "' AND isnull(pbi.bDel,'')!='X'";
+SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoResCode AS MoResCode,pbi.PickMoResSeq AS MoResSeq,'一退一领' as PrintName,ISNULL(Qty,0) as Qty  FROM PickBackItem pbi WHERE pbi.PickMoCode=" + sqlHelper.Param(strAUFNR) + " AND isnull(pbi.bDel,'')!='X'";
                             DataTable DepotBeingdt = sqlHelper.GetDataTable(str1, "DepotBeingdt");
                             DataView DepotBeingdtView = DepotBeingdt.DefaultView;
 
-                            str1 = "SELECT  OKNum,cid.MoResCode,cid.MoResSeq,cid.OpSeq,ci.SpecDispPsn FROM Cancelling_Inspection_Detail cid WITH(NOLOCK) LEFT JOIN Cancelling_Inspection ci ON ci.cInspecCode = cid.cInspecCode WHERE cid.MoCode='" + strAUFNR + "'";
+                            str1 = "SELECT  OKNum,cid.MoResCode,cid.MoResSeq,cid.OpSeq,ci.SpecDispPsn FROM Cancelling_Inspection_Detail cid WITH(NOLOCK) LEFT JOIN Cancelling_Inspection ci ON ci.cInspecCode = cid.cInspecCode WHERE cid.MoCode=" + sqlHelper.Param(strAUFNR);
                             DataTable Cancelldt = sqlHelper.GetDataTable(str1, "Cancelldt");
                             DataView CancelldtView = Cancelldt.DefaultView;
 
-                            str1 = "SELECT pbi.PickBackCode,Qty,pbi.BackMoCode AS MoCode,pbi.BackMoResCode AS MoResCode,pbi.BackMoResSeq AS MoResSeq FROM PickBackItem pbi WHERE pbi.BackMoCode='" + strAUFNR + "' AND ISNULL(pbi.bDel,'')!='X'";
+                            str1 = "SELECT pbi.PickBackCode,Qty,pbi.BackMoCode AS MoCode,pbi.BackMoResCode AS MoResCode,pbi.BackMoResSeq AS MoResSeq FROM PickBackItem pbi WHERE pbi.BackMoCode=" + sqlHelper.Param(strAUFNR) + " AND ISNULL(pbi.bDel,'')!='X'";
                             DataTable PickBackdt = sqlHelper.GetDataTable(str1, "PickBackdt");
                             DataView PickBackdtView = PickBackdt.DefaultView;
 
@@ -674,8 +674,8 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
 
                                 if (DelLogoCode != "X")
                                 {
-                                    str1 = "SELECT 1 FROM Material_Maindata AS mm  with(nolock) WHERE mm.MaterialCode='" + MATNRCode + "'" +
-                                        "AND MM.Plant='" + WERKSCode + "'";
+                                    str1 = "SELECT 1 FROM Material_Maindata AS mm  with(nolock) WHERE mm.MaterialCode=" + sqlHelper.Param(MATNRCode) +
+                                        " AND MM.Plant=" + sqlHelper.Param(WERKSCode);
                                     DataRow bomMatRow = sqlHelper.GetDataRow(str1, "Material_Maindata");
                                     if (bomMatRow == null)  //如果BOM明细的物料号有一个或者多个不存在，返回错误信息     
                                     {
@@ -749,23 +749,23 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                             }
                                         }
 
-                                        str1 = " IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode='" + strAUFNR + "' and MoResCode = '" + RSNUMCode + "' and  MoResSeq = '" + RSPOSCode + "')" +
+                                        str1 = " IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode=" + sqlHelper.Param(strAUFNR) + " and MoResCode = " + sqlHelper.Param(RSNUMCode) + " and  MoResSeq = " + sqlHelper.Param(RSPOSCode) + ")" +
 " INSERT INTO MO_BOM (GUID,MoCode,MoCodeOpSeq,OpSeq,MoResCode,MoResSeq,cInvCodes,SOBKZ,InvQty,InvUnit,InvWERKS, InvWhCode,DUMPS,SCHGT,DelLogo,OutOverLogo,CreateUser,CreateDate,cCmpCode,FeedingQty,RecoilLogo,MobileType,AUFST,AUFWG,BAUST,BAUWG)" +
-	"VALUES (NEWID(),'" + strAUFNR + "','" + MoCodeOpSeq + "','" + VORNRCode + "','" + RSNUMCode + "','" + RSPOSCode + "','" + MATNRCode + "','" + SOBKZCode + "','" + BDMNGCode + "','" + MEINSCode + "','" + WERKSCode + "','" + LGORTCode + "','" + DUMPSCode + "','" + SCHGTCode + "','" + DelLogoCode + "','" + OutOverLogoCode + "','系统同步A',getdate(),'EIPAS','" + ENMNGCode + "','" + RGEKZCode + "','" + BWARTCode + "','" + AUFSTCode + "','" + AUFWGCode + "','" + BAUSTCode + "','" + BAUWGCode + "')" +
+	"VALUES (NEWID()," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MoCodeOpSeq) + "," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(RSNUMCode) + "," + sqlHelper.Param(RSPOSCode) + "," + sqlHelper.Param(MATNRCode) + "," + sqlHelper.Param(SOBKZCode) + "," + sqlHelper.Param(BDMNGCode) + "," + sqlHelper.Param(MEINSCode) + "," + sqlHelper.Param(WERKSCode) + "," + sqlHelper.Param(LGORTCode) + "," + sqlHelper.Param(DUMPSCode) + "," + sqlHelper.Param(SCHGTCode) + "," + sqlHelper.Param(DelLogoCode) + "," + sqlHelper.Param(OutOverLogoCode) + ",'系统同步A',getdate(),'EIPAS'," + sqlHelper.Param(ENMNGCode) + "," + sqlHelper.Param(RGEKZCode) + "," + sqlHelper.Param(BWARTCode) + "," + sqlHelper.Param(AUFSTCode) + "," + sqlHelper.Param(AUFWGCode) + "," + sqlHelper.Param(BAUSTCode) + "," + sqlHelper.Param(BAUWGCode) + ")" +
 "ELSE" +
-" UPDATE MO_BOM SET OpSeq='" + VORNRCode + "', MoResCode = '" + RSNUMCode + "',MoResSeq = '" + RSPOSCode + "',cInvCodes = '" + MATNRCode + "',InvQty = '" + BDMNGCode + "', FeedingQty='" + ENMNGCode + "' " +
-",InvUnit = '" + MEINSCode + "',InvWERKS = '" + WERKSCode + "',InvWhCode = '" + LGORTCode + "',RecoilLogo='" + RGEKZCode + "' ,MobileType='" + BWARTCode + "'" +
-",DelLogo='" + DelLogoCode + "',OutOverLogo='" + OutOverLogoCode + "',DUMPS = '" + DUMPSCode + "',SCHGT = '" + SCHGTCode + "',SOBKZ = '" + SOBKZCode + "'" +
-",AUFST='" + AUFSTCode + "',AUFWG='" + AUFWGCode + "',BAUST='" + BAUSTCode + "',BAUWG='" + BAUWGCode + "'" +
+" UPDATE MO_BOM SET OpSeq=" + sqlHelper.Param(VORNRCode) + ", MoResCode = " + sqlHelper.Param(RSNUMCode) + ",MoResSeq = " + sqlHelper.Param(RSPOSCode) + ",cInvCodes = " + sqlHelper.Param(MATNRCode) + ",InvQty = " + sqlHelper.Param(BDMNGCode) + ", FeedingQty=" + sqlHelper.Param(ENMNGCode) + " " +
+",InvUnit = " + sqlHelper.Param(MEINSCode) + ",InvWERKS = " + sqlHelper.Param(WERKSCode) + ",InvWhCode = " + sqlHelper.Param(LGORTCode) + ",RecoilLogo=" + sqlHelper.Param(RGEKZCode) + " ,MobileType=" + sqlHelper.Param(BWARTCode) +
+",DelLogo=" + sqlHelper.Param(DelLogoCode) + ",OutOverLogo=" + sqlHelper.Param(OutOverLogoCode) + ",DUMPS = " + sqlHelper.Param(DUMPSCode) + ",SCHGT = " + sqlHelper.Param(SCHGTCode) + ",SOBKZ = " + sqlHelper.Param(SOBKZCode) +
+",AUFST=" + sqlHelper.Param(AUFSTCode) + ",AUFWG=" + sqlHelper.Param(AUFWGCode) + ",BAUST=" + sqlHelper.Param(BAUSTCode) + ",BAUWG=" + sqlHelper.Param(BAUWGCode) +
 ",cLogoPLK = '',cMessLog='',ModifyUser = '系统修改A',ModifyDate = GETDATE()" +
-"WHERE EXISTS(SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode='" + strAUFNR + "' and MoResCode = '" + RSNUMCode + "' and  MoResSeq = '" + RSPOSCode + "') AND MoCode='" + strAUFNR + "' and MoResCode = '" + RSNUMCode + "' and  MoResSeq = '" + RSPOSCode + "'";
+"WHERE EXISTS(SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode=" + sqlHelper.Param(strAUFNR) + " and MoResCode = " + sqlHelper.Param(RSNUMCode) + " and  MoResSeq = " + sqlHelper.Param(RSPOSCode) + ") AND MoCode=" + sqlHelper.Param(strAUFNR) + " and MoResCode = " + sqlHelper.Param(RSNUMCode) + " and  MoResSeq = " + sqlHelper.Param(RSPOSCode);
                                         list.Add(str1);
                                     }
                                     else//不存在则新增
                                     {
-                                        str1 = " IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode='" + strAUFNR + "' and MoResCode = '" + RSNUMCode + "' and  MoResSeq = '" + RSPOSCode + "')" +
+                                        str1 = " IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode=" + sqlHelper.Param(strAUFNR) + " and MoResCode = " + sqlHelper.Param(RSNUMCode) + " and  MoResSeq = " + sqlHelper.Param(RSPOSCode) + ")" +
 " INSERT INTO MO_BOM (GUID,MoCode,MoCodeOpSeq,OpSeq,MoResCode,MoResSeq,cInvCodes,SOBKZ,InvQty,InvUnit,InvWERKS, InvWhCode,DUMPS,SCHGT,DelLogo,OutOverLogo,CreateUser,CreateDate,cCmpCode,FeedingQty,RecoilLogo,MobileType,AUFST,AUFWG,BAUST,BAUWG)" +
-	"VALUES (NEWID(),'" + strAUFNR + "','" + MoCodeOpSeq + "','" + VORNRCode + "','" + RSNUMCode + "','" + RSPOSCode + "','" + MATNRCode + "','" + SOBKZCode + "','" + BDMNGCode + "','" + MEINSCode + "','" + WERKSCode + "','" + LGORTCode + "','" + DUMPSCode + "','" + SCHGTCode + "','" + DelLogoCode + "','" + OutOverLogoCode + "','系统同步B',getdate(),'EIPAS','" + ENMNGCode + "','" + RGEKZCode + "','" + BWARTCode + "','" + AUFSTCode + "','" + AUFWGCode + "','" + BAUSTCode + "','" + BAUWGCode + "')";
+	"VALUES (NEWID()," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MoCodeOpSeq) + "," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(RSNUMCode) + "," + sqlHelper.Param(RSPOSCode) + "," + sqlHelper.Param(MATNRCode) + "," + sqlHelper.Param(SOBKZCode) + "," + sqlHelper.Param(BDMNGCode) + "," + sqlHelper.Param(MEINSCode) + "," + sqlHelper.Param(WERKSCode) + "," + sqlHelper.Param(LGORTCode) + "," + sqlHelper.Param(DUMPSCode) + "," + sqlHelper.Param(SCHGTCode) + "," + sqlHelper.Param(DelLogoCode) + "," + sqlHelper.Param(OutOverLogoCode) + ",'系统同步B',getdate(),'EIPAS'," + sqlHelper.Param(ENMNGCode) + "," + sqlHelper.Param(RGEKZCode) + "," + sqlHelper.Param(BWARTCode) + "," + sqlHelper.Param(AUFSTCode) + "," + sqlHelper.Param(AUFWGCode) + "," + sqlHelper.Param(BAUSTCode) + "," + sqlHelper.Param(BAUWGCode) + ")";
                                         list.Add(str1);
                                     }
                                     #endregion
@@ -803,29 +803,29 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                                 }
                                             }
 
-                                            str1 = "UPDATE Cancelling_Inspection_Detail SET Qty=" + BDMNGCode + " WHERE MoCode='" + strAUFNR + "' AND MoResCode='" + RSNUMCode + "' AND MoResSeq='" + RSPOSCode + "'";
+                                            str1 = "UPDATE Cancelling_Inspection_Detail SET Qty=" + sqlHelper.Param(BDMNGCode) + " WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND MoResCode=" + sqlHelper.Param(RSNUMCode) + " AND MoResSeq=" + sqlHelper.Param(RSPOSCode);
                                             list.Add(str1);
                                         }
 
 
-                                        str1 = " IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode='" + strAUFNR + "' and MoResCode = '" + RSNUMCode + "' and  MoResSeq = '" + RSPOSCode + "')" +
+                                        str1 = " IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode=" + sqlHelper.Param(strAUFNR) + " and MoResCode = " + sqlHelper.Param(RSNUMCode) + " and  MoResSeq = " + sqlHelper.Param(RSPOSCode) + ")" +
 " INSERT INTO MO_BOM (GUID,MoCode,MoCodeOpSeq,OpSeq,MoResCode,MoResSeq,cInvCodes,SOBKZ,InvQty,InvUnit,InvWERKS, InvWhCode,DUMPS,SCHGT,DelLogo,OutOverLogo,CreateUser,CreateDate,cCmpCode,FeedingQty,RecoilLogo,MobileType,AUFST,AUFWG,BAUST,BAUWG)" +
-	"VALUES (NEWID(),'" + strAUFNR + "','" + MoCodeOpSeq + "','" + VORNRCode + "','" + RSNUMCode + "','" + RSPOSCode + "','" + MATNRCode + "','" + SOBKZCode + "','" + BDMNGCode + "','" + MEINSCode + "','" + WERKSCode + "','" + LGORTCode + "'" +
-",'" + DUMPSCode + "','" + SCHGTCode + "','" + DelLogoCode + "','" + OutOverLogoCode + "','系统同步A',getdate(),'EIPAS','" + ENMNGCode + "','" + RGEKZCode + "','" + BWARTCode + "','" + AUFSTCode + "','" + AUFWGCode + "','" + BAUSTCode + "','" + BAUWGCode + "')" +
+	"VALUES (NEWID()," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MoCodeOpSeq) + "," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(RSNUMCode) + "," + sqlHelper.Param(RSPOSCode) + "," + sqlHelper.Param(MATNRCode) + "," + sqlHelper.Param(SOBKZCode) + "," + sqlHelper.Param(BDMNGCode) + "," + sqlHelper.Param(MEINSCode) + "," + sqlHelper.Param(WERKSCode) + "," + sqlHelper.Param(LGORTCode) +
+"," + sqlHelper.Param(DUMPSCode) + "," + sqlHelper.Param(SCHGTCode) + "," + sqlHelper.Param(DelLogoCode) + "," + sqlHelper.Param(OutOverLogoCode) + ",'系统同步A',getdate(),'EIPAS'," + sqlHelper.Param(ENMNGCode) + "," + sqlHelper.Param(RGEKZCode) + "," + sqlHelper.Param(BWARTCode) + "," + sqlHelper.Param(AUFSTCode) + "," + sqlHelper.Param(AUFWGCode) + "," + sqlHelper.Param(BAUSTCode) + "," + sqlHelper.Param(BAUWGCode) + ")" +
 "ELSE" +
-" UPDATE MO_BOM SET OpSeq='" + VORNRCode + "', MoResCode = '" + RSNUMCode + "',MoResSeq = '" + RSPOSCode + "',cInvCodes = '" + MATNRCode + "',InvQty = '" + BDMNGCode + "', FeedingQty='" + ENMNGCode + "' " +
-",InvUnit = '" + MEINSCode + "',InvWERKS = '" + WERKSCode + "',InvWhCode = '" + LGORTCode + "',RecoilLogo='" + RGEKZCode + "' ,MobileType='" + BWARTCode + "'" +
-",DelLogo='" + DelLogoCode + "',OutOverLogo='" + OutOverLogoCode + "',DUMPS = '" + DUMPSCode + "',SCHGT = '" + SCHGTCode + "',SOBKZ = '" + SOBKZCode + "'" +
-",AUFST='" + AUFSTCode + "',AUFWG='" + AUFWGCode + "',BAUST='" + BAUSTCode + "',BAUWG='" + BAUWGCode + "'" +
+" UPDATE MO_BOM SET OpSeq=" + sqlHelper.Param(VORNRCode) + ", MoResCode = " + sqlHelper.Param(RSNUMCode) + ",MoResSeq = " + sqlHelper.Param(RSPOSCode) + ",cInvCodes = " + sqlHelper.Param(MATNRCode) + ",InvQty = " + sqlHelper.Param(BDMNGCode) + ", FeedingQty=" + sqlHelper.Param(ENMNGCode) + " " +
+",InvUnit = " + sqlHelper.Param(MEINSCode) + ",InvWERKS = " + sqlHelper.Param(WERKSCode) + ",InvWhCode = " + sqlHelper.Param(LGORTCode) + ",RecoilLogo=" + sqlHelper.Param(RGEKZCode) + " ,MobileType=" + sqlHelper.Param(BWARTCode) +
+",DelLogo=" + sqlHelper.Param(DelLogoCode) + ",OutOverLogo=" + sqlHelper.Param(OutOverLogoCode) + ",DUMPS = " + sqlHelper.Param(DUMPSCode) + ",SCHGT = " + sqlHelper.Param(SCHGTCode) + ",SOBKZ = " + sqlHelper.Param(SOBKZCode) +
+",AUFST=" + sqlHelper.Param(AUFSTCode) + ",AUFWG=" + sqlHelper.Param(AUFWGCode) + ",BAUST=" + sqlHelper.Param(BAUSTCode) + ",BAUWG=" + sqlHelper.Param(BAUWGCode) +
 ",cLogoPLK = '',cMessLog='',ModifyUser = '系统修改A',ModifyDate = GETDATE()" +
-"WHERE EXISTS(SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode='" + strAUFNR + "' and MoResCode = '" + RSNUMCode + "' and  MoResSeq = '" + RSPOSCode + "') AND MoCode='" + strAUFNR + "' and MoResCode = '" + RSNUMCode + "' and  MoResSeq = '" + RSPOSCode + "'";
+"WHERE EXISTS(SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode=" + sqlHelper.Param(strAUFNR) + " and MoResCode = " + sqlHelper.Param(RSNUMCode) + " and  MoResSeq = " + sqlHelper.Param(RSPOSCode) + ") AND MoCode=" + sqlHelper.Param(strAUFNR) + " and MoResCode = " + sqlHelper.Param(RSNUMCode) + " and  MoResSeq = " + sqlHelper.Param(RSPOSCode);
                                         list.Add(str1);
                                     }
                                     else//BOM数据本身不存在的情况
                                     {
-                                        str1 = " IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode='" + strAUFNR + "' and MoResCode = '" + RSNUMCode + "' and  MoResSeq = '" + RSPOSCode + "')" +
+                                        str1 = " IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode=" + sqlHelper.Param(strAUFNR) + " and MoResCode = " + sqlHelper.Param(RSNUMCode) + " and  MoResSeq = " + sqlHelper.Param(RSPOSCode) + ")" +
 " INSERT INTO MO_BOM (GUID,MoCode,MoCodeOpSeq,OpSeq,MoResCode,MoResSeq,cInvCodes,SOBKZ,InvQty,InvUnit,InvWERKS, InvWhCode,DUMPS,SCHGT,DelLogo,OutOverLogo,CreateUser,CreateDate,cCmpCode,FeedingQty,RecoilLogo,MobileType,AUFST,AUFWG,BAUST,BAUWG)" +
-	"VALUES (NEWID(),'" + strAUFNR + "','" + MoCodeOpSeq + "','" + VORNRCode + "','" + RSNUMCode + "','" + RSPOSCode + "','" + MATNRCode + "','" + SOBKZCode + "','" + BDMNGCode + "','" + MEINSCode + "','" + WERKSCode + "','" + LGORTCode + "','" + DUMPSCode + "','" + SCHGTCode + "','" + DelLogoCode + "','" + OutOverLogoCode + "','系统同步B',getdate(),'EIPAS','" + ENMNGCode + "','" + RGEKZCode + "','" + BWARTCode + "','" + AUFSTCode + "','" + AUFWGCode + "','" + BAUSTCode + "','" + BAUWGCode + "')";
+	"VALUES (NEWID()," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MoCodeOpSeq) + "," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(RSNUMCode) + "," + sqlHelper.Param(RSPOSCode) + "," + sqlHelper.Param(MATNRCode) + "," + sqlHelper.Param(SOBKZCode) + "," + sqlHelper.Param(BDMNGCode) + "," + sqlHelper.Param(MEINSCode) + "," + sqlHelper.Param(WERKSCode) + "," + sqlHelper.Param(LGORTCode) + "," + sqlHelper.Param(DUMPSCode) + "," + sqlHelper.Param(SCHGTCode) + "," + sqlHelper.Param(DelLogoCode) + "," + sqlHelper.Param(OutOverLogoCode) + ",'系统同步B',getdate(),'EIPAS'," + sqlHelper.Param(ENMNGCode) + "," + sqlHelper.Param(RGEKZCode) + "," + sqlHelper.Param(BWARTCode) + "," + sqlHelper.Param(AUFSTCode) + "," + sqlHelper.Param(AUFWGCode) + "," + sqlHelper.Param(BAUSTCode) + "," + sqlHelper.Param(BAUWGCode) + ")";
                                         list.Add(str1);
 
                                         //工序已开工则生成反冲记录
@@ -843,18 +843,18 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                      " FROM  MO_BOM t INNER JOIN " +
                      " (SELECT mr.GUID,mb.MoCode,mb.OpSeq,mr.MoCodeOpSeq FROM MO_ROUTE AS mr with(nolock)  INNER JOIN MO_BOM AS mb with(nolock)" +
                      "  ON mb.MoCode = mr.MoCode   AND mb.OpSeq = mr.OpSeq   AND mb.cCmpCode = mr.cCmpCode" +
-                     "    WHERE mb.MoCode='" + strAUFNR + "')a  ON  a.MoCode=t.MoCode  AND a.OpSeq=t.OpSeq";
+                     "    WHERE mb.MoCode=" + sqlHelper.Param(strAUFNR) + ")a  ON  a.MoCode=t.MoCode  AND a.OpSeq=t.OpSeq";
                             list.Add(str1);
 
                             str1 = "UPDATE MO_BOM SET cInvNames = mm.MaterialName,LogGroup=mm.LogGroup FROM MO_BOM AS mh" +
                             " INNER JOIN Material_Maindata AS mm with(nolock)  ON mh.cInvCodes=mm.MaterialCode AND MH.InvWERKS=MM.Plant " +
-                            "    WHERE mh.MoCode='" + strAUFNR + "'";
+                            "    WHERE mh.MoCode=" + sqlHelper.Param(strAUFNR);
                             list.Add(str1);
                             str1 = " INSERT INTO MO_WorkOrder_BOM(Guid,BomGuid, WOCode,cMESCode,MoCode,OPSeq, cInvCode, cInvName, cState, Qty,IssQty,OnReadyQty,DepotPickQty, Unit,IsPaint,MoResCode,MoResSeq,DUMPS,SCHGT,RecoilLogo," +
                                     "CreateUser, cCmpCode)" +
                                "SELECT NEWID(),mb.GUID,'MO'+MoCode+OpSeq,'MO'+MoCode,mb.MoCode,mb.OpSeq,mb.cInvCodes,mb.cInvNames,'0',mb.InvQty,mb.FeedingQty,0,0,mb.InvUnit,0,MoResCode,MoResSeq,DUMPS,SCHGT,RecoilLogo" +
                                ",'系统同步A','EIPAS'" +
-                                     "from MO_BOM AS mb  WHERE mb.MoCode='" + strAUFNR + "' AND MobileType!='531' AND NOT EXISTS (SELECT mwob.Guid FROM MO_WorkOrder_BOM mwob WITH(NOLOCK) WHERE mwob.MoCode=mb.MoCode AND mwob.MoResCode=mb.MoResCode AND mwob.MoResSeq=mb.MoResSeq)" +
+                                     "from MO_BOM AS mb  WHERE mb.MoCode=" + sqlHelper.Param(strAUFNR) + " AND MobileType!='531' AND NOT EXISTS (SELECT mwob.Guid FROM MO_WorkOrder_BOM mwob WITH(NOLOCK) WHERE mwob.MoCode=mb.MoCode AND mwob.MoResCode=mb.MoResCode AND mwob.MoResSeq=mb.MoResSeq)" +
                                "AND EXISTS (SELECT mwo.GUID FROM MO_WorkOrder mwo WHERE mwo.cState!='-1' AND mwo.MoCode=mb.MoCode AND mwo.OpSeq=mb.OpSeq)";
                             list.Add(str1);
                         }
@@ -874,18 +874,18 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                         " INSERT INTO MO_HEAD (GUID,MoCode,[STATUS],[Type],DWERK,PWERK,PLMoCode,MoType,cInvCode,Qty,onlineLoge," +
                         "StartDate,EndDate,MrpConUser,DispatcherUser,InWhCode,SoCode,SoSortSeq,CusName,InOverLogo,BatchNo, Material,GoDownDate,RespGroup,CreateUser,CreateDate,cCmpCode)" +
                         " VALUES(";
-                    str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ(HEADGUID, false) + EIPAS.eCommonLibrary.SqlHelper.SqlQ(strAUFNR, true) + EIPAS.eCommonLibrary.SqlHelper.SqlQ(strDNREL, true) + EIPAS.eCommonLibrary.SqlHelper.SqlQ(sAPBus, true);
-                    str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ(DWERK, true) + EIPAS.eCommonLibrary.SqlHelper.SqlQ(PWERK, true) + EIPAS.eCommonLibrary.SqlHelper.SqlQ(PLNUM, true);
-                    str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ(AUART, true) + EIPAS.eCommonLibrary.SqlHelper.SqlQ(MATNR, true);
-                    str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ(PSMNG.ToString(), true) + EIPAS.eCommonLibrary.SqlHelper.SqlQ(onlineLoge.ToString(), true);
-                    str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ(GSTRP.ToString(), true) + EIPAS.eCommonLibrary.SqlHelper.SqlQ(GLTRP.ToString(), true);
-                    str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ(DISPO, true) + EIPAS.eCommonLibrary.SqlHelper.SqlQ(FEVOR, true);
-                    str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ(LGORT, true) + EIPAS.eCommonLibrary.SqlHelper.SqlQ(KDAUF, true);
-                    str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ(KDPOS, true) + EIPAS.eCommonLibrary.SqlHelper.SqlQ(NAME1, true);
-                    str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ(ELIKZ, true) + EIPAS.eCommonLibrary.SqlHelper.SqlQ(CY_SEQNR, true);
-                    str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ(PAITY, true);
-                    str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ(FTRMI, true);
-                    str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ(REORG, true);
+                    str3 += sqlHelper.Param(HEADGUID) + "," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(strDNREL) + "," + sqlHelper.Param(sAPBus);
+                    str3 += "," + sqlHelper.Param(DWERK) + "," + sqlHelper.Param(PWERK) + "," + sqlHelper.Param(PLNUM);
+                    str3 += "," + sqlHelper.Param(AUART) + "," + sqlHelper.Param(MATNR);
+                    str3 += "," + sqlHelper.Param(PSMNG.ToString()) + "," + sqlHelper.Param(onlineLoge.ToString());
+                    str3 += "," + sqlHelper.Param(GSTRP.ToString()) + "," + sqlHelper.Param(GLTRP.ToString());
+                    str3 += "," + sqlHelper.Param(DISPO) + "," + sqlHelper.Param(FEVOR);
+                    str3 += "," + sqlHelper.Param(LGORT) + "," + sqlHelper.Param(KDAUF);
+                    str3 += "," + sqlHelper.Param(KDPOS) + "," + sqlHelper.Param(NAME1);
+                    str3 += "," + sqlHelper.Param(ELIKZ) + "," + sqlHelper.Param(CY_SEQNR);
+                    str3 += "," + sqlHelper.Param(PAITY);
+                    str3 += "," + sqlHelper.Param(FTRMI);
+                    str3 += "," + sqlHelper.Param(REORG);
                     str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ("系统同步", true);
                     str3 += ",getdate()";
                     str3 += EIPAS.eCommonLibrary.SqlHelper.SqlQ("EIPAS", true);
@@ -895,7 +895,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                     //关联表头物料信息
                     str3 = "UPDATE MO_HEAD SET cInvName = mm.MaterialName,cUnit = mm.Unit,[Weight] = mm.NetWeight FROM MO_HEAD AS mh" +
                                    " INNER JOIN Material_Maindata AS mm  with(nolock) ON mh.cInvCode=mm.MaterialCode  AND MH.PWERK=MM.Plant " +
-                                   " WHERE mm.MaterialCode='" + MATNR + "' AND mh.MoCode='" + strAUFNR + "'";
+                                   " WHERE mm.MaterialCode=" + sqlHelper.Param(MATNR) + " AND mh.MoCode=" + sqlHelper.Param(strAUFNR);
                     list.Add(str3);
 
 
@@ -978,14 +978,14 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                     {
                                         if (ENAMECode == "" || ENAMECode == null)//设备型号为空时从工作中心获得事业部
                                         {
-                                            string getMatBus1 = "SELECT BusinessCode  FROM SAP_WorkCenter AS bwc with(nolock) WHERE  bwc.SAPWcCode='" + ARBPLCode + "'";
+                                            string getMatBus1 = "SELECT BusinessCode  FROM SAP_WorkCenter AS bwc with(nolock) WHERE  bwc.SAPWcCode=" + sqlHelper.Param(ARBPLCode);
                                             string sBusyCode = sqlHelper.GetFiedValue(getMatBus1, "BusinessCode");
                                             if (sBusyCode == null || sBusyCode == "")
                                             {
                                                 #region 同步异常信息
                                                 //插入同步异常表
                                                 str3 = "INSERT INTO MO_SyncError(GUID,[type],OpSeq,BusinessType,Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode)" +
-                                               "                    VALUES (NEWID(),'获取生产订单','" + VORNRCode + "','" + sAPBus + "','同步异常','设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "！。','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNR + "')";
+                                               "                    VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','设备型号为空，且检测到MES工作中心中不存在SAP工作中心:' + " + sqlHelper.Param(ARBPLCode) + " + '！。','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                                 #endregion
                                                 listExceptionError.Add(str3);
                                                 s = s + (++fiveth) + "、设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "。";
@@ -1004,17 +1004,17 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                                     }
                                                     else
                                                     {
-                                                        string _sqlBD_WorkCenter = "SELECT 1 FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode='" + ARBPLCode + "'";
+                                                        string _sqlBD_WorkCenter = "SELECT 1 FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode=" + sqlHelper.Param(ARBPLCode);
                                                         DataRow hasBd_WorkCenter = sqlHelper.GetDataRow(_sqlBD_WorkCenter, "BD_WorkCenter");
                                                         string str60 = CheckWorkOrderState(strAUFNR, VORNRCode);
                                                         if (hasBd_WorkCenter == null)
                                                         {
                                                             DelLogoCode = "X";
                                                             cDefine1 = "新增不在本期上线范围工作中心";
-                                                            str3 = " IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode='" + strAUFNR + "' AND OpSeq='" + VORNRCode + "' AND cState < 0 )" +
+                                                            str3 = " IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq=" + sqlHelper.Param(VORNRCode) + " AND cState < 0 )" +
                                                                         " BEGIN " +
-                                                                        "   DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + strAUFNR + "' AND OPSeq ='" + VORNRCode + "'" +
-                                                                        "   DELETE FROM MO_WorkOrder WHERE MoCode='" + strAUFNR + "' AND OpSeq='" + VORNRCode + "'" +
+                                                                        "   DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq =" + sqlHelper.Param(VORNRCode) +
+                                                                        "   DELETE FROM MO_WorkOrder WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq=" + sqlHelper.Param(VORNRCode) +
                                                                         " END";
                                                             list.Add(str3);
                                                         }
@@ -1025,7 +1025,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                                                 #region 同步异常信息
                                                                 //插入同步异常表
                                                                 str3 = "INSERT INTO MO_SyncError(GUID,[type],OpSeq,BusinessType,Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode)" +
-                                                               "                              VALUES (NEWID(),'获取生产订单','" + VORNRCode + "','" + sAPBus + "','同步异常','MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNR + "')";
+                                                               "                              VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','MES工作中心中不存在工作中心:' + " + sqlHelper.Param(ARBPLCode) + " + ',设备型号：' + " + sqlHelper.Param(ENAMECode) + " + '的数据','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                                                 #endregion
                                                                 listExceptionError.Add(str3);
                                                                 s = s + (++fiveth) + "、MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据";
@@ -1040,28 +1040,28 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                         }
                                         else//设备型号不为空
                                         {
-                                            string getMatBus = "SELECT BusinessCode FROM SAP_WorkCenter AS swc WITH(NOLOCK) WHERE swc.SAPWcCode='" + ARBPLCode + "' AND swc.BusinessCode in ('JJ','JB')";
+                                            string getMatBus = "SELECT BusinessCode FROM SAP_WorkCenter AS swc WITH(NOLOCK) WHERE swc.SAPWcCode=" + sqlHelper.Param(ARBPLCode) + " AND swc.BusinessCode in ('JJ','JB')";
                                             DataRow getMatBusRow = sqlHelper.GetDataRow(getMatBus, "SAP_WorkCenter");
                                             if (getMatBusRow != null)//MES工作中心中存在工作中心
                                             {
-                                                string _sqlBD_WorkCenter = "SELECT 1 FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode='" + ARBPLCode + "'";
+                                                string _sqlBD_WorkCenter = "SELECT 1 FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode=" + sqlHelper.Param(ARBPLCode);
                                                 DataRow hasBd_WorkCenter = sqlHelper.GetDataRow(_sqlBD_WorkCenter, "BD_WorkCenter");
                                                 if (hasBd_WorkCenter == null)//MES中工作中心存在，但是还不被本期采集使用
                                                 {
                                                     DelLogoCode = "X";
                                                     cDefine1 = "新增不在本期上线范围工作中心";
 
-                                                    str3 = " IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode='" + strAUFNR + "' AND OpSeq='" + VORNRCode + "' AND cState < 0 )" +
+                                                    str3 = " IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq=" + sqlHelper.Param(VORNRCode) + " AND cState < 0 )" +
                                                                      " BEGIN " +
-                                                                     "   DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + strAUFNR + "' AND OPSeq ='" + VORNRCode + "'" +
-                                                                     "   DELETE FROM MO_WorkOrder WHERE MoCode='" + strAUFNR + "' AND OpSeq='" + VORNRCode + "'" +
+                                                                     "   DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OPSeq =" + sqlHelper.Param(VORNRCode) +
+                                                                     "   DELETE FROM MO_WorkOrder WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND OpSeq=" + sqlHelper.Param(VORNRCode) +
                                                                      " END";
                                                     list.Add(str3);
 
                                                 }
                                                 else//本期使用的工作中心不存在本期设备型号
                                                 {
-                                                    string _sqlBD_WorkCenterInfo = "SELECT 1 FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode='" + ARBPLCode + "' AND bwc.SAPMachineCode='" + ENAMECode + "'";
+                                                    string _sqlBD_WorkCenterInfo = "SELECT 1 FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode=" + sqlHelper.Param(ARBPLCode) + " AND bwc.SAPMachineCode=" + sqlHelper.Param(ENAMECode);
                                                     DataRow hasBd_WorkCenteInfo = sqlHelper.GetDataRow(_sqlBD_WorkCenterInfo, "SAP_WorkCenter");
                                                     if (hasBd_WorkCenteInfo == null)//SAP工作中心不存在工作中心和机器
                                                     {
@@ -1071,7 +1071,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                                             #region 同步异常信息
                                                             //插入同步异常表
                                                             str3 = "INSERT INTO MO_SyncError(GUID,[type],OpSeq,BusinessType,Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode)" +
-                                                           "                              VALUES (NEWID(),'获取生产订单','" + VORNRCode + "','" + sAPBus + "','同步异常','MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNR + "')";
+                                                           "                              VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','MES工作中心中不存在工作中心:' + " + sqlHelper.Param(ARBPLCode) + " + ',设备型号：' + " + sqlHelper.Param(ENAMECode) + " + '的数据','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                                             #endregion
                                                             listExceptionError.Add(str3);
                                                             s = s + (++fiveth) + "、MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据";
@@ -1094,7 +1094,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                     }
                                     else
                                     {
-                                        string dispatcherSql = "SELECT DispatcherUser FROM SAP_WorkCenter AS swc with(nolock) WHERE SAPWcCode='" + ARBPLCode + "' AND SAPWERK='" + DWERKCode + "'";
+                                        string dispatcherSql = "SELECT DispatcherUser FROM SAP_WorkCenter AS swc with(nolock) WHERE SAPWcCode=" + sqlHelper.Param(ARBPLCode) + " AND SAPWERK=" + sqlHelper.Param(DWERKCode);
                                         Dispatcher = sqlHelper.GetFiedValue(dispatcherSql, "DispatcherUser");
 
                                     }
@@ -1107,7 +1107,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                         #region 同步异常信息
                                         //插入同步异常表
                                         str3 = "INSERT INTO MO_SyncError(GUID,[type],OpSeq,BusinessType,Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode)" +
-                                       "VALUES (NEWID(),'获取订单工艺表','" + VORNRCode + "','" + sAPBus + "','同步异常','SAP工作中心" + ARBPLCode + ",生产工厂：" + DWERKCode + "未找到调度员！','系统同步',getdate(),'EIPAS','" + AUFNRCode + "','" + MATNR + "')";
+                                       "VALUES (NEWID(),'获取订单工艺表'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','SAP工作中心' + " + sqlHelper.Param(ARBPLCode) + " + ',生产工厂：' + " + sqlHelper.Param(DWERKCode) + " + '未找到调度员！','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(AUFNRCode) + "," + sqlHelper.Param(MATNR) + ")";
                                         #endregion
                                         listExceptionError.Add(str3);
                                         s = s + (++fiveth) + "、处理工艺表时发生异常，生产订单号:" + AUFNRCode + ",工序号：" + VORNRCode + "。未找到调度员！";
@@ -1117,12 +1117,12 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                 //插入
                                 str3 = "INSERT INTO MO_ROUTE (GUID,HEADGUID,MoCodeOpSeq,MoCode,OpSeq,SAPWcenter,SAPMacType,OpWERK,ConCode,OpCode,OpName, OpText,LinkType,SingleHours_m,\tcDefine1,\r\n" +
                                          "LinkHours_m,\tOutSourceUnit, BaseQtyN,ReworkQuota,RespGroup,RejectCode,PrepareHours_m,BaseQtyD,OpQty,RepQty,OriginalQuota,DispatcherUser,ScrapQty,ReworkQty,DelLogo,CreateUser,CreateDate,cCmpCode,SRMCode,SRMName,PuRequestCode,PuReauestOpSeq )" +
-                                                        "VALUES (NEWID()," + "'" + HEADGUID + "'" + ",'" + MoCodeOpSeq + "','" + AUFNRCode + "','" + VORNRCode + "','" + ARBPLCode + "','" + ENAMECode + "',";
-                                str3 += "'" + DWERKCode + "','" + STEUSCode + "','" + SAPWcenterCode + "','" + OPNAMECode + "'," + "'" + OpTextCode + "',";
-                                str3 += "'" + LinkTypeCode + "','" + SingleHours_MCode + "','" + cDefine1 + "',";
-                                str3 += "'" + LinkHours_MCode + "','" + OutSourceUnitCode + "','" + BaseQtyDCode + "','" + ReworkQuotaCode + "','" + RespGroup + "','" + RejectCode + "','" + PrepareHours_MCode + "',";
-                                str3 += "'" + BaseQtyNCode + "','" + OpQtyCode + "','" + RepQtyCode + "','" + OriginalQuotaCode + "','" + Dispatcher + "',";
-                                str3 += "'" + ScrapQtyCode + "','" + ReworkQtyCode + "','" + DelLogoCode + "','系统同步',getdate(),'EIPAS','" + SRMCode + "','" + SRMName + "','" + PuRequestCode + "','" + PuReauestOpSeq + "')";
+                                                        "VALUES (NEWID()," + sqlHelper.Param(HEADGUID) + "," + sqlHelper.Param(MoCodeOpSeq) + "," + sqlHelper.Param(AUFNRCode) + "," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(ARBPLCode) + "," + sqlHelper.Param(ENAMECode) + ",";
+                                str3 += sqlHelper.Param(DWERKCode) + "," + sqlHelper.Param(STEUSCode) + "," + sqlHelper.Param(SAPWcenterCode) + "," + sqlHelper.Param(OPNAMECode) + "," + sqlHelper.Param(OpTextCode) + ",";
+                                str3 += sqlHelper.Param(LinkTypeCode) + "," + sqlHelper.Param(SingleHours_MCode) + "," + sqlHelper.Param(cDefine1) + ",";
+                                str3 += sqlHelper.Param(LinkHours_MCode) + "," + sqlHelper.Param(OutSourceUnitCode) + "," + sqlHelper.Param(BaseQtyDCode) + "," + sqlHelper.Param(ReworkQuotaCode) + "," + sqlHelper.Param(RespGroup) + "," + sqlHelper.Param(RejectCode) + "," + sqlHelper.Param(PrepareHours_MCode) + ",";
+                                str3 += sqlHelper.Param(BaseQtyNCode) + "," + sqlHelper.Param(OpQtyCode) + "," + sqlHelper.Param(RepQtyCode) + "," + sqlHelper.Param(OriginalQuotaCode) + "," + sqlHelper.Param(Dispatcher) + ",";
+                                str3 += sqlHelper.Param(ScrapQtyCode) + "," + sqlHelper.Param(ReworkQtyCode) + "," + sqlHelper.Param(DelLogoCode) + ",'系统同步',getdate(),'EIPAS'," + sqlHelper.Param(SRMCode) + "," + sqlHelper.Param(SRMName) + "," + sqlHelper.Param(PuRequestCode) + "," + sqlHelper.Param(PuReauestOpSeq) + ")";
                                 list.Add(str3);
                             }
 
@@ -1152,8 +1152,8 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                 DataRow[] deleteLogoMo = dtLinkDelete.Select("RouteCode1 = '" + VORNRCode + "' ");
                                 if (deleteLogoMo.Length == 0)
                                 {
-                                    str3 = "SELECT 1 FROM Material_Maindata AS mm with(nolock)  WHERE mm.MaterialCode='" + MATNRCode + "'" +
-                                         " AND MM.Plant='" + WERKSCode + "'";
+                                    str3 = "SELECT 1 FROM Material_Maindata AS mm with(nolock)  WHERE mm.MaterialCode=" + sqlHelper.Param(MATNRCode) +
+                                         " AND MM.Plant=" + sqlHelper.Param(WERKSCode);
 
                                     matRow = sqlHelper.GetDataRow(str3, "Material_Maindata");
                                     if (matRow == null)  //如果BOM明细的物料号有一个或者多个不存在，返回错误信息     
@@ -1168,7 +1168,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                         //插入同步异常表
 
                                         str3 = "INSERT INTO MO_SyncError(GUID,[type],Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode,OpSeq)" +
-                             "                    VALUES (NEWID(),'获取生产订单','同步异常','BOM物料号：" + MATNRCode + "不存在在物料主数据中!','系统同步',getdate(),'EIPAS','" + strAUFNR + "','" + MATNRCode + "','" + VORNRCode + "')";
+                             "                    VALUES (NEWID(),'获取生产订单','同步异常','BOM物料号：' + " + sqlHelper.Param(MATNRCode) + " + '不存在在物料主数据中!','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNRCode) + "," + sqlHelper.Param(VORNRCode) + ")";
 
                                         #endregion
                                         listExceptionError.Add(str3);
@@ -1202,11 +1202,11 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                 }
 
                                 str3 = "INSERT INTO MO_BOM (GUID,MoCode,MoCodeOpSeq,OpSeq,MoResCode,MoResSeq,cInvCodes,SOBKZ,InvQty,InvUnit,InvWERKS, InvWhCode,DUMPS,SCHGT,DelLogo,OutOverLogo,CreateUser,CreateDate,cCmpCode,FeedingQty,RecoilLogo,MobileType,AUFST,AUFWG,BAUST,BAUWG)" +
-                                       "VALUES (NEWID()," + "'" + AUFNRCode + "'" + ",'" + MoCodeOpSeq + "','" + VORNRCode + "','" + RSNUMCode + "'" + ",";
-                                str3 += "'" + RSPOSCode + "'" + ",'" + MATNRCode + "'" + ",'" + SOBKZCode + "','" + BDMNGCode + "',";
-                                str3 += "'" + MEINSCode + "'" + ",'" + WERKSCode + "','" + LGORTCode + "','" + DUMPSCode + "',";
-                                str3 += "'" + SCHGTCode + "','" + DelLogoCode + "'" + ",'" + OutOverLogoCode + "','" + WoguidCode + "',getdate(),";
-                                str3 += "'EIPAS'" + ",'" + ENMNGCode + "','" + RGEKZCode + "','" + BWARTCode + "'" + ",'" + AUFSTCode + "','" + AUFWGCode + "'" + ",'" + BAUSTCode + "','" + BAUWGCode + "')";
+                                       "VALUES (NEWID()," + sqlHelper.Param(AUFNRCode) + "," + sqlHelper.Param(MoCodeOpSeq) + "," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(RSNUMCode) + ",";
+                                str3 += sqlHelper.Param(RSPOSCode) + "," + sqlHelper.Param(MATNRCode) + "," + sqlHelper.Param(SOBKZCode) + "," + sqlHelper.Param(BDMNGCode) + ",";
+                                str3 += sqlHelper.Param(MEINSCode) + "," + sqlHelper.Param(WERKSCode) + "," + sqlHelper.Param(LGORTCode) + "," + sqlHelper.Param(DUMPSCode) + ",";
+                                str3 += sqlHelper.Param(SCHGTCode) + "," + sqlHelper.Param(DelLogoCode) + "," + sqlHelper.Param(OutOverLogoCode) + "," + sqlHelper.Param(WoguidCode) + ",getdate(),";
+                                str3 += "'EIPAS'" + "," + sqlHelper.Param(ENMNGCode) + "," + sqlHelper.Param(RGEKZCode) + "," + sqlHelper.Param(BWARTCode) + "," + sqlHelper.Param(AUFSTCode) + "," + sqlHelper.Param(AUFWGCode) + "," + sqlHelper.Param(BAUSTCode) + "," + sqlHelper.Param(BAUWGCode) + ")";
 
                                 list.Add(str3);
                             }
@@ -1216,12 +1216,12 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                          " FROM  MO_BOM t INNER JOIN " +
                          " (SELECT mr.GUID,mb.MoCode,mb.OpSeq FROM MO_ROUTE AS mr with(nolock)  INNER JOIN MO_BOM AS mb with(nolock)" +
                          "  ON mb.MoCode = mr.MoCode   AND mb.OpSeq = mr.OpSeq   AND mb.cCmpCode = mr.cCmpCode" +
-                         "    WHERE mb.MoCode='" + strAUFNR + "')a  ON  a.MoCode=t.MoCode  AND a.OpSeq=t.OpSeq";
+                         "    WHERE mb.MoCode=" + sqlHelper.Param(strAUFNR) + ")a  ON  a.MoCode=t.MoCode  AND a.OpSeq=t.OpSeq";
                         list.Add(str3);
 
                         str3 = "UPDATE MO_BOM SET cInvNames = mm.MaterialName,LogGroup=mm.LogGroup FROM MO_BOM AS mh" +
                         " INNER JOIN Material_Maindata AS mm ON mh.cInvCodes=mm.MaterialCode AND MH.InvWERKS=MM.Plant " +
-                        "    WHERE mh.MoCode='" + strAUFNR + "'";
+                        "    WHERE mh.MoCode=" + sqlHelper.Param(strAUFNR);
                         list.Add(str3);
                     }
                 }
@@ -1230,9 +1230,9 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                 if (listExceptionError.Count > 0)//存在异常时记录同步异常并返回
                 {
                     //先删除同步异常记录
-                    str3 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + strAUFNR + "' AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
+                    str3 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode=" + sqlHelper.Param(strAUFNR) + ")";
                     str5 = sqlHelper.ExecuteSql(str3);
-                    str3 = "DELETE FROM MO_SyncError WHERE MoCode='" + strAUFNR + "'";
+                    str3 = "DELETE FROM MO_SyncError WHERE MoCode=" + sqlHelper.Param(strAUFNR);
                     str5 = sqlHelper.ExecuteSql(str3);
                     if (str5 == "操作成功!")//如果成功的话
                     {
@@ -1255,9 +1255,9 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                 else//如果没有异常那么清空同步异常记录
                 {
                     //先删除同步异常记录
-                    str3 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + strAUFNR + "' AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + strAUFNR + "')";
+                    str3 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode=" + sqlHelper.Param(strAUFNR) + ")";
                     list.Add(str3);
-                    str3 = "DELETE FROM MO_SyncError WHERE MoCode='" + strAUFNR + "'";
+                    str3 = "DELETE FROM MO_SyncError WHERE MoCode=" + sqlHelper.Param(strAUFNR);
                     list.Add(str3);
                     str6 = sqlHelper.ExecMSTCComplexSQL(list);
                     if (str6 != "操作成功!")       //如果添加订单过程中有一个失败，则全部返回错误信息(事务处理)
@@ -1274,11 +1274,11 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                     //物料仓库代储需求推送SRM
                     if (sAPBus == "BJ")
                     {
-                        str3 = " select ProOrder from PickUpDemand where ProOrder = '" + strAUFNR + "'";
+                        str3 = " select ProOrder from PickUpDemand where ProOrder = " + sqlHelper.Param(strAUFNR);
                         DataTable dtPickUp = sqlHelper.GetDataTable(str3, "PickUpDemand");
                         if (dtPickUp.Rows.Count > 0)
                         {
-                            str3 = " select distinct STATUS from MO_HEAD WHERE MoCode = '" + strAUFNR + "' ";
+                            str3 = " select distinct STATUS from MO_HEAD WHERE MoCode = " + sqlHelper.Param(strAUFNR) + " ";
                             string STATUS = sqlHelper.GetFiedValue(str3);
 
                             if (STATUS == "X")
@@ -1298,13 +1298,13 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                        "  dateadd(dd,dbo.GetRealDays( GETDATE() ,2) ,getdate()) as cDemTime \r\n" +
                                        " from MO_BOM as mb ,Material_Maindata as mm\r\n" +
                                        " where mb.cInvCodes = mm.MaterialCode and mb.InvWERKS = mm.Plant and mm.PurchasGroup = '12' and mm.PLMCode = 'A'\r\n" +
-                                       " and mb.MoCode = '" + strAUFNR + "'  ";
+                                       " and mb.MoCode = " + sqlHelper.Param(strAUFNR) + "  ";
 
                                 DataTable dtInfo = sqlHelper.GetDataTable(str3, "MO_BOM");
                                 string cFlag = "";
                                 string cMess = "";
                                 GivePickUpDemandToSRM(dtInfo, ref cFlag, ref cMess);
-                                str3 = " UPDATE PickUpDemand set cFlag = '" + cFlag + "' , cMess = '" + (cMess ?? "").Replace("'", "''") + "' , LastDate = getdate() where ProOrder = '" + strAUFNR + "' ";
+                                str3 = " UPDATE PickUpDemand set cFlag = " + sqlHelper.Param(cFlag) + " , cMess = " + sqlHelper.Param(cMess) + " , LastDate = getdate() where ProOrder = " + sqlHelper.Param(strAUFNR) + " ";
 
                                 sqlHelper.ExecuteSql(str3);
                                 if (cFlag != "S")
@@ -1329,13 +1329,13 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                        "  dateadd(dd,dbo.GetRealDays( GETDATE() ,2) ,getdate()) as cDemTime \r\n" +
                                        " from MO_BOM as mb ,Material_Maindata as mm\r\n" +
                                        " where mb.cInvCodes = mm.MaterialCode and mb.InvWERKS = mm.Plant and mm.PurchasGroup = '12' and mm.PLMCode = 'A' \r\n" +
-                                       " and mb.MoCode = '" + strAUFNR + "'  ";
+                                       " and mb.MoCode = " + sqlHelper.Param(strAUFNR) + "  ";
 
                                 DataTable dtInfo = sqlHelper.GetDataTable(str3, "MO_BOM");
                                 string cFlag = "";
                                 string cMess = "";
                                 GivePickUpDemandToSRM(dtInfo, ref cFlag, ref cMess);
-                                str3 = " UPDATE PickUpDemand set cFlag = '" + cFlag + "' , cMess = '" + (cMess ?? "").Replace("'", "''") + "' , LastDate = getdate() where ProOrder = '" + strAUFNR + "' ";
+                                str3 = " UPDATE PickUpDemand set cFlag = " + sqlHelper.Param(cFlag) + " , cMess = " + sqlHelper.Param(cMess) + " , LastDate = getdate() where ProOrder = " + sqlHelper.Param(strAUFNR) + " ";
 
                                 sqlHelper.ExecuteSql(str3);
                                 if (cFlag != "S")

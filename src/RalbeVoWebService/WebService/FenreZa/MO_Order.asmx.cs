@@ -26,28 +26,28 @@ namespace FenreZa
                 #region 参数
                 string MoCode = mo_head.AUFNR;  //生产订单号
                 string cLogoPLK = mo_head.DNREL;     //生产订单状态
-                Sql = " SELECT * FROM MO_HEAD AS mh with(nolock) WHERE mh.MoCode='" + MoCode + "' ";
+                Sql = " SELECT * FROM MO_HEAD AS mh with(nolock) WHERE mh.MoCode=" + helper.Param(MoCode) + " ";
                 DataTable headdt = helper.GetDataTable(Sql, "HeadDt");
                 if (cLogoPLK == "X")//接收到订单锁定
                 {
                     if (headdt.Rows.Count > 0)
                     {
-                        Sql = " UPDATE MO_HEAD SET [STATUS] ='" + cLogoPLK + "' WHERE MoCode='" + MoCode + "'";
+                        Sql = " UPDATE MO_HEAD SET [STATUS] =" + helper.Param(cLogoPLK) + " WHERE MoCode=" + helper.Param(MoCode);
                         sqlList.Add(Sql);
-                        Sql = "UPDATE MO_ROUTE SET DelLogo = 'X' WHERE MoCode='" + MoCode + "'";
+                        Sql = "UPDATE MO_ROUTE SET DelLogo = 'X' WHERE MoCode=" + helper.Param(MoCode);
                         sqlList.Add(Sql);
-                        Sql = "UPDATE MO_BOM SET DelLogo = 'X' WHERE MoCode='" + MoCode + "'";
+                        Sql = "UPDATE MO_BOM SET DelLogo = 'X' WHERE MoCode=" + helper.Param(MoCode);
                         sqlList.Add(Sql);
                         Sql = @"INSERT INTO MO_StopOrderHis(GUID, WOCode , cMESCode, cStopStates, cStopPsn, cStopDate, cStopWhy, cOrderGUID, cCmpCode)
 SELECT NEWID(),mwo.WOCode,cMESCode,mwo.cState,'系统添加',getdate(),'SAP进行TECO',mwo.GUID,'EIPAS' FROM MO_WorkOrder mwo 
-WHERE mwo.MoCode='" + MoCode + "' AND mwo.cState NOT IN ('6','5','7') AND NOT EXISTS (SELECT * FROM MO_StopOrderHis msoh WHERE msoh.WOCode=mwo.WOCode AND isnull(cOpenPsn,'')!='系统恢复')";
+WHERE mwo.MoCode=" + helper.Param(MoCode) + " AND mwo.cState NOT IN ('6','5','7') AND NOT EXISTS (SELECT * FROM MO_StopOrderHis msoh WHERE msoh.WOCode=mwo.WOCode AND isnull(cOpenPsn,'')!='系统恢复')";
                         sqlList.Add(Sql);
-                        Sql = "UPDATE MO_WorkOrder SET cState = '7' WHERE MoCode='" + MoCode + "' AND cState NOT IN ('6','5','7') ";
+                        Sql = "UPDATE MO_WorkOrder SET cState = '7' WHERE MoCode=" + helper.Param(MoCode) + " AND cState NOT IN ('6','5','7') ";
                         sqlList.Add(Sql);
                     }
-                    Sql = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + MoCode + "' AND EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + MoCode + "')";
+                    Sql = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode=" + helper.Param(MoCode) + " AND EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode=" + helper.Param(MoCode) + ")";
                     sqlList.Add(Sql);
-                    Sql = "DELETE FROM MO_SyncError WHERE MoCode='" + MoCode + "'";
+                    Sql = "DELETE FROM MO_SyncError WHERE MoCode=" + helper.Param(MoCode);
                     sqlList.Add(Sql);
                     str1 = helper.ExecComplexSQL(sqlList, true);
                     if (str1 != "操作成功!")
@@ -69,10 +69,10 @@ WHERE mwo.MoCode='" + MoCode + "' AND mwo.cState NOT IN ('6','5','7') AND NOT EX
                         Sql = @"UPDATE MO_WorkOrder SET cState =msoh.cStopStates
 FROM MO_WorkOrder mwo
 INNER JOIN MO_StopOrderHis msoh ON msoh.WOCode = mwo.WOCode AND isnull(msoh.cOpenPsn,'')!='系统恢复'
-WHERE mwo.MoCode='" + MoCode + "' AND mwo.cState='7'";
+WHERE mwo.MoCode=" + helper.Param(MoCode) + " AND mwo.cState='7'";
                         sqlList.Add(Sql);
                         Sql = @"UPDATE MO_StopOrderHis SET cOpenPsn='系统恢复',cOpenDate=GETDATE() 
-WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCode + "') AND isnull(cOpenPsn,'')!='系统恢复'";
+WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode=" + helper.Param(MoCode) + ") AND isnull(cOpenPsn,'')!='系统恢复'";
                         sqlList.Add(Sql);
                     }
                 }
@@ -123,7 +123,7 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                     InsertSyn_Error(MoCode, "", matnr, "", cDefine16, MESSG, ClassName);//写入同步失败表
                     return;
                 }
-                Sql = "SELECT BusinessCode FROM SAP_WorkCenter AS bot with(nolock) WHERE bot.SAPWERK='" + web + "' AND bot.DispatcherUser='" + fevor + "'";
+                Sql = "SELECT BusinessCode FROM SAP_WorkCenter AS bot with(nolock) WHERE bot.SAPWERK=" + helper.Param(web) + " AND bot.DispatcherUser=" + helper.Param(fevor);
                 cDefine16 = helper.GetFiedValue(Sql, "BusinessCode");
                 if (string.IsNullOrEmpty(cDefine16))
                 {
@@ -148,30 +148,30 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                 {
                     #region 更新订单表头数据
                     Sql = @"UPDATE MO_HEAD";
-                    Sql += " SET [STATUS] ='" + cLogoPLK + "',DWERK = '" + web + "',PWERK ='" + pWerks + "', PLMoCode = '" + plnum + "', MoType = '" + auart + "',[Type]='" + cDefine16
-                        + "',onlineLoge='" + OnlineLog + "',GoDownDate = '" + strFTRMI + "',";
-                    Sql += @" cInvCode = '" + matnr + "',Qty = '" + psmng
-                        + "',  StartDate = '" + gstrp + "',";
-                    Sql += @"  EndDate = '" + gltrp + "', MrpConUser = '" + dispo
-                        + "',  DispatcherUser = '" + fevor + "', InWhCode = '" + lgort
-                        + "',  SoCode = '" + kdauf + "',RespGroup='" + strREORG
-                        + "',";
-                    Sql += @" SoSortSeq = '" + kdpos + "', CusName = '" + cusName + "',InOverLogo='" + en
-                        + "', BatchNo = '" + strKSSCHL + "', Material ='" + strPAITY
-                        + "', ModifyDate =  GETDATE()";
-                    Sql += "WHERE MoCode='" + MoCode + "'";
+                    Sql += " SET [STATUS] =" + helper.Param(cLogoPLK) + ",DWERK = " + helper.Param(web) + ",PWERK =" + helper.Param(pWerks) + ", PLMoCode = " + helper.Param(plnum) + ", MoType = " + helper.Param(auart) + ",[Type]=" + helper.Param(cDefine16)
+                        + ",onlineLoge=" + helper.Param(OnlineLog) + ",GoDownDate = " + helper.Param(strFTRMI) + ",";
+                    Sql += @" cInvCode = " + helper.Param(matnr) + ",Qty = " + helper.Param(psmng)
+                        + ",  StartDate = " + helper.Param(gstrp) + ",";
+                    Sql += @"  EndDate = " + helper.Param(gltrp) + ", MrpConUser = " + helper.Param(dispo)
+                        + ",  DispatcherUser = " + helper.Param(fevor) + ", InWhCode = " + helper.Param(lgort)
+                        + ",  SoCode = " + helper.Param(kdauf) + ",RespGroup=" + helper.Param(strREORG)
+                        + ",";
+                    Sql += @" SoSortSeq = " + helper.Param(kdpos) + ", CusName = " + helper.Param(cusName) + ",InOverLogo=" + helper.Param(en)
+                        + ", BatchNo = " + helper.Param(strKSSCHL) + ", Material =" + helper.Param(strPAITY)
+                        + ", ModifyDate =  GETDATE()";
+                    Sql += "WHERE MoCode=" + helper.Param(MoCode);
                     sqlList.Add(Sql);
 
-                    Sql = " UPDATE MO_WorkOrder SET StartDate='" + gstrp + "',DueDate = '" + gltrp + "', Qty = '" + psmng + "' WHERE MoCode='" + MoCode + "' ";
+                    Sql = " UPDATE MO_WorkOrder SET StartDate=" + helper.Param(gstrp) + ",DueDate = " + helper.Param(gltrp) + ", Qty = " + helper.Param(psmng) + " WHERE MoCode=" + helper.Param(MoCode) + " ";
                     sqlList.Add(Sql);
                     Sql = @"UPDATE MO_HEAD SET cInvName = mm.MaterialName,cUnit = mm.Unit,[Weight] = mm.NetWeight FROM MO_HEAD AS mh
                               INNER JOIN Material_Maindata AS mm ON mh.cInvCode=mm.MaterialCode AND MH.PWERK=MM.Plant
-                              WHERE mm.MaterialCode='" + matnr + "' AND mh.MoCode='" + MoCode + "'";
+                              WHERE mm.MaterialCode=" + helper.Param(matnr) + " AND mh.MoCode=" + helper.Param(MoCode);
                     sqlList.Add(Sql);
 
-                    Sql = @"UPDATE MO_OrderAnalyse SET MoType='" + auart + "',Qty='" + psmng + "',StartDate='" + gstrp + "',DueDate='" + gltrp
-                        + "',DWERK='" + web + "',PWERK='" + pWerks + "',SoCode='" + kdauf
-                        + "',SoSortSeq='" + kdpos + "' WHERE MoCode='" + MoCode + "'";
+                    Sql = @"UPDATE MO_OrderAnalyse SET MoType=" + helper.Param(auart) + ",Qty=" + helper.Param(psmng) + ",StartDate=" + helper.Param(gstrp) + ",DueDate=" + helper.Param(gltrp)
+                        + ",DWERK=" + helper.Param(web) + ",PWERK=" + helper.Param(pWerks) + ",SoCode=" + helper.Param(kdauf)
+                        + ",SoSortSeq=" + helper.Param(kdpos) + " WHERE MoCode=" + helper.Param(MoCode);
                     sqlList.Add(Sql);
                     #endregion
 
@@ -190,11 +190,11 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                                     string VORNR1 = mo_route[num].VORNR;  //工序 
                                     if (num == 0)
                                     {
-                                        OpSeqStr1 = "'" + VORNR1 + "'";
+                                        OpSeqStr1 = helper.Param(VORNR1);
                                     }
                                     else
                                     {
-                                        OpSeqStr1 += ",'" + VORNR1 + "'";
+                                        OpSeqStr1 += "," + helper.Param(VORNR1);
                                     }
                                 }
                             }
@@ -202,21 +202,21 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                             {
                                 OpSeqStr1 = "''";    //单注情况
                             }
-                            Sql = "DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + MoCode + "'";
+                            Sql = "DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + helper.Param(MoCode);
                             sqlList.Add(Sql);
-                            Sql = "DELETE FROM MO_BOM WHERE MoCode='" + MoCode + "' ";
+                            Sql = "DELETE FROM MO_BOM WHERE MoCode=" + helper.Param(MoCode) + " ";
                             sqlList.Add(Sql);
-                            Sql = @"DELETE FROM MO_WorkOrder WHERE MoCode='" + MoCode + "' AND OPSeq NOT IN (" + OpSeqStr1 + ")";
+                            Sql = @"DELETE FROM MO_WorkOrder WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq NOT IN (" + OpSeqStr1 + ")";
                             sqlList.Add(Sql);
-                            Sql = @"DELETE FROM MO_DemandPlan WHERE MoCode='" + MoCode + "' AND OPSeq NOT IN (" + OpSeqStr1 + ")";
+                            Sql = @"DELETE FROM MO_DemandPlan WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq NOT IN (" + OpSeqStr1 + ")";
                             sqlList.Add(Sql);
-                            Sql = @"DELETE FROM MO_ROUTE WHERE MoCode='" + MoCode + "' AND OpSeq NOT IN (" + OpSeqStr1 + ")";
+                            Sql = @"DELETE FROM MO_ROUTE WHERE MoCode=" + helper.Param(MoCode) + " AND OpSeq NOT IN (" + OpSeqStr1 + ")";
                             sqlList.Add(Sql);
                         }
-                        Sql = "SELECT mwo.MoCode,mwo.OpSeq,mwo.cState FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCode + "'";
+                        Sql = "SELECT mwo.MoCode,mwo.OpSeq,mwo.cState FROM MO_WorkOrder mwo WHERE mwo.MoCode=" + helper.Param(MoCode);
                         DataTable worderdt = helper.GetDataTable(Sql);
                         DataView worderdv = worderdt.DefaultView;
-                        Sql = "SELECT * FROM MO_ROUTE AS mr WHERE mr.MoCode='" + MoCode + "'";
+                        Sql = "SELECT * FROM MO_ROUTE AS mr WHERE mr.MoCode=" + helper.Param(MoCode);
                         DataTable routedt = helper.GetDataTable(Sql);
                         DataView routedv = routedt.DefaultView;
                         for (int j = 0; j < mo_route.Length; j++)
@@ -252,22 +252,22 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                                             InsertSyn_Error(MoCode, VORNR, matnr, "", cDefine16, MESSG, ClassName);//写入同步失败表
                                             return;
                                         }
-                                        Sql = "DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + MoCode + "' AND OPSeq ='" + VORNR + "'";
+                                        Sql = "DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq =" + helper.Param(VORNR);
                                         sqlList.Add(Sql);
-                                        Sql = "DELETE FROM MO_BOM WHERE MoCode='" + MoCode + "' AND OPSeq='" + VORNR + "'";
+                                        Sql = "DELETE FROM MO_BOM WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq=" + helper.Param(VORNR);
                                         sqlList.Add(Sql);
-                                        Sql = @"DELETE FROM MO_WorkOrder WHERE MoCode='" + MoCode + "' AND OPSeq='" + VORNR + "' ";
+                                        Sql = @"DELETE FROM MO_WorkOrder WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq=" + helper.Param(VORNR) + " ";
                                         sqlList.Add(Sql);
-                                        Sql = @"DELETE FROM MO_DemandPlan WHERE MoCode='" + MoCode + "' AND OPSeq='" + VORNR + "'";
+                                        Sql = @"DELETE FROM MO_DemandPlan WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq=" + helper.Param(VORNR);
                                         sqlList.Add(Sql);
-                                        Sql = @"DELETE FROM MO_ROUTE WHERE MoCode='" + MoCode + "' AND OpSeq ='" + VORNR + "'";
+                                        Sql = @"DELETE FROM MO_ROUTE WHERE MoCode=" + helper.Param(MoCode) + " AND OpSeq =" + helper.Param(VORNR);
                                         sqlList.Add(Sql);
                                     }
                                     else
                                     {
-                                        Sql = "DELETE FROM MO_BOM WHERE MoCode='" + MoCode + "' AND OPSeq='" + VORNR + "'";
+                                        Sql = "DELETE FROM MO_BOM WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq=" + helper.Param(VORNR);
                                         sqlList.Add(Sql);
-                                        Sql = @"DELETE FROM MO_ROUTE WHERE MoCode='" + MoCode + "' AND OpSeq ='" + VORNR + "'";
+                                        Sql = @"DELETE FROM MO_ROUTE WHERE MoCode=" + helper.Param(MoCode) + " AND OpSeq =" + helper.Param(VORNR);
                                         sqlList.Add(Sql);
                                     }
                                 }
@@ -302,17 +302,17 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                                     }
                                     else//二次同步删除
                                     {
-                                        Sql = "DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + MoCode + "' AND OPSeq ='" + VORNR + "'";
+                                        Sql = "DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq =" + helper.Param(VORNR);
                                         sqlList.Add(Sql);
-                                        Sql = @"DELETE FROM MO_WorkOrder WHERE MoCode='" + MoCode + "' AND OPSeq='" + VORNR + "'";
+                                        Sql = @"DELETE FROM MO_WorkOrder WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq=" + helper.Param(VORNR);
                                         sqlList.Add(Sql);
-                                        Sql = @"DELETE FROM MO_DemandPlan WHERE MoCode='" + MoCode + "' AND OPSeq='" + VORNR + "'";
+                                        Sql = @"DELETE FROM MO_DemandPlan WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq=" + helper.Param(VORNR);
                                         sqlList.Add(Sql);
                                     }
 
-                                    Sql = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + MoCode + "' AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + MoCode + "')";
+                                    Sql = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode=" + helper.Param(MoCode) + " AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode=" + helper.Param(MoCode) + ")";
                                     sqlList.Add(Sql);
-                                    Sql = "DELETE FROM MO_SyncError WHERE MoCode='" + MoCode + "' AND OpSeq='" + VORNR + "'";
+                                    Sql = "DELETE FROM MO_SyncError WHERE MoCode=" + helper.Param(MoCode) + " AND OpSeq=" + helper.Param(VORNR);
                                     sqlList.Add(Sql);
                                     DataRow deleterow1 = deleteroutedt.NewRow();
                                     deleterow1["RouteCode"] = VORNR;
@@ -343,7 +343,7 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                                     if (steus != "PP02")	//如果不是系统委外工单
                                     {
                                         //获取工作中心事业部
-                                        Sql = "SELECT BusinessCode FROM SAP_WorkCenter AS swc WITH(NOLOCK) WHERE swc.SAPWcCode='" + ARBPL + "'";
+                                        Sql = "SELECT BusinessCode FROM SAP_WorkCenter AS swc WITH(NOLOCK) WHERE swc.SAPWcCode=" + helper.Param(ARBPL);
                                         DataTable BusinessCodeDt = helper.GetDataTable(Sql);
                                         string BusinessCode = string.Empty;
                                         if (BusinessCodeDt.Rows.Count > 0)
@@ -351,7 +351,7 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                                             BusinessCode = BusinessCodeDt.Rows[0]["BusinessCode"].ToString();
                                         }
                                         //从MES取工作中心的设备型号
-                                        Sql = "SELECT SAPMachineCode FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode='" + ARBPL + "'";
+                                        Sql = "SELECT SAPMachineCode FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode=" + helper.Param(ARBPL);
                                         DataTable machineDt = helper.GetDataTable(Sql);
                                         if (string.IsNullOrEmpty(enamels)) //sap工作中心工单-设备类型
                                         {
@@ -368,10 +368,10 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                                                 {
                                                     LOEKZ = "X";
                                                     text1 = "修改成不在本期上线范围工作中心";
-                                                    Sql = @" IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode='" + MoCode + @"' AND OpSeq='" + VORNR + @"' AND cState < 0 )
+                                                    Sql = @" IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode=" + helper.Param(MoCode) + @" AND OpSeq=" + helper.Param(VORNR) + @" AND cState < 0 )
                                                              BEGIN 
-                                                               DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + MoCode + "' AND OPSeq ='" + VORNR + @"'
-                                                               DELETE FROM MO_WorkOrder WHERE MoCode='" + MoCode + "' AND OpSeq='" + VORNR + @"'
+                                                               DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq =" + helper.Param(VORNR) + @"
+                                                               DELETE FROM MO_WorkOrder WHERE MoCode=" + helper.Param(MoCode) + " AND OpSeq=" + helper.Param(VORNR) + @"
                                                              END";
                                                     sqlList.Add(Sql);
                                                 }
@@ -396,10 +396,10 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                                                 {
                                                     LOEKZ = "X";
                                                     text1 = "修改成不在本期上线范围工作中心";
-                                                    Sql = @" IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode='" + MoCode + @"' AND OpSeq='" + VORNR + @"' AND cState < 0 )
+                                                    Sql = @" IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode=" + helper.Param(MoCode) + @" AND OpSeq=" + helper.Param(VORNR) + @" AND cState < 0 )
                                                              BEGIN 
-                                                               DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + MoCode + "' AND OPSeq ='" + VORNR + @"'
-                                                               DELETE FROM MO_WorkOrder WHERE MoCode='" + MoCode + "' AND OpSeq='" + VORNR + @"'
+                                                               DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq =" + helper.Param(VORNR) + @"
+                                                               DELETE FROM MO_WorkOrder WHERE MoCode=" + helper.Param(MoCode) + " AND OpSeq=" + helper.Param(VORNR) + @"
                                                              END";
                                                     sqlList.Add(Sql);
                                                 }
@@ -430,7 +430,7 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                                     }
                                     else
                                     {
-                                        Sql = "SELECT DispatcherUser FROM SAP_WorkCenter AS swc  with(nolock) WHERE SAPWcCode='" + ARBPL + "' AND SAPWERK='" + dwerk + "'";
+                                        Sql = "SELECT DispatcherUser FROM SAP_WorkCenter AS swc  with(nolock) WHERE SAPWcCode=" + helper.Param(ARBPL) + " AND SAPWERK=" + helper.Param(dwerk);
                                         strOPUser = helper.GetFiedValue(Sql, "DispatcherUser");
                                     }
 
@@ -443,70 +443,70 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode='" + MoCod
                                     }
                                 }
 
-                                Sql = @"IF EXISTS (SELECT TOP 1   GUID FROM MO_ROUTE WITH (NOLOCK) WHERE MoCode=" + SqlHelper.SqlQ(AUFNR) + " AND OpSeq=" + SqlHelper.SqlQ(VORNR) + " )";
-                                Sql += @"UPDATE MO_ROUTE SET  SAPWcenter ='" + ARBPL + "' , SAPMacType = '" + enamels + "', OpWERK ='" + dwerk + "',ConCode = '" + steus + "',";
-                                Sql += @" OpCode ='" + KTSCH + "' ,OpName ='" + LTXA1 + "' ,OpText ='" + ltext + "',LinkType = '" + tmode + "',SingleHours_m = '" + vgw02
-                                    + "' ,LinkHours_m ='" + vgw01 + "',OutSourceUnit ='" + meinh + "' ,";
-                                Sql += @" BaseQtyN ='" + umrez + "' ,BaseQtyD ='" + umren + "' ,OpQty ='" + mgvrg + "' ,RepQty ='" + lmnga + "' ,OriginalQuota ='" + usr00
-                                    + "', DispatcherUser = '" + strOPUser + "',ModifyUser ='系统修改' ,ModifyDate =GETDATE(),";
-                                Sql += @"SRMCode='" + LIFNR + "',SRMName='" + NAME1 + "',PuRequestCode='" + BANFN + "',PuReauestOpSeq='" + BNFPO
-                                    + "',PrepareHours_m='" + vgw00 + "',cDefine1='" + text1 + "', ";
-                                Sql += @" ScrapQty ='" + xmnga + "' , ReworkQty ='" + rmnga + "' , DelLogo ='" + LOEKZ + "',RejectCode='" + usr03 + "',ReworkQuota='"
-                                    + usr01 + "',RespGroup='" + usr02 + "'";
-                                Sql += @"WHERE MoCode='" + MoCode + "' and OpSeq='" + VORNR + "'";
+                                Sql = @"IF EXISTS (SELECT TOP 1   GUID FROM MO_ROUTE WITH (NOLOCK) WHERE MoCode=" + helper.Param(AUFNR) + " AND OpSeq=" + helper.Param(VORNR) + " )";
+                                Sql += @"UPDATE MO_ROUTE SET  SAPWcenter =" + helper.Param(ARBPL) + " , SAPMacType = " + helper.Param(enamels) + ", OpWERK =" + helper.Param(dwerk) + ",ConCode = " + helper.Param(steus) + ",";
+                                Sql += @" OpCode =" + helper.Param(KTSCH) + " ,OpName =" + helper.Param(LTXA1) + " ,OpText =" + helper.Param(ltext) + ",LinkType = " + helper.Param(tmode) + ",SingleHours_m = " + helper.Param(vgw02)
+                                    + " ,LinkHours_m =" + helper.Param(vgw01) + ",OutSourceUnit =" + helper.Param(meinh) + " ,";
+                                Sql += @" BaseQtyN =" + helper.Param(umrez) + " ,BaseQtyD =" + helper.Param(umren) + " ,OpQty =" + helper.Param(mgvrg) + " ,RepQty =" + helper.Param(lmnga) + " ,OriginalQuota =" + helper.Param(usr00)
+                                    + ", DispatcherUser = " + helper.Param(strOPUser) + ",ModifyUser ='系统修改' ,ModifyDate =GETDATE(),";
+                                Sql += @"SRMCode=" + helper.Param(LIFNR) + ",SRMName=" + helper.Param(NAME1) + ",PuRequestCode=" + helper.Param(BANFN) + ",PuReauestOpSeq=" + helper.Param(BNFPO)
+                                    + ",PrepareHours_m=" + helper.Param(vgw00) + ",cDefine1=" + helper.Param(text1) + ", ";
+                                Sql += @" ScrapQty =" + helper.Param(xmnga) + " , ReworkQty =" + helper.Param(rmnga) + " , DelLogo =" + helper.Param(LOEKZ) + ",RejectCode=" + helper.Param(usr03) + ",ReworkQuota="
+                                    + helper.Param(usr01) + ",RespGroup=" + helper.Param(usr02) + " ";
+                                Sql += @"WHERE MoCode=" + helper.Param(MoCode) + " and OpSeq=" + helper.Param(VORNR);
                                 Sql += "   ELSE   ";
                                 Sql += @"INSERT INTO MO_ROUTE (GUID,HEADGUID,MoCodeOpSeq,MoCode,OpSeq,SAPWcenter,SAPMacType,OpWERK,ConCode,OpCode,OpName, OpText,LinkType,SingleHours_m,RespGroup,cDefine1,
 	                                   LinkHours_m,	OutSourceUnit, BaseQtyN,ReworkQuota,RejectCode,PrepareHours_m,BaseQtyD,OpQty,RepQty,OriginalQuota,DispatcherUser,ScrapQty,ReworkQty,DelLogo,CreateUser,CreateDate,cCmpCode,SRMCode,SRMName,PuRequestCode,PuReauestOpSeq )
-	                                    VALUES (NEWID(),'" + headdt.Rows[0]["GUID"].ToString() + @"','" + moprocode + @"','" + AUFNR + @"','" + VORNR + @"','" + ARBPL + @"','" + enamels + @"',";
-                                Sql += @"'" + dwerk + @"','" + steus + @"','" + KTSCH + @"','" + LTXA1 + @"','" + ltext + "',";
-                                Sql += @"'" + tmode + @"','" + vgw02 + @"','" + usr02 + @"','" + text1 + @"',";
-                                Sql += @"'" + vgw01 + @"','" + meinh + @"','" + umrez + @"','" + usr01 + @"','" + usr03 + @"','" + vgw00 + @"',";
-                                Sql += @"'" + umren + @"','" + mgvrg + @"','" + lmnga + @"','" + usr00 + @"','" + strOPUser + @"',";
-                                Sql += @"'" + xmnga + @"','" + rmnga + @"','" + LOEKZ + @"','系统同步',getdate(),'EIPAS','" + LIFNR + @"','" + NAME1
-                                    + @"','" + BANFN + "','" + BNFPO + "')";
+	                                    VALUES (NEWID()," + helper.Param(headdt.Rows[0]["GUID"].ToString()) + @"," + helper.Param(moprocode) + @"," + helper.Param(AUFNR) + @"," + helper.Param(VORNR) + @"," + helper.Param(ARBPL) + @"," + helper.Param(enamels) + @",";
+                                Sql += @"" + helper.Param(dwerk) + @"," + helper.Param(steus) + @"," + helper.Param(KTSCH) + @"," + helper.Param(LTXA1) + @"," + helper.Param(ltext) + ",";
+                                Sql += @"" + helper.Param(tmode) + @"," + helper.Param(vgw02) + @"," + helper.Param(usr02) + @"," + helper.Param(text1) + @",";
+                                Sql += @"" + helper.Param(vgw01) + @"," + helper.Param(meinh) + @"," + helper.Param(umrez) + @"," + helper.Param(usr01) + @"," + helper.Param(usr03) + @"," + helper.Param(vgw00) + @",";
+                                Sql += @"" + helper.Param(umren) + @"," + helper.Param(mgvrg) + @"," + helper.Param(lmnga) + @"," + helper.Param(usr00) + @"," + helper.Param(strOPUser) + @",";
+                                Sql += @"" + helper.Param(xmnga) + @"," + helper.Param(rmnga) + @"," + helper.Param(LOEKZ) + @",'系统同步',getdate(),'EIPAS'," + helper.Param(LIFNR) + @"," + helper.Param(NAME1)
+                                    + @"," + helper.Param(BANFN) + "," + helper.Param(BNFPO) + ")";
                                 sqlList.Add(Sql);
-                                Sql = @" IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode='" + MoCode + @"' AND OpSeq='" + VORNR + @"' AND cState < 0 )
+                                Sql = @" IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode=" + helper.Param(MoCode) + @" AND OpSeq=" + helper.Param(VORNR) + @" AND cState < 0 )
                                              BEGIN 
-                                                UPDATE MO_WorkOrder SET cSAPWcCode='" + ARBPL + @"',Dispatcher = '" + strOPUser + @"', OpCode='" + KTSCH + @"',OpName='" + LTXA1 + @"',ConCode='" + steus + @"' WHERE MoCode='" + MoCode + @"' AND OpSeq='" + VORNR + @"' 
+                                                UPDATE MO_WorkOrder SET cSAPWcCode=" + helper.Param(ARBPL) + @",Dispatcher = " + helper.Param(strOPUser) + @", OpCode=" + helper.Param(KTSCH) + @",OpName=" + helper.Param(LTXA1) + @",ConCode=" + helper.Param(steus) + @" WHERE MoCode=" + helper.Param(MoCode) + @" AND OpSeq=" + helper.Param(VORNR) + @" 
                                              END";
                                 sqlList.Add(Sql);
 
-                                Sql = @"update MO_DemandPlan set OPCode='" + KTSCH + @"',OPName='" + LTXA1 + @"',StartDate='" + gstrp + @"',DueDate='" + gltrp
-                                    + @"',SAPWcenter='" + ARBPL + @"',SAPMacType='" + enamels + @"',LinkType='" + tmode + @"',DispatcherUser='" + strOPUser
-                                    + @"',ConCode='" + steus + @"' where MoCode='" + MoCode + @"' and OpSeq='" + VORNR + @"'";
+                                Sql = @"update MO_DemandPlan set OPCode=" + helper.Param(KTSCH) + @",OPName=" + helper.Param(LTXA1) + @",StartDate=" + helper.Param(gstrp) + @",DueDate=" + helper.Param(gltrp)
+                                    + @",SAPWcenter=" + helper.Param(ARBPL) + @",SAPMacType=" + helper.Param(enamels) + @",LinkType=" + helper.Param(tmode) + @",DispatcherUser=" + helper.Param(strOPUser)
+                                    + @",ConCode=" + helper.Param(steus) + @" where MoCode=" + helper.Param(MoCode) + @" and OpSeq=" + helper.Param(VORNR) + @"";
                                 sqlList.Add(Sql);
                             }
                         }
                         if (mo_bom != null)
                         {
-                            Sql = "SELECT  MoCode,OpSeq,MoResCode,MoResSeq,cInvCodes,InvQty,MobileType,DelLogo,RecoilLogo FROM MO_BOM mb WITH(NOLOCK) WHERE mb.MoCode='" + MoCode + "'";
+                            Sql = "SELECT  MoCode,OpSeq,MoResCode,MoResSeq,cInvCodes,InvQty,MobileType,DelLogo,RecoilLogo FROM MO_BOM mb WITH(NOLOCK) WHERE mb.MoCode=" + helper.Param(MoCode);
                             DataTable bomdt = helper.GetDataTable(Sql, "Bomdt");
                             DataView bomdv = bomdt.DefaultView;
                             Sql = @"
 SELECT dp.DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'领料单' AS PrintName  FROM DepotPickingItem dpi WITH(NOLOCK)
 LEFT JOIN DepotPicking dp WITH(NOLOCK) ON dp.DepotPickingCode = dpi.DepotPickingCode AND dp.LogGroup = dpi.LogGroup
-WHERE dp.DepotPickState NOT IN ('3','6') and dpi.MoCode='" + MoCode + @"'
+WHERE dp.DepotPickState NOT IN ('3','6') and dpi.MoCode=" + helper.Param(MoCode) + @"
 UNION 
-SELECT PaintCode AS DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'油漆清单' AS PrintName  FROM T_PaintVoucherdtl dpi WITH(NOLOCK) WHERE dpi.MoCode='" + MoCode + @"'
+SELECT PaintCode AS DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'油漆清单' AS PrintName  FROM T_PaintVoucherdtl dpi WITH(NOLOCK) WHERE dpi.MoCode=" + helper.Param(MoCode) + @"
 UNION
-SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoResCode AS MoResCode,pbi.PickMoResSeq AS MoResSeq,'一退一领' as PrintName  FROM PickBackItem pbi WHERE pbi.PickMoCode='" + MoCode + @"' AND isnull(pbi.bDel,'')!='X'";
+SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoResCode AS MoResCode,pbi.PickMoResSeq AS MoResSeq,'一退一领' as PrintName  FROM PickBackItem pbi WHERE pbi.PickMoCode=" + helper.Param(MoCode) + @" AND isnull(pbi.bDel,'')!='X'";
                             DataTable depotdt = helper.GetDataTable(Sql, "Depotdt");
                             DataView depotdv = depotdt.DefaultView;
                             Sql = @"
-SELECT dpi.DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'领料单' AS PrintName,isnull(Quantity,0) as Qty FROM DepotPickingItem dpi WITH(NOLOCK) WHERE  ISNULL(dpi.Quantity,0)!=0 AND  dpi.MoCode='" + MoCode + @"'
+SELECT dpi.DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'领料单' AS PrintName,isnull(Quantity,0) as Qty FROM DepotPickingItem dpi WITH(NOLOCK) WHERE  ISNULL(dpi.Quantity,0)!=0 AND  dpi.MoCode=" + helper.Param(MoCode) + @"
 UNION 
-SELECT PaintCode AS DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'油漆清单' AS PrintName,isnull(FeedQty,0) as Qty FROM T_PaintVoucherdtl dpi WITH(NOLOCK) WHERE ISNULL(dpi.FeedQty,0)!=0 AND  dpi.MoCode='" + MoCode + @"'
+SELECT PaintCode AS DepotPickingCode,dpi.MoCode,dpi.MoResCode,dpi.MoResSeq,'油漆清单' AS PrintName,isnull(FeedQty,0) as Qty FROM T_PaintVoucherdtl dpi WITH(NOLOCK) WHERE ISNULL(dpi.FeedQty,0)!=0 AND  dpi.MoCode=" + helper.Param(MoCode) + @"
 UNION
-SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoResCode AS MoResCode,pbi.PickMoResSeq AS MoResSeq,'一退一领' as PrintName,ISNULL(Qty,0) as Qty  FROM PickBackItem pbi WHERE pbi.PickMoCode='" + MoCode + @"' AND isnull(pbi.bDel,'')!='X'";
+SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoResCode AS MoResCode,pbi.PickMoResSeq AS MoResSeq,'一退一领' as PrintName,ISNULL(Qty,0) as Qty  FROM PickBackItem pbi WHERE pbi.PickMoCode=" + helper.Param(MoCode) + @" AND isnull(pbi.bDel,'')!='X'";
                             DataTable depotBeingDt = helper.GetDataTable(Sql, "DepotBeingdt");
                             DataView depotBeingdv = depotBeingDt.DefaultView;
                             //退库专检单
-                            Sql = @"SELECT  OKNum,cid.MoResCode,cid.MoResSeq,cid.OpSeq,ci.SpecDispPsn FROM Cancelling_Inspection_Detail cid WITH(NOLOCK) LEFT JOIN Cancelling_Inspection ci ON ci.cInspecCode = cid.cInspecCode WHERE cid.MoCode='" + MoCode + "'";
+                            Sql = @"SELECT  OKNum,cid.MoResCode,cid.MoResSeq,cid.OpSeq,ci.SpecDispPsn FROM Cancelling_Inspection_Detail cid WITH(NOLOCK) LEFT JOIN Cancelling_Inspection ci ON ci.cInspecCode = cid.cInspecCode WHERE cid.MoCode=" + helper.Param(MoCode);
                             DataTable CancellDt = helper.GetDataTable(Sql, "Cancelldt");
                             DataView CancellDv = CancellDt.DefaultView;
 
                             //一退一领
-                            Sql = @"SELECT pbi.PickBackCode,Qty,pbi.BackMoCode AS MoCode,pbi.BackMoResCode AS MoResCode,pbi.BackMoResSeq AS MoResSeq FROM PickBackItem pbi WHERE pbi.BackMoCode='" + MoCode + "' AND ISNULL(pbi.bDel,'')!='X'";
+                            Sql = @"SELECT pbi.PickBackCode,Qty,pbi.BackMoCode AS MoCode,pbi.BackMoResCode AS MoResCode,pbi.BackMoResSeq AS MoResSeq FROM PickBackItem pbi WHERE pbi.BackMoCode=" + helper.Param(MoCode) + " AND ISNULL(pbi.bDel,'')!='X'";
                             DataTable pickBackDt = helper.GetDataTable(Sql, "PickBackdt");
                             DataView pickBackDv = pickBackDt.DefaultView;
 
@@ -603,35 +603,35 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                         }
 
                                         //BOM新增和修改
-                                        Sql = @"IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode='" + MoCode + @"' and MoResCode = '" + bothNo + @"' and  MoResSeq = '" + itemNo + @"')
+                                        Sql = @"IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode=" + helper.Param(MoCode) + @" and MoResCode = " + helper.Param(bothNo) + @" and  MoResSeq = " + helper.Param(itemNo) + @")
                                         INSERT INTO MO_BOM (GUID,MoCode,MoCodeOpSeq,OpSeq,MoResCode,MoResSeq,cInvCodes,SOBKZ,InvQty,InvUnit,InvWERKS, InvWhCode,DUMPS,SCHGT,DelLogo,OutOverLogo,CreateUser,CreateDate,cCmpCode,FeedingQty,RecoilLogo,MobileType,AUFST,AUFWG,BAUST,BAUWG)
-                                    	VALUES (NEWID(),'" + MoCode + @"','" + moprocode + @"','" + vorn + @"','" + bothNo + @"','" + itemNo + @"','" + matnr2 + @"','" + sobkz + @"','" + subReqQty + @"','"
-                                                + subMeaUnit + @"','" + werks + @"','" + subStoLoc + @"','" + subPartFlag + @"','"
-                                                + subWh + @"'" + @","
-                                                + @"'" + bomdelFlag + @"','" + outoverlog + @"','系统同步A',getdate(),'EIPAS','" + bomEnmng + @"','" + bomDelLog + @"','" + bwart + "','" + mo_bom[num].AUFST + "','" + mo_bom[num].AUFWG + "','" + mo_bom[num].BAUST + "','" + mo_bom[num].BAUWG + @"')
+                                    	VALUES (NEWID()," + helper.Param(MoCode) + @"," + helper.Param(moprocode) + @"," + helper.Param(vorn) + @"," + helper.Param(bothNo) + @"," + helper.Param(itemNo) + @"," + helper.Param(matnr2) + @"," + helper.Param(sobkz) + @"," + helper.Param(subReqQty) + @","
+                                                + helper.Param(subMeaUnit) + @"," + helper.Param(werks) + @"," + helper.Param(subStoLoc) + @"," + helper.Param(subPartFlag) + @","
+                                                + helper.Param(subWh) + @"" + @","
+                                                + @"" + helper.Param(bomdelFlag) + @"," + helper.Param(outoverlog) + @",'系统同步A',getdate(),'EIPAS'," + helper.Param(bomEnmng) + @"," + helper.Param(bomDelLog) + @"," + helper.Param(bwart) + "," + helper.Param(mo_bom[num].AUFST) + "," + helper.Param(mo_bom[num].AUFWG) + "," + helper.Param(mo_bom[num].BAUST) + "," + helper.Param(mo_bom[num].BAUWG) + @")
                                         ELSE
-                                        UPDATE MO_BOM SET OpSeq='" +  vorn + "', MoResCode = '" + bothNo + "',MoResSeq = '" + itemNo
-                                            + "',cInvCodes = '" + matnr2 + "',InvQty = '" + subReqQty + "', FeedingQty='" + bomEnmng
-                                            + @"' 
-                                        ,InvUnit = '" + subMeaUnit + "',InvWERKS = '" + werks + "',InvWhCode = '" + subStoLoc
-                                            + @"',RecoilLogo='" + bomDelLog + "' ,MobileType='" + bwart + @"'
-                                        ,DelLogo='" + bomdelFlag + @"',OutOverLogo='" + outoverlog + @"',DUMPS = '" + subPartFlag
-                                            + "',SCHGT = '" + subWh + "',SOBKZ = '" + sobkz + @"'
-                                        ,AUFST='" + mo_bom[num].AUFST + "',AUFWG='" + mo_bom[num].AUFWG + "',BAUST='" + mo_bom[num].BAUST + "',BAUWG='" + mo_bom[num].BAUWG + @"'
+                                        UPDATE MO_BOM SET OpSeq=" +  helper.Param(vorn) + ", MoResCode = " + helper.Param(bothNo) + ",MoResSeq = " + helper.Param(itemNo)
+                                            + ",cInvCodes = " + helper.Param(matnr2) + ",InvQty = " + helper.Param(subReqQty) + ", FeedingQty=" + helper.Param(bomEnmng)
+                                            + @" 
+                                        ,InvUnit = " + helper.Param(subMeaUnit) + ",InvWERKS = " + helper.Param(werks) + ",InvWhCode = " + helper.Param(subStoLoc)
+                                            + @",RecoilLogo=" + helper.Param(bomDelLog) + " ,MobileType=" + helper.Param(bwart) + @"
+                                        ,DelLogo=" + helper.Param(bomdelFlag) + @",OutOverLogo=" + helper.Param(outoverlog) + @",DUMPS = " + helper.Param(subPartFlag)
+                                            + ",SCHGT = " + helper.Param(subWh) + ",SOBKZ = " + helper.Param(sobkz) + @"
+                                        ,AUFST=" + helper.Param(mo_bom[num].AUFST) + ",AUFWG=" + helper.Param(mo_bom[num].AUFWG) + ",BAUST=" + helper.Param(mo_bom[num].BAUST) + ",BAUWG=" + helper.Param(mo_bom[num].BAUWG) + @"
                                         ,cLogoPLK = '',cMessLog='',ModifyUser = '系统修改A',ModifyDate = GETDATE()
-                                        WHERE EXISTS(SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode='" + MoCode + @"' and MoResCode = '" + bothNo + @"' and  MoResSeq = '" + itemNo + @"') AND MoCode='"
-                                                + MoCode + @"' and MoResCode = '" + bothNo + @"' and  MoResSeq = '" + itemNo + "'";
+                                        WHERE EXISTS(SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode=" + helper.Param(MoCode) + @" and MoResCode = " + helper.Param(bothNo) + @" and  MoResSeq = " + helper.Param(itemNo) + @") AND MoCode="
+                                                + helper.Param(MoCode) + @" and MoResCode = " + helper.Param(bothNo) + @" and  MoResSeq = " + helper.Param(itemNo);
 
                                         sqlList.Add(Sql);
                                     }
                                     else
                                     {
-                                        Sql = @"IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode='" + MoCode + @"' and MoResCode = '" + bothNo + @"' and  MoResSeq = '" + itemNo + @"')
+                                        Sql = @"IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode=" + helper.Param(MoCode) + @" and MoResCode = " + helper.Param(bothNo) + @" and  MoResSeq = " + helper.Param(itemNo) + @")
                                         INSERT INTO MO_BOM (GUID,MoCode,MoCodeOpSeq,OpSeq,MoResCode,MoResSeq,cInvCodes,SOBKZ,InvQty,InvUnit,InvWERKS, InvWhCode,DUMPS,SCHGT,DelLogo,OutOverLogo,CreateUser,CreateDate,cCmpCode,FeedingQty,RecoilLogo,MobileType,AUFST,AUFWG,BAUST,BAUWG)
-                                    	VALUES (NEWID(),'" + MoCode + @"','" + moprocode + @"','" + vorn + @"','" + bothNo + @"','" + itemNo + @"','" + matnr2 + @"','" + sobkz + @"','" + subReqQty + @"','"
-                                                + subMeaUnit + @"','" + werks + @"','" + subStoLoc + @"','" + subPartFlag + @"','"
-                                                + subWh + @"'" + @","
-                                                + @"'" + bomdelFlag + @"','" + outoverlog + @"','系统同步B',getdate(),'EIPAS','" + bomEnmng + @"','" + bomDelLog + @"','" + bwart + "','" + mo_bom[num].AUFST + "','" + mo_bom[num].AUFWG + "','" + mo_bom[num].BAUST + "','" + mo_bom[num].BAUWG + @"')";
+                                    	VALUES (NEWID()," + helper.Param(MoCode) + @"," + helper.Param(moprocode) + @"," + helper.Param(vorn) + @"," + helper.Param(bothNo) + @"," + helper.Param(itemNo) + @"," + helper.Param(matnr2) + @"," + helper.Param(sobkz) + @"," + helper.Param(subReqQty) + @","
+                                                + helper.Param(subMeaUnit) + @"," + helper.Param(werks) + @"," + helper.Param(subStoLoc) + @"," + helper.Param(subPartFlag) + @","
+                                                + helper.Param(subWh) + @"" + @","
+                                                + @"" + helper.Param(bomdelFlag) + @"," + helper.Param(outoverlog) + @",'系统同步B',getdate(),'EIPAS'," + helper.Param(bomEnmng) + @"," + helper.Param(bomDelLog) + @"," + helper.Param(bwart) + "," + helper.Param(mo_bom[num].AUFST) + "," + helper.Param(mo_bom[num].AUFWG) + "," + helper.Param(mo_bom[num].BAUST) + "," + helper.Param(mo_bom[num].BAUWG) + @")";
                                         sqlList.Add(Sql);
 
                                     }
@@ -667,41 +667,41 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                             }
 
 
-                                            Sql = @"UPDATE Cancelling_Inspection_Detail SET Qty=" + subReqQty + @" WHERE MoCode='" + MoCode + @"' AND MoResCode='" + bothNo + @"' AND MoResSeq='" + itemNo + "'";
+                                            Sql = @"UPDATE Cancelling_Inspection_Detail SET Qty=" + subReqQty + @" WHERE MoCode=" + helper.Param(MoCode) + @" AND MoResCode=" + helper.Param(bothNo) + @" AND MoResSeq=" + helper.Param(itemNo);
                                             sqlList.Add(Sql);
                                         }
                                         //BOM新增和修改
-                                        Sql = @"IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode='" + MoCode + @"' and MoResCode = '" + bothNo + @"' and  MoResSeq = '" + itemNo + @"')
+                                        Sql = @"IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode=" + helper.Param(MoCode) + @" and MoResCode = " + helper.Param(bothNo) + @" and  MoResSeq = " + helper.Param(itemNo) + @")
                                         INSERT INTO MO_BOM (GUID,MoCode,MoCodeOpSeq,OpSeq,MoResCode,MoResSeq,cInvCodes,SOBKZ,InvQty,InvUnit,InvWERKS, InvWhCode,DUMPS,SCHGT,DelLogo,OutOverLogo,CreateUser,CreateDate,cCmpCode,FeedingQty,RecoilLogo,MobileType,AUFST,AUFWG,BAUST,BAUWG)
-                                    	VALUES (NEWID(),'" + MoCode + @"','" + moprocode + @"','" + vorn + @"','" + bothNo + @"','" + itemNo + @"','" + matnr2 + @"',"
-                                                + @"'" + sobkz + @"','" + subReqQty + @"','"
-                                                + subMeaUnit + @"','" + werks + @"','" + subStoLoc + @"','" + subPartFlag + @"'"
+                                    	VALUES (NEWID()," + helper.Param(MoCode) + @"," + helper.Param(moprocode) + @"," + helper.Param(vorn) + @"," + helper.Param(bothNo) + @"," + helper.Param(itemNo) + @"," + helper.Param(matnr2) + @","
+                                                + @"" + helper.Param(sobkz) + @"," + helper.Param(subReqQty) + @","
+                                                + helper.Param(subMeaUnit) + @"," + helper.Param(werks) + @"," + helper.Param(subStoLoc) + @"," + helper.Param(subPartFlag) + @""
                                                 + @"
-                                        ,'" + subWh + @"'" + "," + @"'" + bomdelFlag + @"','" + outoverlog + @"','系统同步A',getdate(),'EIPAS','" + bomEnmng + @"','" + bomDelLog + @"','" + bwart + "','" + mo_bom[num].AUFST + "','" + mo_bom[num].AUFWG + "','" + mo_bom[num].BAUST + "','" + mo_bom[num].BAUWG + @"')
+                                        ," + helper.Param(subWh) + @"" + "," + @"" + helper.Param(bomdelFlag) + @"," + helper.Param(outoverlog) + @",'系统同步A',getdate(),'EIPAS'," + helper.Param(bomEnmng) + @"," + helper.Param(bomDelLog) + @"," + helper.Param(bwart) + "," + helper.Param(mo_bom[num].AUFST) + "," + helper.Param(mo_bom[num].AUFWG) + "," + helper.Param(mo_bom[num].BAUST) + "," + helper.Param(mo_bom[num].BAUWG) + @")
                                         ELSE
-                                        UPDATE MO_BOM SET OpSeq='" + vorn + "', MoResCode = '" + bothNo + "',MoResSeq = '" + itemNo
-                                            + "',cInvCodes = '" + matnr2 + "',InvQty = '" + subReqQty + "', FeedingQty='" + bomEnmng
-                                            + @"' 
-                                        ,InvUnit = '" + subMeaUnit + "',InvWERKS = '" + werks + "',InvWhCode = '" + subStoLoc
-                                            + @"',RecoilLogo='" + bomDelLog + "' ,MobileType='" + bwart + @"'
-                                        ,DelLogo='" + bomdelFlag + @"',OutOverLogo='" + outoverlog + @"',DUMPS = '" + subPartFlag
-                                            + "',SCHGT = '" + subWh + "',SOBKZ = '" + sobkz + @"'
-                                        ,AUFST='" + mo_bom[num].AUFST + "',AUFWG='" + mo_bom[num].AUFWG + "',BAUST='" + mo_bom[num].BAUST + "',BAUWG='" + mo_bom[num].BAUWG + @"'
+                                        UPDATE MO_BOM SET OpSeq=" + helper.Param(vorn) + ", MoResCode = " + helper.Param(bothNo) + ",MoResSeq = " + helper.Param(itemNo)
+                                            + ",cInvCodes = " + helper.Param(matnr2) + ",InvQty = " + helper.Param(subReqQty) + ", FeedingQty=" + helper.Param(bomEnmng)
+                                            + @" 
+                                        ,InvUnit = " + helper.Param(subMeaUnit) + ",InvWERKS = " + helper.Param(werks) + ",InvWhCode = " + helper.Param(subStoLoc)
+                                            + @",RecoilLogo=" + helper.Param(bomDelLog) + " ,MobileType=" + helper.Param(bwart) + @"
+                                        ,DelLogo=" + helper.Param(bomdelFlag) + @",OutOverLogo=" + helper.Param(outoverlog) + @",DUMPS = " + helper.Param(subPartFlag)
+                                            + ",SCHGT = " + helper.Param(subWh) + ",SOBKZ = " + helper.Param(sobkz) + @"
+                                        ,AUFST=" + helper.Param(mo_bom[num].AUFST) + ",AUFWG=" + helper.Param(mo_bom[num].AUFWG) + ",BAUST=" + helper.Param(mo_bom[num].BAUST) + ",BAUWG=" + helper.Param(mo_bom[num].BAUWG) + @"
                                         ,cLogoPLK = '',cMessLog='',ModifyUser = '系统修改A',ModifyDate = GETDATE()
-                                        WHERE EXISTS(SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode='" + MoCode + @"' and MoResCode = '" + bothNo + @"' and  MoResSeq = '" + itemNo + @"') AND MoCode='"
-                                                + MoCode + @"' and MoResCode = '" + bothNo + @"' and  MoResSeq = '" + itemNo + "'";
+                                        WHERE EXISTS(SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode=" + helper.Param(MoCode) + @" and MoResCode = " + helper.Param(bothNo) + @" and  MoResSeq = " + helper.Param(itemNo) + @") AND MoCode="
+                                                + helper.Param(MoCode) + @" and MoResCode = " + helper.Param(bothNo) + @" and  MoResSeq = " + helper.Param(itemNo);
 
                                         sqlList.Add(Sql);
                                     }
                                     else
                                     {
-                                        Sql = @"IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode='" + MoCode + @"' and MoResCode = '" + bothNo + @"' and  MoResSeq = '" + itemNo + @"')
+                                        Sql = @"IF NOT EXISTS (SELECT TOP 1 GUID FROM MO_BOM AS mb WITH(NOLOCK) WHERE  MoCode=" + helper.Param(MoCode) + @" and MoResCode = " + helper.Param(bothNo) + @" and  MoResSeq = " + helper.Param(itemNo) + @")
                                         INSERT INTO MO_BOM (GUID,MoCode,MoCodeOpSeq,OpSeq,MoResCode,MoResSeq,cInvCodes,SOBKZ,InvQty,InvUnit,InvWERKS, InvWhCode,DUMPS,SCHGT,DelLogo,OutOverLogo,CreateUser,CreateDate,cCmpCode,FeedingQty,RecoilLogo,MobileType,AUFST,AUFWG,BAUST,BAUWG)
-                                    	VALUES (NEWID(),'" + MoCode + @"','" + moprocode + @"','" + vorn + @"','" + bothNo + @"','" + itemNo + @"','" + matnr2 + @"',"
-                                                + @"'" + sobkz + @"','" + subReqQty + @"','"
-                                                + subMeaUnit + @"','" + werks + @"','" + subStoLoc + @"','" + subPartFlag + @"'"
+                                    	VALUES (NEWID()," + helper.Param(MoCode) + @"," + helper.Param(moprocode) + @"," + helper.Param(vorn) + @"," + helper.Param(bothNo) + @"," + helper.Param(itemNo) + @"," + helper.Param(matnr2) + @","
+                                                + @"" + helper.Param(sobkz) + @"," + helper.Param(subReqQty) + @","
+                                                + helper.Param(subMeaUnit) + @"," + helper.Param(werks) + @"," + helper.Param(subStoLoc) + @"," + helper.Param(subPartFlag) + @""
                                                 + @"
-                                        ,'" + subWh + @"'" + "," + @"'" + bomdelFlag + @"','" + outoverlog + @"','系统同步B',getdate(),'EIPAS','" + bomEnmng + @"','" + bomDelLog + @"','" + bwart + "','" + mo_bom[num].AUFST + "','" + mo_bom[num].AUFWG + "','" + mo_bom[num].BAUST + "','" + mo_bom[num].BAUWG + @"')";
+                                        ," + helper.Param(subWh) + @"" + "," + @"" + helper.Param(bomdelFlag) + @"," + helper.Param(outoverlog) + @",'系统同步B',getdate(),'EIPAS'," + helper.Param(bomEnmng) + @"," + helper.Param(bomDelLog) + @"," + helper.Param(bwart) + "," + helper.Param(mo_bom[num].AUFST) + "," + helper.Param(mo_bom[num].AUFWG) + "," + helper.Param(mo_bom[num].BAUST) + "," + helper.Param(mo_bom[num].BAUWG) + @")";
 
                                         sqlList.Add(Sql);
 
@@ -717,17 +717,17 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                             Sql = @"UPDATE t SET t.ROUTEGUID=a.GUID,t.MoCodeOpSeq=a.MoCodeOpSeq  FROM  MO_BOM t INNER JOIN 
                                                                             (SELECT mr.GUID,mb.MoCode,mb.OpSeq,mr.MoCodeOpSeq FROM MO_ROUTE AS mr with(nolock)  INNER JOIN MO_BOM AS mb with(nolock)
                                                                               ON mb.MoCode = mr.MoCode   AND mb.OpSeq = mr.OpSeq   AND mb.cCmpCode = mr.cCmpCode
-                                                                                WHERE mb.MoCode='" + MoCode + "')a  ON  a.MoCode=t.MoCode  AND a.OpSeq=t.OpSeq";
+                                                                                WHERE mb.MoCode=" + helper.Param(MoCode) + ")a  ON  a.MoCode=t.MoCode  AND a.OpSeq=t.OpSeq";
                             sqlList.Add(Sql);
                             Sql = @"UPDATE MO_BOM SET cInvNames = mm.MaterialName,LogGroup=mm.LogGroup FROM MO_BOM AS mh
                                                                                     INNER JOIN Material_Maindata AS mm with(nolock)  ON mh.cInvCodes=mm.MaterialCode AND MH.InvWERKS=MM.Plant 
-                                                                                    WHERE mh.MoCode='" + MoCode + "'";
+                                                                                    WHERE mh.MoCode=" + helper.Param(MoCode);
                             sqlList.Add(Sql);
                             Sql = @" INSERT INTO MO_WorkOrder_BOM(Guid,BomGuid, WOCode,cMESCode,MoCode,OPSeq, cInvCode, cInvName, cState, Qty,IssQty,OnReadyQty,DepotPickQty, Unit,IsPaint,MoResCode,MoResSeq,DUMPS,SCHGT,RecoilLogo,
                              CreateUser, cCmpCode)
                             SELECT NEWID(),mb.GUID,'MO'+MoCode+OpSeq,'MO'+MoCode,mb.MoCode,mb.OpSeq,mb.cInvCodes,mb.cInvNames,'0',mb.InvQty,mb.FeedingQty,0,0,mb.InvUnit,0,MoResCode,MoResSeq,DUMPS,SCHGT,RecoilLogo
                             ,'系统同步A','EIPAS'
-                            from MO_BOM AS mb  WHERE mb.MoCode='" + MoCode + "' AND MobileType!='531' AND NOT EXISTS (SELECT mwob.Guid FROM MO_WorkOrder_BOM mwob WITH(NOLOCK) WHERE mwob.MoCode=mb.MoCode AND mwob.MoResCode=mb.MoResCode AND mwob.MoResSeq=mb.MoResSeq)" +
+                            from MO_BOM AS mb  WHERE mb.MoCode=" + helper.Param(MoCode) + " AND MobileType!='531' AND NOT EXISTS (SELECT mwob.Guid FROM MO_WorkOrder_BOM mwob WITH(NOLOCK) WHERE mwob.MoCode=mb.MoCode AND mwob.MoResCode=mb.MoResCode AND mwob.MoResSeq=mb.MoResSeq)" +
                                 "AND EXISTS (SELECT mwo.GUID FROM MO_WorkOrder mwo WHERE mwo.cState!='-1' AND mwo.MoCode=mb.MoCode AND mwo.OpSeq=mb.OpSeq)";
                             sqlList.Add(Sql);
                         }
@@ -746,19 +746,19 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                     Sql = @"INSERT INTO MO_HEAD (GUID,MoCode,[STATUS],[Type],DWERK,PWERK,PLMoCode,MoType,cInvCode,Qty,onlineLoge,
                     StartDate,EndDate,MrpConUser,DispatcherUser,InWhCode,SoCode,SoSortSeq,CusName,InOverLogo,BatchNo, Material,GoDownDate,RespGroup,CreateUser,CreateDate,cCmpCode)
                     VALUES(";
-                    Sql += SqlHelper.SqlQ(guid, false);
-                    Sql += SqlHelper.SqlQ(MoCode, true) + SqlHelper.SqlQ(cLogoPLK, true) + SqlHelper.SqlQ(cDefine16, true);
-                    Sql += SqlHelper.SqlQ(web, true) + SqlHelper.SqlQ(pWerks, true) + SqlHelper.SqlQ(plnum, true);
-                    Sql += SqlHelper.SqlQ(auart, true) + SqlHelper.SqlQ(matnr, true);
-                    Sql += SqlHelper.SqlQ(psmng, true) + SqlHelper.SqlQ(OnlineLog, true);
-                    Sql += SqlHelper.SqlQ(gstrp, true) + SqlHelper.SqlQ(gltrp, true);
-                    Sql += SqlHelper.SqlQ(dispo, true) + SqlHelper.SqlQ(fevor, true);
-                    Sql += SqlHelper.SqlQ(lgort, true) + SqlHelper.SqlQ(kdauf, true);
-                    Sql += SqlHelper.SqlQ(kdpos, true) + SqlHelper.SqlQ(cusName, true);
-                    Sql += SqlHelper.SqlQ(en, true) + SqlHelper.SqlQ(strKSSCHL, true);
-                    Sql += SqlHelper.SqlQ(strPAITY, true);
-                    Sql += SqlHelper.SqlQ(strFTRMI, true);
-                    Sql += SqlHelper.SqlQ(strREORG, true);
+                    Sql += helper.Param(guid);
+                    Sql += "," + helper.Param(MoCode) + "," + helper.Param(cLogoPLK) + "," + helper.Param(cDefine16);
+                    Sql += "," + helper.Param(web) + "," + helper.Param(pWerks) + "," + helper.Param(plnum);
+                    Sql += "," + helper.Param(auart) + "," + helper.Param(matnr);
+                    Sql += "," + helper.Param(psmng) + "," + helper.Param(OnlineLog);
+                    Sql += "," + helper.Param(gstrp) + "," + helper.Param(gltrp);
+                    Sql += "," + helper.Param(dispo) + "," + helper.Param(fevor);
+                    Sql += "," + helper.Param(lgort) + "," + helper.Param(kdauf);
+                    Sql += "," + helper.Param(kdpos) + "," + helper.Param(cusName);
+                    Sql += "," + helper.Param(en) + "," + helper.Param(strKSSCHL);
+                    Sql += "," + helper.Param(strPAITY);
+                    Sql += "," + helper.Param(strFTRMI);
+                    Sql += "," + helper.Param(strREORG);
                     Sql += SqlHelper.SqlQ("系统同步", true);
                     Sql += ",getdate()";
                     Sql += SqlHelper.SqlQ("EIPAS", true) + " )";
@@ -766,7 +766,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
 
                     Sql = @"UPDATE MO_HEAD SET cInvName = mm.MaterialName,cUnit = mm.Unit,[Weight] = mm.NetWeight FROM MO_HEAD AS mh
                               INNER JOIN Material_Maindata AS mm  with(nolock) ON mh.cInvCode=mm.MaterialCode  AND MH.PWERK=MM.Plant 
-                              WHERE mm.MaterialCode='" + matnr + "' AND mh.MoCode='" + MoCode + "'";
+                              WHERE mm.MaterialCode=" + helper.Param(matnr) + " AND mh.MoCode=" + helper.Param(MoCode);
                     sqlList.Add(Sql);
                     #endregion
 
@@ -847,7 +847,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                     if (steus != "PP02")	//如果不是系统委外工单
                                     {
                                         //获取工作中心事业部
-                                        Sql = "SELECT BusinessCode FROM SAP_WorkCenter AS swc WITH(NOLOCK) WHERE swc.SAPWcCode='" + ARBPL + "'";
+                                        Sql = "SELECT BusinessCode FROM SAP_WorkCenter AS swc WITH(NOLOCK) WHERE swc.SAPWcCode=" + helper.Param(ARBPL);
                                         DataTable BusinessCodeDt = helper.GetDataTable(Sql);
                                         string BusinessCode = string.Empty;
                                         if (BusinessCodeDt.Rows.Count > 0)
@@ -855,7 +855,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                             BusinessCode = BusinessCodeDt.Rows[0]["BusinessCode"].ToString();
                                         }
                                         //获取工作中心的设备型号
-                                        Sql = "SELECT SAPMachineCode FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode='" + ARBPL + "'";
+                                        Sql = "SELECT SAPMachineCode FROM BD_WorkCenter AS bwc WITH (NOLOCK) WHERE bwc.SAPWcCode=" + helper.Param(ARBPL);
                                         DataTable machineDt = helper.GetDataTable(Sql);
                                         if (string.IsNullOrEmpty(enamels))
                                         {
@@ -872,10 +872,10 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                                 {
                                                     LOEKZ = "X";
                                                     text1 = "新增不在本期上线范围工作中心";
-                                                    Sql = @" IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode='" + MoCode + @"' AND OpSeq='" + VORNR + @"' AND cState < 0 )
+                                                    Sql = @" IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode=" + helper.Param(MoCode) + @" AND OpSeq=" + helper.Param(VORNR) + @" AND cState < 0 )
                                                              BEGIN 
-                                                               DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + MoCode + "' AND OPSeq ='" + VORNR + @"'
-                                                               DELETE FROM MO_WorkOrder WHERE MoCode='" + MoCode + "' AND OpSeq='" + VORNR + @"'
+                                                               DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq =" + helper.Param(VORNR) + @"
+                                                               DELETE FROM MO_WorkOrder WHERE MoCode=" + helper.Param(MoCode) + " AND OpSeq=" + helper.Param(VORNR) + @"
                                                              END";
                                                     sqlList.Add(Sql);
                                                 }
@@ -900,10 +900,10 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                                 {
                                                     LOEKZ = "X";
                                                     text1 = "新增不在本期上线范围工作中心";
-                                                    Sql = @" IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode='" + MoCode + @"' AND OpSeq='" + VORNR + @"' AND cState < 0 )
+                                                    Sql = @" IF EXISTS (SELECT  1 FROM MO_WorkOrder WHERE MoCode=" + helper.Param(MoCode) + @" AND OpSeq=" + helper.Param(VORNR) + @" AND cState < 0 )
                                                              BEGIN 
-                                                               DELETE FROM MO_WorkOrder_BOM WHERE MoCode='" + MoCode + "' AND OPSeq ='" + VORNR + @"'
-                                                               DELETE FROM MO_WorkOrder WHERE MoCode='" + MoCode + "' AND OpSeq='" + VORNR + @"'
+                                                               DELETE FROM MO_WorkOrder_BOM WHERE MoCode=" + helper.Param(MoCode) + " AND OPSeq =" + helper.Param(VORNR) + @"
+                                                               DELETE FROM MO_WorkOrder WHERE MoCode=" + helper.Param(MoCode) + " AND OpSeq=" + helper.Param(VORNR) + @"
                                                              END";
                                                     sqlList.Add(Sql);
                                                 }
@@ -933,7 +933,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                     }
                                     else
                                     {
-                                        Sql = "SELECT DispatcherUser FROM SAP_WorkCenter AS swc with(nolock) WHERE SAPWcCode='" + ARBPL + "' AND SAPWERK='" + dwerk + "'";
+                                        Sql = "SELECT DispatcherUser FROM SAP_WorkCenter AS swc with(nolock) WHERE SAPWcCode=" + helper.Param(ARBPL) + " AND SAPWERK=" + helper.Param(dwerk);
                                         strOPUser = helper.GetFiedValue(Sql, "DispatcherUser");
                                     }
 
@@ -950,13 +950,13 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
 
                                 Sql = @"INSERT INTO MO_ROUTE (GUID,HEADGUID,MoCodeOpSeq,MoCode,OpSeq,SAPWcenter,SAPMacType,OpWERK,ConCode,OpCode,OpName, OpText,LinkType,SingleHours_m,	cDefine1,
                                     LinkHours_m,	OutSourceUnit, BaseQtyN,ReworkQuota,RespGroup,RejectCode,PrepareHours_m,BaseQtyD,OpQty,RepQty,OriginalQuota,DispatcherUser,ScrapQty,ReworkQty,DelLogo,CreateUser,CreateDate,cCmpCode,SRMCode,SRMName,PuRequestCode,PuReauestOpSeq )
-                                    VALUES (NEWID(),'" + guid + @"','" + moprocode + @"','" + MoCode + @"','" + VORNR + @"','" + ARBPL + @"','" + enamels + @"',";
-                                Sql += @"'" + dwerk + @"','" + steus + @"','" + KTSCH + @"','" + LTXA1 + @"','" + ltext + "',";
-                                Sql += @"'" + tmode + @"','" + vgw02 + @"','" + text1 + @"',";
-                                Sql += @"'" + vgw01 + @"','" + meinh + @"','" + umrez + @"','" + usr01 + @"','" + usr02 + @"','" + usr03 + @"','" + vgw00 + @"',";
-                                Sql += @"'" + umren + @"','" + mgvrg + @"','" + lmnga + @"','" + usr00 + @"','" + strOPUser + @"',";
-                                Sql += @"'" + xmnga + @"','" + rmnga + @"','" + LOEKZ + @"','系统同步',getdate(),'EIPAS','" + LIFNR + @"','" + NAME1
-                                    + @"','" + BANFN + "','" + BNFPO + "')";
+                                    VALUES (NEWID()," + helper.Param(guid) + @"," + helper.Param(moprocode) + @"," + helper.Param(MoCode) + @"," + helper.Param(VORNR) + @"," + helper.Param(ARBPL) + @"," + helper.Param(enamels) + @",";
+                                Sql += @"" + helper.Param(dwerk) + @"," + helper.Param(steus) + @"," + helper.Param(KTSCH) + @"," + helper.Param(LTXA1) + @"," + helper.Param(ltext) + ",";
+                                Sql += @"" + helper.Param(tmode) + @"," + helper.Param(vgw02) + @"," + helper.Param(text1) + @",";
+                                Sql += @"" + helper.Param(vgw01) + @"," + helper.Param(meinh) + @"," + helper.Param(umrez) + @"," + helper.Param(usr01) + @"," + helper.Param(usr02) + @"," + helper.Param(usr03) + @"," + helper.Param(vgw00) + @",";
+                                Sql += @"" + helper.Param(umren) + @"," + helper.Param(mgvrg) + @"," + helper.Param(lmnga) + @"," + helper.Param(usr00) + @"," + helper.Param(strOPUser) + @",";
+                                Sql += @"" + helper.Param(xmnga) + @"," + helper.Param(rmnga) + @"," + helper.Param(LOEKZ) + @",'系统同步',getdate(),'EIPAS'," + helper.Param(LIFNR) + @"," + helper.Param(NAME1)
+                                    + @"," + helper.Param(BANFN) + "," + helper.Param(BNFPO) + ")";
                                 sqlList.Add(Sql);
                             }
                         }
@@ -1016,10 +1016,10 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                             }
 
                             Sql = @"INSERT INTO MO_BOM (GUID,MoCode,MoCodeOpSeq,OpSeq,MoResCode,MoResSeq,cInvCodes,SOBKZ,InvQty,InvUnit,InvWERKS, InvWhCode,DUMPS,SCHGT,DelLogo,OutOverLogo,CreateUser,CreateDate,cCmpCode,FeedingQty,RecoilLogo,MobileType,AUFST,AUFWG,BAUST,BAUWG)
-	                                    VALUES (NEWID(),'" + MoCode + @"','" + moprocode + @"','" + vorn + @"','" + bothNo + @"',";
-                            Sql += @"'" + itemNo + @"','" + matnr2 + @"','" + sobkz + @"',";
-                            Sql += @"'" + subReqQty + @"','" + subMeaUnit + @"','" + werks + @"','" + subStoLoc + @"',";
-                            Sql += @"'" + subPartFlag + @"','" + subWh + @"'" + @",'" + bomdelFlag + "','" + outoverlog + "','" + text1 + "',getdate(),'EIPAS','" + bomEnmng + "','" + bomDelLog + "','" + bwart + "','" + mo_bom[num].AUFST + "','" + mo_bom[num].AUFWG + "','" + mo_bom[num].BAUST + "','" + mo_bom[num].BAUWG + "')";
+	                                    VALUES (NEWID()," + helper.Param(MoCode) + @"," + helper.Param(moprocode) + @"," + helper.Param(vorn) + @"," + helper.Param(bothNo) + @",";
+                            Sql += @"" + helper.Param(itemNo) + @"," + helper.Param(matnr2) + @"," + helper.Param(sobkz) + @",";
+                            Sql += @"" + helper.Param(subReqQty) + @"," + helper.Param(subMeaUnit) + @"," + helper.Param(werks) + @"," + helper.Param(subStoLoc) + @",";
+                            Sql += @"" + helper.Param(subPartFlag) + @"," + helper.Param(subWh) + @"" + @"," + helper.Param(bomdelFlag) + "," + helper.Param(outoverlog) + "," + helper.Param(text1) + ",getdate(),'EIPAS'," + helper.Param(bomEnmng) + "," + helper.Param(bomDelLog) + "," + helper.Param(bwart) + "," + helper.Param(mo_bom[num].AUFST) + "," + helper.Param(mo_bom[num].AUFWG) + "," + helper.Param(mo_bom[num].BAUST) + "," + helper.Param(mo_bom[num].BAUWG) + ")";
                             sqlList.Add(Sql);
                         }
                     }
@@ -1027,19 +1027,19 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                     Sql = @"UPDATE t SET t.ROUTEGUID=a.GUID  FROM  MO_BOM t INNER JOIN 
                                     (SELECT mr.GUID,mb.MoCode,mb.OpSeq FROM MO_ROUTE AS mr with(nolock)  INNER JOIN MO_BOM AS mb with(nolock)
                                       ON mb.MoCode = mr.MoCode   AND mb.OpSeq = mr.OpSeq   AND mb.cCmpCode = mr.cCmpCode
-                                        WHERE mb.MoCode='" + MoCode + "')a  ON  a.MoCode=t.MoCode  AND a.OpSeq=t.OpSeq";
+                                        WHERE mb.MoCode=" + helper.Param(MoCode) + ")a  ON  a.MoCode=t.MoCode  AND a.OpSeq=t.OpSeq";
                     sqlList.Add(Sql);
                     Sql = @"UPDATE MO_BOM SET cInvNames = mm.MaterialName,LogGroup=mm.LogGroup FROM MO_BOM AS mh
                                             INNER JOIN Material_Maindata AS mm ON mh.cInvCodes=mm.MaterialCode AND MH.InvWERKS=MM.Plant 
-                                            WHERE mh.MoCode='" + MoCode + "'";
+                                            WHERE mh.MoCode=" + helper.Param(MoCode);
                     sqlList.Add(Sql);
                     #endregion
                 }
 
                 #endregion
-                Sql = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode='" + MoCode + "' AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode='" + MoCode + "')";
+                Sql = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode=" + helper.Param(MoCode) + " AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode=" + helper.Param(MoCode) + ")";
                 sqlList.Add(Sql);
-                Sql = "DELETE FROM MO_SyncError WHERE MoCode='" + MoCode + "'";
+                Sql = "DELETE FROM MO_SyncError WHERE MoCode=" + helper.Param(MoCode);
                 sqlList.Add(Sql);
                 str1 = helper.ExecMSTCComplexSQL(sqlList);  //返回保存结果
                 if (str1 != "操作成功!")
