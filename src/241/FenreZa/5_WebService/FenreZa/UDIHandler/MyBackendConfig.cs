@@ -6,9 +6,11 @@ namespace FenreZa
     public class MyBackendConfig : IDestinationConfiguration
     {
         public static RfcDestination prd = null;
+        private static readonly object locker = new object();
 
         public RfcDestination GetDestination()
         {
+            lock (locker)
             if (prd == null)
             {
                 IDestinationConfiguration configuration = new MyBackendConfig();
