@@ -16,7 +16,7 @@ namespace FenreZa
             string ClassName = "GetMoOrderDetail";
             LogHelper.WriteLog(ClassName, mo_head.AUFNR + "-同步开始时间:" + System.DateTime.Now.ToString() + "-STATUS:" + mo_head.DNREL + "- New");
             SqlMESHelper helper = new SqlMESHelper();
-            string str1 = string.Empty;
+            string result = string.Empty;
             string Sql = string.Empty;
             string OnlineLog = "1";  //按物料生成上线标识
             List<string> sqlList = new List<string>();
@@ -49,11 +49,11 @@ WHERE mwo.MoCode=" + helper.Param(MoCode) + " AND mwo.cState NOT IN ('6','5','7'
                     sqlList.Add(Sql);
                     Sql = "DELETE FROM MO_SyncError WHERE MoCode=" + helper.Param(MoCode);
                     sqlList.Add(Sql);
-                    str1 = helper.ExecComplexSQL(sqlList, true);
-                    if (str1 != "操作成功!")
+                    result = helper.ExecComplexSQL(sqlList, true);
+                    if (result != "操作成功!")
                     {
                         OFLAG = "E";
-                        MESSG = "更新生产无关状态失败！失败原因：" + str1;
+                        MESSG = "更新生产无关状态失败！失败原因：" + result;
                     }
                     else
                     {
@@ -377,8 +377,8 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode=" + helper
                                                 }
                                                 else
                                                 {
-                                                    str1 = CheckWorkOrderState(MoCode, VORNR);
-                                                    if (str1 == "F")
+                                                    result = CheckWorkOrderState(MoCode, VORNR);
+                                                    if (result == "F")
                                                     {
                                                         OFLAG = "E";
                                                         MESSG = MoCode + "  MES工作中心中不存在工作中心:" + ARBPL + "," + "设备型号：" + (enamels) + "的数据";
@@ -410,8 +410,8 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode=" + helper
                                                     {
                                                         machineType = machineDt.Rows[0]["SAPMachineCode"].ToString();
                                                     }
-                                                    str1 = CheckWorkOrderState(MoCode, VORNR);
-                                                    if (string.IsNullOrEmpty(machineType) && str1 == "F")
+                                                    result = CheckWorkOrderState(MoCode, VORNR);
+                                                    if (string.IsNullOrEmpty(machineType) && result == "F")
                                                     {
                                                         OFLAG = "E";
                                                         MESSG = MoCode + "  MES工作中心中不存在工作中心:" + ARBPL + "," + "设备型号：" + (enamels) + "的数据";
@@ -881,8 +881,8 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                                 }
                                                 else
                                                 {
-                                                    str1 = CheckWorkOrderState(MoCode, VORNR);
-                                                    if (str1 == "F")
+                                                    result = CheckWorkOrderState(MoCode, VORNR);
+                                                    if (result == "F")
                                                     {
                                                         OFLAG = "E";
                                                         MESSG = MoCode + "  MES工作中心中不存在工作中心:" + ARBPL + "," + "设备型号：" + (enamels) + "的数据";
@@ -914,8 +914,8 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                                     {
                                                         machineType = machineDt.Rows[0]["SAPMachineCode"].ToString();
                                                     }
-                                                    str1 = CheckWorkOrderState(MoCode, VORNR);
-                                                    if (string.IsNullOrEmpty(machineType) && str1 == "F")
+                                                    result = CheckWorkOrderState(MoCode, VORNR);
+                                                    if (string.IsNullOrEmpty(machineType) && result == "F")
                                                     {
                                                         OFLAG = "E";
                                                         MESSG = MoCode + "  MES工作中心中不存在工作中心:" + ARBPL + "," + "设备型号：" + (enamels) + "的数据";
@@ -1041,11 +1041,11 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                 sqlList.Add(Sql);
                 Sql = "DELETE FROM MO_SyncError WHERE MoCode=" + helper.Param(MoCode);
                 sqlList.Add(Sql);
-                str1 = helper.ExecMSTCComplexSQL(sqlList);  //返回保存结果
-                if (str1 != "操作成功!")
+                result = helper.ExecMSTCComplexSQL(sqlList);  //返回保存结果
+                if (result != "操作成功!")
                 {
                     OFLAG = "E";
-                    MESSG = "MES添加到数据库时失败，失败原因：" + str1;
+                    MESSG = "MES添加到数据库时失败，失败原因：" + result;
                     LogHelper.WriteLog("GetMoOrderDetail", MoCode + "-同步结束时间:" + System.DateTime.Now.ToString() + "-" + MESSG);
                     return;
                 }

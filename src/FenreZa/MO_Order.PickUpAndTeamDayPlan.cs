@@ -17,11 +17,6 @@ namespace FenreZa
         public string loginname = System.Configuration.ConfigurationManager.AppSettings["LoginName"];
         public string loginpwd = System.Configuration.ConfigurationManager.AppSettings["Loginpwd"];
 
-        private static string EscapeSqlValue(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         /// <summary>
         /// 推送提货需求
         /// </summary>
@@ -110,9 +105,8 @@ namespace FenreZa
             SqlMESHelper SqlHelper = new SqlMESHelper();
             sql = @"SELECT MoCode,OpSeq,cType,bp.PerJobs,cWcCode FROM MO_WorkOrder AS mwo WITH (NOLOCK)
 LEFT JOIN BD_Person AS bp WITH (NOLOCK) ON mwo.cLinePsnLeader=bp.PersonCode AND mwo.cCmpCode=bp.cCmpCode
-WHERE mwo.WOCode='" + EscapeSqlValue(WOCode) + "' AND mwo.cCmpCode='" + EscapeSqlValue(cCmpCode) + "' ";
-            DataTable MO_WorkOrder_dt = new DataTable();
-            MO_WorkOrder_dt = SqlHelper.GetDataTable(sql, "MO_WorkOrder");
+WHERE mwo.WOCode='" + SqlText(WOCode) + "' AND mwo.cCmpCode='" + SqlText(cCmpCode) + "' ";
+            DataTable MO_WorkOrder_dt = SqlHelper.GetDataTable(sql, "MO_WorkOrder");
             if (MO_WorkOrder_dt.Rows.Count > 0)
             {
                 //检验类型
@@ -123,7 +117,7 @@ WHERE mwo.WOCode='" + EscapeSqlValue(WOCode) + "' AND mwo.cCmpCode='" + EscapeSq
 FROM   BD_WorkCenter_CheckPerson  AS bwccp WITH (NOLOCK) 
 	   INNER JOIN BD_Person       AS bp WITH (NOLOCK)
        ON  bp.PersonCode = bwccp.PersonCode AND bp.cCmpCode = bwccp.cCmpCode
-WHERE  bp.cCmpCode = '" + EscapeSqlValue(cCmpCode) + "' AND bwccp.MESWcCode = '" + EscapeSqlValue(cWcCode) + "' AND bwccp.cType = '" + EscapeSqlValue(cType) + "'";
+WHERE  bp.cCmpCode = '" + SqlText(cCmpCode) + "' AND bwccp.MESWcCode = '" + SqlText(cWcCode) + "' AND bwccp.cType = '" + SqlText(cType) + "'";
                 if (PerJobs == "JYBZ")
                 {
                     //若工单产线质检员（MO_WorkOrder.cLinePsnLeader）职位是检验班长，则直接走检验班长；
@@ -145,23 +139,23 @@ WHERE  bp.cCmpCode = '" + EscapeSqlValue(cCmpCode) + "' AND bwccp.MESWcCode = '"
                     sql = @" INSERT INTO [dbo].[Cancelling_Inspection]
 ([GUID],[cInspecCode],[MoCode],[WOCode],[cType],[OpSeq],[SpecialPsn],[CreatePsn],[CreateDate],[SpecDispPsn],[SpecDispDate],[cCmpCode],[cState])
 VALUES
-(NEWID(),'" + EscapeSqlValue(InspecCode) + "','" + EscapeSqlValue(MoCode) + "','" + EscapeSqlValue(WOCode) + "','" + EscapeSqlValue(cType) + "','" + EscapeSqlValue(OpSeq) + @"','" + EscapeSqlValue(SpecialPsn) + "','" + EscapeSqlValue(UserID) + "'"
-+ @",GETDATE(),'" + EscapeSqlValue(CreatePsn) + @"',GETDATE(),'Eipas','On')";
+(NEWID(),'" + SqlText(InspecCode) + "','" + SqlText(MoCode) + "','" + SqlText(WOCode) + "','" + SqlText(cType) + "','" + SqlText(OpSeq) + @"','" + SqlText(SpecialPsn) + "','" + SqlText(UserID) + "'"
++ @",GETDATE(),'" + SqlText(CreatePsn) + @"',GETDATE(),'Eipas','On')";
                     listsql.Add(sql);
                     //子表CancellingInspectionDetail生成插入语句
                     float qty = float.Parse(InvQty) - float.Parse(FeedingQty);
                     sql = @"INSERT INTO [dbo].[Cancelling_Inspection_Detail]
 ([GUID],[cInspecCode],[MoCode],[OpSeq],[cInvCodes],[MoResCode],[MoResSeq],[Qty],[OKNum],[NGNum],[PrintNum],[cCmpCode])
 VALUES
-(NEWID(),'" + EscapeSqlValue(InspecCode) + "','" + EscapeSqlValue(MoCode) + "','" + EscapeSqlValue(OpSeq) + @"','" + EscapeSqlValue(cInvCodes) + "','" + EscapeSqlValue(MoResCode) + "','" + EscapeSqlValue(MoResSeq) + @"',"
+(NEWID(),'" + SqlText(InspecCode) + "','" + SqlText(MoCode) + "','" + SqlText(OpSeq) + @"','" + SqlText(cInvCodes) + "','" + SqlText(MoResCode) + "','" + SqlText(MoResSeq) + @"',"
 + qty + @",0,0,0,'Eipas')";
                     listsql.Add(sql);
                     //发送消息提示
                     sql = @"INSERT INTO [dbo].[MessageInfo]
                 ([GUID],[cCmpCode],[Status],[CommenterID],[Commenter],[MessagedPersonID],[MessagedPerson],[Type],[MessageShort],[Message],[MessageTime],[Department])  
-                SELECT NEWID(),'Eipas','未读','" + EscapeSqlValue(UserID) + "','" + EscapeSqlValue(UserName) + "','" + EscapeSqlValue(SpecialPsn)
-                    + @"',(SELECT PersonName from BD_Person where PersonCode='" + EscapeSqlValue(SpecialPsn) + "'),'检验信息','收到一条检验信息','您有一条副产品退库检验工单需要检验，单号为"
-                    + EscapeSqlValue(InspecCode) + @"',getdate(),PerDepName FROM BD_Person WHERE PersonCode='" + EscapeSqlValue(UserID) + "'";
+                SELECT NEWID(),'Eipas','未读','" + SqlText(UserID) + "','" + SqlText(UserName) + "','" + SqlText(SpecialPsn)
+                    + @"',(SELECT PersonName from BD_Person where PersonCode='" + SqlText(SpecialPsn) + "'),'检验信息','收到一条检验信息','您有一条副产品退库检验工单需要检验，单号为"
+                    + SqlText(InspecCode) + @"',getdate(),PerDepName FROM BD_Person WHERE PersonCode='" + SqlText(UserID) + "'";
                     listsql.Add(sql);
                 }
                 else
@@ -182,16 +176,16 @@ VALUES
         /// <returns></returns>
         private bool MaterialExist(string cInvCode, string DWERK)
         {
-            bool istrue = true;
+            bool exists = true;
             string Cmd = string.Empty;
             SqlMESHelper SqlHelper = new SqlMESHelper();
-            Cmd = @"SELECT 1 FROM Material_Maindata AS mm WHERE mm.MaterialCode='" + EscapeSqlValue(cInvCode) + "' AND mm.Plant='" + EscapeSqlValue(DWERK) + "'";
+            Cmd = @"SELECT 1 FROM Material_Maindata AS mm WHERE mm.MaterialCode='" + SqlText(cInvCode) + "' AND mm.Plant='" + SqlText(DWERK) + "'";
             DataRow row = SqlHelper.GetDataRow(Cmd, "Material_Maindata");
             if (row == null)
             {
-                istrue = false;
+                exists = false;
             }
-            return istrue;
+            return exists;
         }
 
         /// <summary>
@@ -205,8 +199,6 @@ VALUES
             SqlMESHelper SqlHelper = new SqlMESHelper();
             string strsql = string.Empty;
             List<string> listSql = new List<string>();
-            DataTable dt = new DataTable();
-
             string aufnr = string.Empty;
             string kdauf = string.Empty;
             string kdpos = string.Empty;
@@ -239,17 +231,17 @@ VALUES
                     text1 = TeamDayPlan[i].text1;
                     edatu = TeamDayPlan[i].edatu;
                     strsql = @"
-IF EXISTS(SELECT 1 FROM TeamDayPlan WITH (NOLOCK) WHERE MoCode='" + EscapeSqlValue(aufnr) + @"')
+IF EXISTS(SELECT 1 FROM TeamDayPlan WITH (NOLOCK) WHERE MoCode='" + SqlText(aufnr) + @"')
 BEGIN
-	UPDATE TeamDayPlan SET SalesCode ='" + EscapeSqlValue(kdauf) + "',RowNum ='" + EscapeSqlValue(kdpos) + "',ClientName ='" + EscapeSqlValue(name1) + @"',ConfSpec='" + EscapeSqlValue(text1) + @"',SAPDelivery ='"
-+ EscapeSqlValue(edatu) + @"' WHERE MoCode='" + EscapeSqlValue(aufnr) + @"'
+	UPDATE TeamDayPlan SET SalesCode ='" + SqlText(kdauf) + "',RowNum ='" + SqlText(kdpos) + "',ClientName ='" + SqlText(name1) + @"',ConfSpec='" + SqlText(text1) + @"',SAPDelivery ='"
++ SqlText(edatu) + @"' WHERE MoCode='" + SqlText(aufnr) + @"'
 END
 ELSE
 	BEGIN
 		INSERT TeamDayPlan
 (GUID,SalesCode,RowNum,MoCode,ClientName,ConfSpec,SAPDelivery,CreateUser,CreateDate,cCmpCode)
 VALUES
-(NEWID(),'" + EscapeSqlValue(kdauf) + "','" + EscapeSqlValue(kdpos) + "','" + EscapeSqlValue(aufnr) + "','" + EscapeSqlValue(name1) + "','" + EscapeSqlValue(text1) + "','" + EscapeSqlValue(edatu)
+(NEWID(),'" + SqlText(kdauf) + "','" + SqlText(kdpos) + "','" + SqlText(aufnr) + "','" + SqlText(name1) + "','" + SqlText(text1) + "','" + SqlText(edatu)
 + @"','SAP',GETDATE(),'EIPAS') END";
                     listSql.Add(strsql);
                 }

@@ -29,9 +29,9 @@ namespace FenreZa
             string strInserted = ""; //主表插入sql
 
             string onlineLoge = "1";//上线标识
-            string s = string.Empty;
+            string errorText = string.Empty;
             string str1 = string.Empty;
-            int fiveth = 0;//异常序号
+            int errorNo = 0;//异常序号
 
             //获取订单表头信息
             try
@@ -80,8 +80,7 @@ namespace FenreZa
                     {
                         OFLAG = "E";
                         MESSG = "更新生产无关状态失败！失败原因：" + str6;
-                        string sAPFunNamexx = "GetMoOrderDetail";
-                        LogHelper.WriteLog(sAPFunNamexx, strAUFNR + "-同步结束时间:" + DateTime.Now.ToString() + "-" + MESSG);
+                        LogHelper.WriteLog(sAPFunName, strAUFNR + "-同步结束时间:" + DateTime.Now.ToString() + "-" + MESSG);
                         return;
                     }
                     else
@@ -168,14 +167,13 @@ namespace FenreZa
                 //如果事业部属性为空的话应该保存并且提示
                 if (sAPBus == "" || sAPBus == null)
                 {
-                    string sAPFun = "SysMoOrder";
-                    LogHelper.WriteLog(sAPFun, "生产工厂:" + DWERK + ",调度员：" + FEVOR + ",订单号：" + strAUFNR + "。未找到事业部类别！");
+                    LogHelper.WriteLog("SysMoOrder", "生产工厂:" + DWERK + ",调度员：" + FEVOR + ",订单号：" + strAUFNR + "。未找到事业部类别！");
                     #region 同步异常信息
                     str3 = "INSERT INTO MO_SyncError(GUID,[type],Identification,ErrowText,CreateUser,CreateDate,cCmpCode,MoCode,cInvCode)" +
                    "                    VALUES (NEWID(),'获取生产订单','同步异常','生产工厂' + " + sqlHelper.Param(DWERK) + " + ',调度员：' + " + sqlHelper.Param(FEVOR) + " + '未找到事业部类别！','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                     #endregion
                     listExceptionError.Add(str3);
-                    s = s + (++fiveth) + "、处理生产订单明细表时发生异常，生产订单号：" + strAUFNR + "。未找到事业部类型";
+                    errorText = errorText + (++errorNo) + "、处理生产订单明细表时发生异常，生产订单号：" + strAUFNR + "。未找到事业部类型";
                 }
 
                 string getMatDae = "SELECT 1 FROM Material_Maindata AS mm WHERE mm.MaterialCode=" + sqlHelper.Param(MATNR) + " AND mm.Plant=" + sqlHelper.Param(DWERK);
@@ -185,8 +183,7 @@ namespace FenreZa
                 {
                     OFLAG = "E";
                     MESSG = "表头的物料号：" + MATNR + ",工厂：" + DWERK + ",不存在在物料主数据中！";
-                    string sAPFun = "SysMoOrder";
-                    LogHelper.WriteLog(sAPFun, "物料号：" + MATNR + ",工厂：" + DWERK + ",不存在在物料主数据中！");
+                    LogHelper.WriteLog("SysMoOrder", "物料号：" + MATNR + ",工厂：" + DWERK + ",不存在在物料主数据中！");
 
                     str6 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND EXISTS (SELECT AutoID FROM MO_SyncError WHERE MoCode=" + sqlHelper.Param(strAUFNR) + ")";
                     listExceptionError.Add(str6);
@@ -318,10 +315,9 @@ namespace FenreZa
                                            "VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','检测到mes工单已锁定，不能将控制码修改为ZP01','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                             #endregion
                                             listExceptionError.Add(str3);
-                                            s = s + (++fiveth) + "、设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "。";
+                                            errorText = errorText + (++errorNo) + "、设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "。";
 
-                                            string sAPFunxxx = "SysMoOrder";
-                                            LogHelper.WriteLog(sAPFunxxx, "订单号：" + strAUFNR + "工序行号：" + VORNRCode + ",检测到mes工单已锁定，不能将控制码修改为ZP01");
+                                            LogHelper.WriteLog("SysMoOrder", "订单号：" + strAUFNR + "工序行号：" + VORNRCode + ",检测到mes工单已锁定，不能将控制码修改为ZP01");
                                         }
                                     }
                                     else
@@ -394,8 +390,7 @@ namespace FenreZa
                                     }
                                     else
                                     {
-                                        string sAPFunxxx = "DelLogoLoge";
-                                        LogHelper.WriteLog(sAPFunxxx, "MoCode:" + strAUFNR + "OPSeq:" + VORNRCode + "DelLogo:" + DelLogoCode);
+                                        LogHelper.WriteLog("DelLogoLoge", "MoCode:" + strAUFNR + "OPSeq:" + VORNRCode + "DelLogo:" + DelLogoCode);
                                     }
 
                                     str6 = "UPDATE T_OrderAbnormity SET EndDate =GETDATE() WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " AND EXISTS  (SELECT AutoID FROM MO_SyncError WHERE MoCode=" + sqlHelper.Param(strAUFNR) + ")";
@@ -454,10 +449,9 @@ namespace FenreZa
                                                "                    VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','设备型号为空，且检测到MES工作中心中不存在SAP工作中心:' + " + sqlHelper.Param(ARBPLCode) + " + '！。','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                                 #endregion
                                                 listExceptionError.Add(str3);
-                                                s = s + (++fiveth) + "、设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "。";
+                                                errorText = errorText + (++errorNo) + "、设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "。";
 
-                                                string sAPFunxxx = "SysMoOrder";
-                                                LogHelper.WriteLog(sAPFunxxx, "订单号：" + strAUFNR + ",工序行号:" + VORNRCode + ",设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "！");
+                                                LogHelper.WriteLog("SysMoOrder", "订单号：" + strAUFNR + ",工序行号:" + VORNRCode + ",设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "！");
                                             }
                                             else
                                             {
@@ -495,10 +489,9 @@ namespace FenreZa
                                                                "                              VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','MES工作中心中不存在工作中心:' + " + sqlHelper.Param(ARBPLCode) + " + ',设备型号：' + " + sqlHelper.Param(ENAMECode) + " + '的数据','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                                                 #endregion
                                                                 listExceptionError.Add(str3);
-                                                                s = s + (++fiveth) + "、MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据";
+                                                                errorText = errorText + (++errorNo) + "、MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据";
 
-                                                                string sAPFunxxx = "SysMoOrder";
-                                                                LogHelper.WriteLog(sAPFunxxx, "订单号：" + strAUFNR + ",MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据!");
+                                                                LogHelper.WriteLog("SysMoOrder", "订单号：" + strAUFNR + ",MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据!");
                                                             }
                                                         }
                                                     }
@@ -539,9 +532,8 @@ namespace FenreZa
                                                            "                                VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','MES工作中心中不存在工作中心:' + " + sqlHelper.Param(ARBPLCode) + " + ',设备型号：' + " + sqlHelper.Param(ENAMECode) + " + '的数据','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                                             #endregion
                                                             listExceptionError.Add(str3);
-                                                            s = s + (++fiveth) + "、MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据";
-                                                            string sAPFunxxx = "SysMoOrder";
-                                                            LogHelper.WriteLog(sAPFunxxx, "订单号：" + strAUFNR + ",MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据!");
+                                                            errorText = errorText + (++errorNo) + "、MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据";
+                                                            LogHelper.WriteLog("SysMoOrder", "订单号：" + strAUFNR + ",MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据!");
                                                         }
 
                                                     }
@@ -562,8 +554,7 @@ namespace FenreZa
                                     }
                                     if (Dispatcher == "" || Dispatcher == null)//没有维护调度员
                                     {
-                                        string sAPFuns1 = "SysRoute";
-                                        LogHelper.WriteLog(sAPFuns1, "SAP工作中心：" + ARBPLCode + ",生产工厂：" + DWERKCode + ",订单号：'" + AUFNRCode + "',工序号：'" + VORNRCode + "'未找到调度员！");
+                                        LogHelper.WriteLog("SysRoute", "SAP工作中心：" + ARBPLCode + ",生产工厂：" + DWERKCode + ",订单号：'" + AUFNRCode + "',工序号：'" + VORNRCode + "'未找到调度员！");
 
                                         #region 同步异常信息
                                         //插入同步异常表
@@ -571,7 +562,7 @@ namespace FenreZa
                                        "VALUES (NEWID(),'获取订单工艺表'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','SAP工作中心' + " + sqlHelper.Param(ARBPLCode) + " + ',生产工厂：' + " + sqlHelper.Param(DWERKCode) + " + '未找到调度员！','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(AUFNRCode) + "," + sqlHelper.Param(MATNR) + ")";
                                         #endregion
                                         listExceptionError.Add(str3);
-                                        s = s + (++fiveth) + "、处理工艺表时发生异常，生产订单号:" + AUFNRCode + ",工序号：" + VORNRCode + "。未找到调度员！";
+                                        errorText = errorText + (++errorNo) + "、处理工艺表时发生异常，生产订单号:" + AUFNRCode + ",工序号：" + VORNRCode + "。未找到调度员！";
 
                                     }
                                 }
@@ -988,10 +979,9 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                                "                    VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','设备型号为空，且检测到MES工作中心中不存在SAP工作中心:' + " + sqlHelper.Param(ARBPLCode) + " + '！。','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                                 #endregion
                                                 listExceptionError.Add(str3);
-                                                s = s + (++fiveth) + "、设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "。";
+                                                errorText = errorText + (++errorNo) + "、设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "。";
 
-                                                string sAPFunxxx = "SysMoOrder";
-                                                LogHelper.WriteLog(sAPFunxxx, "订单号：" + strAUFNR + ",设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "！");
+                                                LogHelper.WriteLog("SysMoOrder", "订单号：" + strAUFNR + ",设备型号为空，且检测到MES工作中心中不存在SAP工作中心:" + ARBPLCode + "！");
                                             }
                                             else
                                             {
@@ -1028,10 +1018,9 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                                                "                              VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','MES工作中心中不存在工作中心:' + " + sqlHelper.Param(ARBPLCode) + " + ',设备型号：' + " + sqlHelper.Param(ENAMECode) + " + '的数据','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                                                 #endregion
                                                                 listExceptionError.Add(str3);
-                                                                s = s + (++fiveth) + "、MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据";
+                                                                errorText = errorText + (++errorNo) + "、MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据";
 
-                                                                string sAPFunxxx = "SysMoOrder";
-                                                                LogHelper.WriteLog(sAPFunxxx, "订单号：" + strAUFNR + ",MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据!");
+                                                                LogHelper.WriteLog("SysMoOrder", "订单号：" + strAUFNR + ",MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据!");
                                                             }
                                                         }
                                                     }
@@ -1074,9 +1063,8 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                                            "                              VALUES (NEWID(),'获取生产订单'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','MES工作中心中不存在工作中心:' + " + sqlHelper.Param(ARBPLCode) + " + ',设备型号：' + " + sqlHelper.Param(ENAMECode) + " + '的数据','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(strAUFNR) + "," + sqlHelper.Param(MATNR) + ")";
                                                             #endregion
                                                             listExceptionError.Add(str3);
-                                                            s = s + (++fiveth) + "、MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据";
-                                                            string sAPFunxxx = "SysMoOrder";
-                                                            LogHelper.WriteLog(sAPFunxxx, "订单号：" + strAUFNR + ",MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据!");
+                                                            errorText = errorText + (++errorNo) + "、MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据";
+                                                            LogHelper.WriteLog("SysMoOrder", "订单号：" + strAUFNR + ",MES工作中心中不存在工作中心:" + ARBPLCode + ",设备型号：" + ENAMECode + "的数据!");
                                                         }
 
                                                     }
@@ -1101,8 +1089,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
 
                                     if (Dispatcher == "" || Dispatcher == null)//没有维护调度员
                                     {
-                                        string sAPFuns1 = "SysRoute";
-                                        LogHelper.WriteLog(sAPFuns1, "生产订单号:" + AUFNRCode + ",工序号：" + VORNRCode + "。未找到调度员！");
+                                        LogHelper.WriteLog("SysRoute", "生产订单号:" + AUFNRCode + ",工序号：" + VORNRCode + "。未找到调度员！");
 
                                         #region 同步异常信息
                                         //插入同步异常表
@@ -1110,7 +1097,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                        "VALUES (NEWID(),'获取订单工艺表'," + sqlHelper.Param(VORNRCode) + "," + sqlHelper.Param(sAPBus) + ",'同步异常','SAP工作中心' + " + sqlHelper.Param(ARBPLCode) + " + ',生产工厂：' + " + sqlHelper.Param(DWERKCode) + " + '未找到调度员！','系统同步',getdate(),'EIPAS'," + sqlHelper.Param(AUFNRCode) + "," + sqlHelper.Param(MATNR) + ")";
                                         #endregion
                                         listExceptionError.Add(str3);
-                                        s = s + (++fiveth) + "、处理工艺表时发生异常，生产订单号:" + AUFNRCode + ",工序号：" + VORNRCode + "。未找到调度员！";
+                                        errorText = errorText + (++errorNo) + "、处理工艺表时发生异常，生产订单号:" + AUFNRCode + ",工序号：" + VORNRCode + "。未找到调度员！";
 
                                     }
                                 }
@@ -1160,9 +1147,8 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                                     {
                                         OFLAG = "E";
                                         MESSG = "BOM中物料号：" + MATNRCode + ",不存在在物料主数据中！";
-                                        s = s + (++fiveth) + "、" + MESSG;
-                                        string sAPFun = "SysMoOrder";
-                                        LogHelper.WriteLog(sAPFun, "BOM物料号：" + MATNRCode + ",不存在在物料主数据中！");
+                                        errorText = errorText + (++errorNo) + "、" + MESSG;
+                                        LogHelper.WriteLog("SysMoOrder", "BOM物料号：" + MATNRCode + ",不存在在物料主数据中！");
 
                                         #region 同步异常信息
                                         //插入同步异常表
@@ -1238,9 +1224,9 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                     {
                         str6 = sqlHelper.ExecMSTCComplexSQL(listExceptionError);         //添加新的错误
                         if (str6 != "操作成功!")
-                            s = s + "；同步异常记录添加失败，失败原因：" + str6;
+                            errorText = errorText + "；同步异常记录添加失败，失败原因：" + str6;
                         OFLAG = "E";
-                        MESSG = s;
+                        MESSG = errorText;
                         LogHelper.WriteLog("GetMoOrderDetail", MESSG + "同步结束时间:" + DateTime.Now.ToString());
                         return;
                     }

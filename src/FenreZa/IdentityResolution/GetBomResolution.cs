@@ -33,7 +33,6 @@ namespace FenreZa.IdentityResolution
             try
             {
                 EIPAS.eDataAccess.SqlMESHelper sqlHelp = new EIPAS.eDataAccess.SqlMESHelper();
-                List<string> param = new List<string>();
                 if (string.IsNullOrEmpty(Code) && string.IsNullOrEmpty(SteelSealNo))
                 {
                     message = "E";
@@ -59,8 +58,7 @@ UNION ALL
 	SELECT  DISTINCT T.GUID,  T.cInvCode, T.cInvName, T.cSealNo, isnull(T.InvCode,'') InvCode,T.cSealNo, isnull(T.InvName,'') InvName,
 isnull(T.BomcSealNo,'') BomcSealNo,'0' AS cDefine1,getdate() as cc     FROM T ";
 
-                DataTable dt = new DataTable();
-                dt = sqlHelp.GetDataTable(Sql);
+                DataTable dt = sqlHelp.GetDataTable(Sql);
                 if (dt.Rows.Count < 1)
                 {
                     message = "E";
@@ -85,23 +83,22 @@ isnull(T.BomcSealNo,'') BomcSealNo,'0' AS cDefine1,getdate() as cc     FROM T ";
             {
 
                 EIPAS.eDataAccess.SqlMESHelper sqlHelp = new EIPAS.eDataAccess.SqlMESHelper();
-                List<string> param = new List<string>();
-                string Sqlz = "";
+                string serialSql = "";
                 string cInvCode = "";
                 string cSealNo = "";
                if (!string.IsNullOrEmpty(str))
                 {
-                    Sqlz = @"SELECT  ih.cInvCode,ih.cSealNo FROM Inspection_History AS ih WITH (NOLOCK)
+                    serialSql = @"SELECT  ih.cInvCode,ih.cSealNo FROM Inspection_History AS ih WITH (NOLOCK)
                                     INNER JOIN MO_WorkOrder AS mwo WITH (NOLOCK)
                                     ON ih.MoCode=mwo.MoCode
                                     WHERE ISNULL(ih.cSealNo,'')<>''
                                     AND mwo.SerialNumber=" + EIPAS.eCommonLibrary.SqlHelper.SqlQ(str) + @"
                                     GROUP BY ih.cInvCode,ih.cSealNo";
-                    DataTable dtz = sqlHelp.GetDataTable(Sqlz, "MO_WorkOrder");
-                    if (dtz.Rows.Count > 0)
+                    DataTable serialDt = sqlHelp.GetDataTable(serialSql, "MO_WorkOrder");
+                    if (serialDt.Rows.Count > 0)
                     {
-                        cInvCode = dtz.Rows[0]["cInvCode"].ToString();
-                        cSealNo = dtz.Rows[0]["cSealNo"].ToString();
+                        cInvCode = serialDt.Rows[0]["cInvCode"].ToString();
+                        cSealNo = serialDt.Rows[0]["cSealNo"].ToString();
                     }
                 }
                 string Sql = @"WITH T
@@ -128,8 +125,7 @@ a.cInvName, a.cSealNo, a.InvCode, a.InvName, a.BomcSealNo,
 SELECT  
 DISTINCT  T.cInvName, T.cSealNo, isnull(T.InvCode,'') InvCode, isnull(T.InvName,'') InvName,
 isnull(T.BomcSealNo,'') BomcSealNo,T.text    FROM T";
-                DataTable dt = new DataTable();
-                dt = sqlHelp.GetDataTable(Sql, "v_SealNo_Trace");
+                DataTable dt = sqlHelp.GetDataTable(Sql, "v_SealNo_Trace");
                 if (dt.Rows.Count < 1)
                 {
                     message = "F";
