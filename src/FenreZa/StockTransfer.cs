@@ -26,7 +26,7 @@ namespace FenreZa
         public void PostDumpingList(DataTable dt, ref string OFLAG, ref string MESSG)
         {
 
-            var odrno = dt.Rows[0]["OrderNo"].ToString();
+            var orderNo = dt.Rows[0]["OrderNo"].ToString();
             try
             {
                 StringBuilder strRead = new StringBuilder();
@@ -64,20 +64,20 @@ namespace FenreZa
                 {
                     OFLAG = MIIAPDPL.Row[0].OFlag;
                     MESSG = MIIAPDPL.Row[0].Message;
-                    LogHelper.WriteLog("PostDumpingList", odrno + "-PK-" + OFLAG + "-"+MESSG);
+                    LogHelper.WriteLog("PostDumpingList", orderNo + "-PK-" + OFLAG + "-"+MESSG);
                 }
                 else
                 {
                     OFLAG = "E";
                     MESSG = "未接受到MII返回数据！";
-                    LogHelper.WriteLog("PostDumpingList", odrno+"-PK-" + OFLAG + "-" + MESSG);
+                    LogHelper.WriteLog("PostDumpingList", orderNo+"-PK-" + OFLAG + "-" + MESSG);
                 }
             }
             catch (Exception ex)
             {
                 OFLAG = "E";
                 MESSG = "MES接口失败，失败原因：" + ex.Message;
-                LogHelper.WriteLog("PostDumpingList", odrno + "-" + OFLAG + "-" + MESSG);
+                LogHelper.WriteLog("PostDumpingList", orderNo + "-" + OFLAG + "-" + MESSG);
                 return;
             }
         }
@@ -90,7 +90,7 @@ namespace FenreZa
         /// <param name="MESSG"></param>
         public void PostOtherTransferOrder(DataTable dt, ref string OFLAG, ref string MESSG)
         {
-            var odrno = dt.Rows[0]["OrderNo"].ToString();
+            var orderNo = dt.Rows[0]["OrderNo"].ToString();
             try
             {
                 StringBuilder strRead = new StringBuilder();
@@ -131,20 +131,20 @@ namespace FenreZa
                 {
                     OFLAG = MIIAPDPL.Row[0].Oflag;
                     MESSG = MIIAPDPL.Row[0].Messg;
-                    LogHelper.WriteLog("PostOtherTransferOrder", odrno+"-" + OFLAG + "-" + MESSG);
+                    LogHelper.WriteLog("PostOtherTransferOrder", orderNo+"-" + OFLAG + "-" + MESSG);
                 }
                 else
                 {
                     OFLAG = "E";
                     MESSG = "未接受到MII返回数据！";
-                    LogHelper.WriteLog("PostOtherTransferOrder", odrno + "-" + OFLAG + "-" + MESSG);
+                    LogHelper.WriteLog("PostOtherTransferOrder", orderNo + "-" + OFLAG + "-" + MESSG);
                 }
             }
             catch (Exception ex)
             {
                 OFLAG = "E";
                 MESSG = "MES接口失败，失败原因：" + ex.Message;
-                LogHelper.WriteLog("PostOtherTransferOrder", odrno + "-" + OFLAG + "-" + MESSG);
+                LogHelper.WriteLog("PostOtherTransferOrder", orderNo + "-" + OFLAG + "-" + MESSG);
                 return;
             }
         }

@@ -27,7 +27,7 @@ namespace FenreZa.BurdeningFinish
             {
                 SqlMESHelper op = new SqlMESHelper();
 
-                string exeerr = "";
+                string result = "";
                 string sql = "";
                 
                 //根据MES领料单号加行项目号查询是否存在
@@ -39,9 +39,9 @@ namespace FenreZa.BurdeningFinish
                 {
                    
                         sql = "UPDATE DepotPickingItem SET BurdenFinishLogo = '" + EscapeSql(BurdenFinishLogo) +  "' WHERE DepotPickingCode='" + EscapeSql(DepotPickingCode) + "' AND DepotPickingItem='" + EscapeSql(DepotPickingItem) + "' and LogGroup='LK'";
-                        exeerr = op.ExecuteSql(sql);
+                        result = op.ExecuteSql(sql);
 
-                        if (exeerr == "操作成功!")
+                        if (result == "操作成功!")
                         {
                             OFLAG = "S";
                             LogHelper.WriteLog(functionname, DepotPickingCode + "-" + OFLAG+ "-"+MESSG);
@@ -49,7 +49,7 @@ namespace FenreZa.BurdeningFinish
                         else
                         {
                             OFLAG = "E";
-                            MESSG = exeerr;
+                            MESSG = result;
                             LogHelper.WriteLog(functionname, DepotPickingCode + "-" + OFLAG+"-"+MESSG);
                         }
                     

@@ -41,14 +41,14 @@ namespace FenreZa.DepotPickPosting
                 if (DepotPickingCode.Substring(0, 2) == "DP" || DepotPickingCode.Substring(0, 2) == "dp")
                 {
                     strsql = "SELECT TOP 1 1 FROM DepotPickingItem AS dpi With(nolock) WHERE dpi.DepotPickingCode='" + code + "' AND dpi.DepotPickingItem='" + item + "' and LogGroup='LK'";
-                    DataRow drsclORDER = sql.GetDataRow(strsql, "DepotPickingItem");
+                    DataRow itemRow = sql.GetDataRow(strsql, "DepotPickingItem");
                     //获取入库单行信息
-                    if (drsclORDER != null)
+                    if (itemRow != null)
                     {
                         //获取数量是否已过帐。
                         strsql = "select TOP 1 1 from DepotPicking_Inputdetil  With(nolock)  where onlyloge='" + logeKey + "' and LogGroup='LK'";
-                        DataRow drsclonlyloge = sql.GetDataRow(strsql, "DepotPicking_Inputdetil");
-                        if (drsclonlyloge != null)
+                        DataRow postedRow = sql.GetDataRow(strsql, "DepotPicking_Inputdetil");
+                        if (postedRow != null)
                         {
                             OFLAG = "E";
                             MESSG = "唯一标识：" + onlyloge + "已过帐！";
@@ -95,14 +95,14 @@ WHERE dpi.DepotPickingCode='" + code + "' AND dpi.DepotPickingItem='" + item + "
                 else if (DepotPickingCode.Substring(0, 2) == "PA" || DepotPickingCode.Substring(0, 2) == "pa")
                 {
                     strsql = "SELECT  TOP 1 1 FROM T_PaintVoucherdtl with(nolock) WHERE PaintCode='" + code + "' AND AutoID='" + item + "'";
-                    DataRow drsclORDER = sql.GetDataRow(strsql, "DepotPicking");
+                    DataRow itemRow = sql.GetDataRow(strsql, "DepotPicking");
                     //获取入库单行信息
-                    if (drsclORDER != null)
+                    if (itemRow != null)
                     {
                         //获取数量是否已过帐。
                         strsql = "select  TOP 1 1 from DepotPicking_Inputdetil  with(nolock) where onlyloge='" + logeKey + "' and LogGroup='LK'";
-                        DataRow drsclonlyloge = sql.GetDataRow(strsql, "DepotPicking_Inputdetil");
-                        if (drsclonlyloge != null)
+                        DataRow postedRow = sql.GetDataRow(strsql, "DepotPicking_Inputdetil");
+                        if (postedRow != null)
                         {
                             OFLAG = "E";
                             MESSG = "唯一标识：" + onlyloge + "已过帐！";
@@ -189,14 +189,14 @@ WHERE dpi.PaintCode='" + code + "' AND dpi.AutoID='" + item + "'";
                 if (DepotPickingCode.Substring(0, 2) == "DP" || DepotPickingCode.Substring(0, 2) == "dp")
                 {
                     strsql = "SELECT TOP 1 1 FROM DepotPickingItem AS dpi With(nolock) WHERE dpi.DepotPickingCode='" + code + "' AND dpi.DepotPickingItem='" + item + "' and LogGroup='PK'";
-                    DataRow drsclORDER = sql.GetDataRow(strsql, "DepotPickingItem");
+                    DataRow itemRow = sql.GetDataRow(strsql, "DepotPickingItem");
                     //获取入库单行信息
-                    if (drsclORDER != null)
+                    if (itemRow != null)
                     {
                         //获取数量是否已过帐。
                         strsql = "select TOP 1 1 from DepotPicking_Inputdetil  With(nolock)  where onlyloge='" + logeKey + "' and LogGroup='PK'";
-                        DataRow drsclonlyloge = sql.GetDataRow(strsql, "DepotPicking_Inputdetil");
-                        if (drsclonlyloge != null)
+                        DataRow postedRow = sql.GetDataRow(strsql, "DepotPicking_Inputdetil");
+                        if (postedRow != null)
                         {
                             OFLAG = "E";
                             MESSG = "唯一标识：" + onlyloge + "已过帐！";
@@ -244,14 +244,14 @@ WHERE dpi.DepotPickingCode='" + code + "' AND dpi.DepotPickingItem='" + item + "
                 else if (DepotPickingCode.Substring(0, 2) == "PA" || DepotPickingCode.Substring(0, 2) == "pa")
                 {
                     strsql = "SELECT  TOP 1 1 FROM T_PaintVoucherdtl with(nolock) WHERE PaintCode='" + code + "' AND AutoID='" + item + "'";
-                    DataRow drsclORDER = sql.GetDataRow(strsql, "DepotPicking");
+                    DataRow itemRow = sql.GetDataRow(strsql, "DepotPicking");
                     //获取入库单行信息
-                    if (drsclORDER != null)
+                    if (itemRow != null)
                     {
                         //获取数量是否已过帐。
                         strsql = "select  TOP 1 1 from DepotPicking_Inputdetil  with(nolock) where onlyloge='" + logeKey + "' and LogGroup='PK'";
-                        DataRow drsclonlyloge = sql.GetDataRow(strsql, "DepotPicking_Inputdetil");
-                        if (drsclonlyloge != null)
+                        DataRow postedRow = sql.GetDataRow(strsql, "DepotPicking_Inputdetil");
+                        if (postedRow != null)
                         {
                             OFLAG = "E";
                             MESSG = "唯一标识：" + onlyloge + "已过帐！";

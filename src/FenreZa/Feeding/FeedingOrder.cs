@@ -64,12 +64,12 @@ namespace FenreZa.Feeding
                 Rowset row = c.Xacute(loginname, loginpwd, model);
                 c.Close();
 
-                int toutalCount = row.Row.Count();
-                if (toutalCount > 0)
+                int totalCount = row.Row.Count();
+                if (totalCount > 0)
                 {
                     OFLAG = row.Row[0].OFLAG;
                     MESSG = row.Row[0].MESSG;
-                    for (int i = 0; i < toutalCount; i++)
+                    for (int i = 0; i < totalCount; i++)
                     {
                         EIPAS.eCommonLibrary.LogHelper.WriteLog("PostFeedingOrder", tid + "-LK-" + OFLAG + "-" + MESSG);
                     }
@@ -143,12 +143,12 @@ namespace FenreZa.Feeding
                 FenreZa.MIIReceiveMESPickInfo.Rowset row = c.Xacute(loginname, loginpwd, model);
                 c.Close();
 
-                int toutalCount = row.Row.Count();
-                if (toutalCount > 0)
+                int totalCount = row.Row.Count();
+                if (totalCount > 0)
                 {
                     OFLAG = row.Row[0].OFLAG;
                     MESSG = row.Row[0].MESSG;
-                    for (int i = 0; i < toutalCount; i++)
+                    for (int i = 0; i < totalCount; i++)
                     {
                         EIPAS.eCommonLibrary.LogHelper.WriteLog("PostFeedingOrder", tid + "-PK-" + OFLAG + "-" + MESSG);
                     }
@@ -215,8 +215,8 @@ namespace FenreZa.Feeding
                 FenreZa.MIIProductionFeeding.Rowset row = c.Xacute(loginname, loginpwd, model);
                 c.Close();
 
-                int toutalCount = row.Row.Count();
-                if (toutalCount > 0)
+                int totalCount = row.Row.Count();
+                if (totalCount > 0)
                 {
                     Oflag = row.Row[0].OFLAG;
                     Messg = row.Row[0].MESSG;
@@ -287,7 +287,7 @@ namespace FenreZa.Feeding
 
                 if (DepotPickcode.Substring(0,2) == "dp" || DepotPickcode.Substring(0, 2) == "DP")
                 {
-                    SQL = string.Format("SELECT TOP 1 PrintName from DepotPicking With(nolock) where depotPickingCode = '" + safeCode + "'");
+                    SQL = "SELECT TOP 1 PrintName from DepotPicking With(nolock) where depotPickingCode = '" + safeCode + "'";
                     dr = sqlhelper.GetDataRow(SQL, "DepotPicking");
                     if(dr != null)
                     {
@@ -299,7 +299,7 @@ namespace FenreZa.Feeding
                 {
                     SQL = " select top 1 DepotPickState FROM  T_PaintVoucher with(nolock) where PaintCode = '" + safeCode + "' ";
                     DepotPickPaintState = sqlhelper.GetFiedValue(SQL);
-                    intState = DepotPickPaintState == "" ? 0 : Convert.ToInt32(DepotPickPaintState.ToString().Trim());
+                    intState = DepotPickPaintState == "" ? 0 : Convert.ToInt32(DepotPickPaintState.Trim());
                     if(DepotPickPaintState == "" || intState >= 3)
                     {
                         OFLAG = "E";
@@ -312,7 +312,7 @@ namespace FenreZa.Feeding
                 {
                     SQL = " select top 1 DepotPickState from DepotPicking with(nolock) where  DepotPickingCode = '" + safeCode + "'";
                     DepotPickPaintState = sqlhelper.GetFiedValue(SQL);
-                    intState = Convert.ToInt32(DepotPickPaintState.ToString().Trim());
+                    intState = Convert.ToInt32(DepotPickPaintState.Trim());
                     if (DepotPickPaintState == null || intState >= 3)
                     {
                         OFLAG = "E";
@@ -326,7 +326,7 @@ namespace FenreZa.Feeding
 
                 if (type == "油漆清单" && statu == "4")
                 {
-                    SQL = string.Format("update T_PaintVoucher set DepotPickState = 5 ,ReadyTime = dbo.GetWorkTime(CreateDate,GETDATE()), SetOutTime = getdate(),PushTime=0 where  PaintCode = '" + safeCode + "'");
+                    SQL = "update T_PaintVoucher set DepotPickState = 5 ,ReadyTime = dbo.GetWorkTime(CreateDate,GETDATE()), SetOutTime = getdate(),PushTime=0 where  PaintCode = '" + safeCode + "'";
                     DPCode = sqlhelper.ExecuteSql(SQL);
                     if(DPCode != "操作成功!")
                     {

@@ -260,8 +260,8 @@ namespace FenreZa.InvaliDepotPick
                 string state = "";
 
                 SQL = "SELECT * FROM DepotPicking as dp WHERE dp.DepotPickingCode = '"+SqlText(OrderNo)+"' ";
-                DataRow comrow0 = SQLhelper.GetDataRow(SQL, "OrderNO");
-                if (comrow0 == null)
+                DataRow pickRow = SQLhelper.GetDataRow(SQL, "OrderNO");
+                if (pickRow == null)
                 {
                     OFLAG = "E";
                     MESSG = "mes不存在成本中心领料单：【"+OrderNo+"】!";
@@ -269,7 +269,7 @@ namespace FenreZa.InvaliDepotPick
                     return;
                 }
 
-                state = comrow0["DepotPickState"].ToString();
+                state = pickRow["DepotPickState"].ToString();
                 if (state.Equals("3"))
                 {
                     OFLAG = "E";
@@ -278,7 +278,7 @@ namespace FenreZa.InvaliDepotPick
                     return;
                 }
                 
-                Name = comrow0["PrintName"].ToString();
+                Name = pickRow["PrintName"].ToString();
                 if (!Name.Equals("领料单"))
                 {
                     OFLAG = "E";
