@@ -79,21 +79,21 @@ namespace FenreZa
                     xmldoc.LoadXml(MESSG.ToString());
                     XmlNode xn = xmldoc.SelectSingleNode("Inspection").SelectSingleNode("InspectionOutput");
                     //返回标识
-                    string RTCOD = xn.SelectSingleNode("RETURN_FLAG").InnerText;
-                    if (RTCOD == "E")
+                    string returnFlag = xn.SelectSingleNode("RETURN_FLAG").InnerText;
+                    if (returnFlag == "E")
                     {
                         string MSG = xn.SelectSingleNode("RETURN_MESSAGE").InnerText;
                         strSql = @"INSERT INTO WC_Sync_ErrMsg (GUID,WOCode,WCType,cInvCode,SoCode,SoSortSeq,Loge,ErrText,CreateUser,CreateDate,cCmpCode)
-                    VALUES (NEWID(),'" + SqlValue(MOCODE) + "','WCM','" + SqlValue(cInvCode) + "','" + SqlValue(SoCode) + "','" + SqlValue(SoSortSeq) + "','" + SqlValue(RTCOD) + "','" + SqlValue(MSG) + "','',GETDATE(),'EIPAS')";
+                    VALUES (NEWID(),'" + SqlValue(MOCODE) + "','WCM','" + SqlValue(cInvCode) + "','" + SqlValue(SoCode) + "','" + SqlValue(SoSortSeq) + "','" + SqlValue(returnFlag) + "','" + SqlValue(MSG) + "','',GETDATE(),'EIPAS')";
                         strResult = sqlHelper.ExecuteSql(strSql);
                         LogHelper.WriteLog("GetCheckMode", MSG);
                         return MSG;
                     }
-                    if (RTCOD == "W")
+                    if (returnFlag == "W")
                     {
                         string MSG = xn.SelectSingleNode("RETURN_MESSAGE").InnerText;
                         strSql = @"INSERT INTO WC_Sync_ErrMsg (GUID,WOCode,WCType,cInvCode,SoCode,SoSortSeq,Loge,ErrText,CreateUser,CreateDate,cCmpCode)
-                    VALUES (NEWID(),'" + SqlValue(MOCODE) + "','WCM','" + SqlValue(cInvCode) + "','" + SqlValue(SoCode) + "','" + SqlValue(SoSortSeq) + "','" + SqlValue(RTCOD) + "','" + SqlValue(MSG) + "','',GETDATE(),'EIPAS')";
+                    VALUES (NEWID(),'" + SqlValue(MOCODE) + "','WCM','" + SqlValue(cInvCode) + "','" + SqlValue(SoCode) + "','" + SqlValue(SoSortSeq) + "','" + SqlValue(returnFlag) + "','" + SqlValue(MSG) + "','',GETDATE(),'EIPAS')";
                         strResult = sqlHelper.ExecuteSql(strSql);
                         LogHelper.WriteLog("GetCheckMode", MSG);
                         return "S";

@@ -21,14 +21,14 @@ namespace FenreZa
             string strSql = "";
             string strResult = "";
             string strErrMsg = "";
-            int _InnerNum = 0;
+            int errorNo = 0;
             EIPAS.eDataAccess.SqlMESHelper sqlHelper = new EIPAS.eDataAccess.SqlMESHelper();
             List<string> listStr = new List<string>();
-            StringBuilder strLoge = new StringBuilder();
-            int LNI = cInvCodes.Length;
+            StringBuilder inputXml = new StringBuilder();
+            int codeLength = cInvCodes.Length;
             string cInvCode = "";
             //规则：如果物料编码的长度为11且是数字串，只需取前9位；
-            if (LNI == 11)
+            if (codeLength == 11)
             {
                 System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"^\d{11}$");
                 if (reg.IsMatch(cInvCodes))
@@ -44,24 +44,24 @@ namespace FenreZa
             {
                 cInvCode = cInvCodes;
             }
-            strLoge.Append(@"<Drawing>
+            inputXml.Append(@"<Drawing>
                                <DrawingInputs>");
             //检验图纸
-            strLoge.Append(@"<DrawingInput>
+            inputXml.Append(@"<DrawingInput>
                                    <SAP_MATERIAL_NUMBER>" + cInvCode + "</SAP_MATERIAL_NUMBER>");
-            strLoge.Append(@"   <DRAWING_TYPE>INSPECTION_DRAWING</DRAWING_TYPE>");
-            strLoge.Append(@"</DrawingInput>");
+            inputXml.Append(@"   <DRAWING_TYPE>INSPECTION_DRAWING</DRAWING_TYPE>");
+            inputXml.Append(@"</DrawingInput>");
             //加工图纸
-            strLoge.Append(@"<DrawingInput>
+            inputXml.Append(@"<DrawingInput>
                                    <SAP_MATERIAL_NUMBER>" + cInvCode + "</SAP_MATERIAL_NUMBER>");
-            strLoge.Append(@"   <DRAWING_TYPE>PROCESSING_DRAWING</DRAWING_TYPE>");
-            strLoge.Append(@"</DrawingInput>");
-            strLoge.Append(@"</DrawingInputs>
+            inputXml.Append(@"   <DRAWING_TYPE>PROCESSING_DRAWING</DRAWING_TYPE>");
+            inputXml.Append(@"</DrawingInput>");
+            inputXml.Append(@"</DrawingInputs>
                        </Drawing>");
             try
             {
                 WindchillDrawing.InputParams para = new WindchillDrawing.InputParams();
-                para.inputXML = strLoge.ToString();
+                para.inputXML = inputXml.ToString();
                 WindchillDrawing.XacuteWSSoapClient pContext = new WindchillDrawing.XacuteWSSoapClient();
                 WindchillDrawing.Rowset XacuteResult = pContext.Xacute(loginname, loginpwd, para);
                 int i = XacuteResult.Row.Count();
@@ -94,7 +94,7 @@ namespace FenreZa
                                 strSql = @"INSERT INTO WC_Sync_ErrMsg (GUID,WOCode,WCType,cInvCode,Loge,ErrText,CreateUser,CreateDate,cCmpCode)";
                                 strSql += @"VALUES (NEWID(),'" + SqlValue(WoCode) + "','WD','" + SqlValue(cInvCodes) + "','" + SqlValue(RETURN_FLAG) + "','" + RETURN_MESSAGE + "','',GETDATE(),'EIPAS')";
                                 listStr.Add(strSql);
-                                strErrMsg = strErrMsg + (++_InnerNum) + "物料号：" + cInvCodes + "发生异常,异常原因；" + sn.SelectSingleNode("RETURN_MESSAGE").InnerText.Trim() + "。<br/>";
+                                strErrMsg = strErrMsg + (++errorNo) + "物料号：" + cInvCodes + "发生异常,异常原因；" + sn.SelectSingleNode("RETURN_MESSAGE").InnerText.Trim() + "。<br/>";
                                 EIPAS.eCommonLibrary.LogHelper.WriteLog("getDrawing", sn.SelectSingleNode("RETURN_MESSAGE").InnerText.Trim());
                             }
                             if (RETURN_FLAG == "W")
@@ -127,7 +127,7 @@ namespace FenreZa
                                 listStr.Add(strSql);
                             }
                         }
-                        if (_InnerNum != 0)
+                        if (errorNo != 0)
                         {
                             strResult = sqlHelper.ExecComplexSQL(listStr, true);
                             if (strResult != "操作成功!")

@@ -63,7 +63,6 @@ namespace FenreZa
                     WindchillNCProgram.XacuteWSSoapClient xacuteWSS = new WindchillNCProgram.XacuteWSSoapClient();
                     WindchillNCProgram.Rowset row = xacuteWSS.Xacute(loginname, loginpwd, input1);
                     xacuteWSS.Close();
-                    XmlDocument ouput = new XmlDocument();
                     int num = Enumerable.Count(row.Row);
                     if (num > 0)
                     {

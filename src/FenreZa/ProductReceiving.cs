@@ -13,27 +13,27 @@ namespace FenreZa
             //调用完工接口/
             try
             {
-                MIIProductReceiving.InputParams xx = new MIIProductReceiving.InputParams();
+                MIIProductReceiving.InputParams inputParams = new MIIProductReceiving.InputParams();
 
-                xx.inputCode = MOCode;
-                xx.inputQty = Qty;
-                xx.inputSite = Werks;
-                xx.inputStorage = InWhCode;
-                xx.inputUUID = GUID;
-                xx.inputUnit = cUnit;
+                inputParams.inputCode = MOCode;
+                inputParams.inputQty = Qty;
+                inputParams.inputSite = Werks;
+                inputParams.inputStorage = InWhCode;
+                inputParams.inputUUID = GUID;
+                inputParams.inputUnit = cUnit;
 
-                MIIProductReceiving.XacuteWSSoapClient subProAllLog = new MIIProductReceiving.XacuteWSSoapClient();
-                MIIProductReceiving.Rowset resultData = subProAllLog.Xacute(loginname, loginpwd, xx);
-                subProAllLog.Close();
+                MIIProductReceiving.XacuteWSSoapClient client = new MIIProductReceiving.XacuteWSSoapClient();
+                MIIProductReceiving.Rowset resultData = client.Xacute(loginname, loginpwd, inputParams);
+                client.Close();
                 int result = resultData.Row.Count();
                 if (result > 0)
                 {
                     string oflag = resultData.Row[0].OFLAG;
-                    string messge = resultData.Row[0].MESSG;
+                    string message = resultData.Row[0].MESSG;
                     if (oflag == "S" || oflag == "W")
                     {
                         OFLAG = oflag;
-                        MESSG = messge;
+                        MESSG = message;
                         Belnr = resultData.Row[0].Belnr;
                         Gjahr = resultData.Row[0].Gjahr;
                         LogHelper.WriteLog("033 MES-SAP   收货提示接口", "订单" + MOCode + "-数量" + Qty + "-GUID" + GUID + "-" + OFLAG + "-" + MESSG);
@@ -41,7 +41,7 @@ namespace FenreZa
                     else
                     {
                         OFLAG = "E";
-                        MESSG = messge;
+                        MESSG = message;
                         LogHelper.WriteLog("033 MES-SAP   收货提示接口", "订单" + MOCode + "-数量" + Qty + "-GUID" + GUID + "-" + OFLAG + "-" + MESSG);
                     }
                 }

@@ -38,17 +38,17 @@ namespace FenreZa
 
             try
             {
-                MIIPuRequestToPo.InputParams xx = new MIIPuRequestToPo.InputParams();
-                xx.inputXML = stxml.ToString();
-                MIIPuRequestToPo.XacuteWSSoapClient subProAllLog = new MIIPuRequestToPo.XacuteWSSoapClient();
-                MIIPuRequestToPo.Rowset resultData = subProAllLog.Xacute(loginname, loginpwd, xx);
-                subProAllLog.Close();
+                MIIPuRequestToPo.InputParams inputParams = new MIIPuRequestToPo.InputParams();
+                inputParams.inputXML = stxml.ToString();
+                MIIPuRequestToPo.XacuteWSSoapClient client = new MIIPuRequestToPo.XacuteWSSoapClient();
+                MIIPuRequestToPo.Rowset resultData = client.Xacute(loginname, loginpwd, inputParams);
+                client.Close();
                 int result = resultData.Row.Count();
                 if (result > 0)
                 {
                     string flag = resultData.Row[0].oflag;
-                    string messge = resultData.Row[0].messg;
-                    LogHelper.WriteLog("PuRequestToPoCode", flag + "  " + messge);
+                    string message = resultData.Row[0].messg;
+                    LogHelper.WriteLog("PuRequestToPoCode", flag + "  " + message);
                     DataTable allData = new DataTable("interData");
                     allData.Columns.Add("MoCode", Type.GetType("System.String"));
                     allData.Columns.Add("OpSeq", Type.GetType("System.String"));
@@ -65,8 +65,8 @@ namespace FenreZa
                     xml.XmlResolver = null;
                     xml.LoadXml(resultData.Row[0].outputXML);
                     XmlNode routelist = xml.SelectSingleNode("T_PO");
-                    XmlNodeList welist = routelist.SelectNodes("item");
-                    foreach (XmlNode row in welist)
+                    XmlNodeList items = routelist.SelectNodes("item");
+                    foreach (XmlNode row in items)
                     {
                         string PuRequestCode = row.SelectSingleNode("BANFN").InnerText;
                         PuRequestCode = PuRequestCode.TrimStart(new char[] { '0' });
@@ -103,7 +103,7 @@ namespace FenreZa
                         #endregion
                     }
                     OFLAG = flag;
-                    MESSG = messge;
+                    MESSG = message;
                     PODT = allData;
                 }
             }
@@ -137,17 +137,17 @@ namespace FenreZa
 
             try
             {
-                MIIDelProcessPo.InputParams xx = new MIIDelProcessPo.InputParams();
-                xx.inputXML = stxml.ToString();
-                MIIDelProcessPo.XacuteWSSoapClient subProAllLog = new MIIDelProcessPo.XacuteWSSoapClient();
-                MIIDelProcessPo.Rowset resultData = subProAllLog.Xacute(loginname, loginpwd, xx);
-                subProAllLog.Close();
+                MIIDelProcessPo.InputParams inputParams = new MIIDelProcessPo.InputParams();
+                inputParams.inputXML = stxml.ToString();
+                MIIDelProcessPo.XacuteWSSoapClient client = new MIIDelProcessPo.XacuteWSSoapClient();
+                MIIDelProcessPo.Rowset resultData = client.Xacute(loginname, loginpwd, inputParams);
+                client.Close();
                 int result = resultData.Row.Count();
                 if (result > 0)
                 {
                     string flag = resultData.Row[0].oflag;
-                    string messge = resultData.Row[0].messg;
-                    LogHelper.WriteLog("del_PuRequestToPoCode", flag + "  " + messge);
+                    string message = resultData.Row[0].messg;
+                    LogHelper.WriteLog("del_PuRequestToPoCode", flag + "  " + message);
                     try
                     {
                         DataTable allData = new DataTable("interData");
@@ -163,8 +163,8 @@ namespace FenreZa
                         xml.XmlResolver = null;
                         xml.LoadXml(resultData.Row[0].outputXML);
                         XmlNode routelist = xml.SelectSingleNode("T_REST");
-                        XmlNodeList welist = routelist.SelectNodes("item");
-                        foreach (XmlNode row in welist)
+                        XmlNodeList items = routelist.SelectNodes("item");
+                        foreach (XmlNode row in items)
                         {
                             string POCode = row.SelectSingleNode("EBELN").InnerText;
                             string POCodeOpSeq = row.SelectSingleNode("EBELP").InnerText;
@@ -194,13 +194,13 @@ namespace FenreZa
                             #endregion
                         }
                         OFLAG = flag;
-                        MESSG = messge;
+                        MESSG = message;
                         PODT = allData;
                     }
                     catch (Exception)
                     {
                         OFLAG = flag;
-                        MESSG = messge;
+                        MESSG = message;
                     }
                 }
             }

@@ -43,11 +43,11 @@ namespace FenreZa.SCADA
 (GUID, MacCode, MacState, cMacText, dStateDateTime, CreateTime, cCmpCode)
 VALUES (NEWID(),'" + SqlEscape(sbdh) + "','" + SqlEscape(NGLOG) + "','" + SqlEscape(gzms) + "','" + SqlEscape(kssj) + "',GETDATE(),'EIPAS')";
                     lssql.Add(ssql);
-                    string REVALUE = sql.ExecComplexSQL(lssql, true);
-                    if (REVALUE != "操作成功!")
+                    string result = sql.ExecComplexSQL(lssql, true);
+                    if (result != "操作成功!")
                     {
                         OFLOG = "E";
-                        MASSG = REVALUE;
+                        MASSG = result;
                         return;
                     }
                     else
