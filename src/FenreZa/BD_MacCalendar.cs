@@ -126,7 +126,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                     string endDate = DateTime.ParseExact(BD_MacCalendar[length - 1].CALDATE.ToString(), "yyyyMMdd", null).ToString("yyyy-MM-dd");
                     LogHelper.WriteLog("SAP-MES   SAP推工作日", "开始日历：" + startDate + "   结束日历:" + endDate);
                     //工厂日历
-                    List<string> JliList = new List<string>();
+                    List<string> deleteList = new List<string>();
 
                     //删除以前的日历
                     qrySql = @"
@@ -138,24 +138,24 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                                       FROM BD_Machine WITH(NOLOCK) 
                                                       WHERE cCmpCode='EIPAS')
 	                                AND cCmpCode='EIPAS'";
-                    JliList.Add(qrySql);
+                    deleteList.Add(qrySql);
                     qrySql = @"
                                 DELETE FROM BD_PersonCalendar 
                                 WHERE cCalDate>="+SqlHelper.SqlQ(startDate)+@"
 	                                AND cCalDate<="+SqlHelper.SqlQ(endDate)+@"
                                     AND ISNULL(CreateUser,'')!='MES'";
-                    JliList.Add(qrySql);
+                    deleteList.Add(qrySql);
                     qrySql = @"delete from BD_WCCalendar where Caldate >= "+SqlHelper.SqlQ(startDate)+@" 
                                   and  Caldate <= "+SqlHelper.SqlQ(endDate)+@"
                                   and  ISNULL(ModifyUser,'') = ''
                                   and  cCmpCode='EIPAS'";
-                    JliList.Add(qrySql);
+                    deleteList.Add(qrySql);
                     qrySql = @"DELETE FROM BD_IfWorking 
                                 WHERE CalDate>="+SqlHelper.SqlQ(startDate)+@"
 	                                AND CalDate<="+SqlHelper.SqlQ(endDate)+@"
 	                                AND cCmpCode='EIPAS'";
-                    JliList.Add(qrySql);
-                    sql = AccHelper.ExecComplexSQL(JliList, true);
+                    deleteList.Add(qrySql);
+                    sql = AccHelper.ExecComplexSQL(deleteList, true);
                     if (sql != "操作成功!")
                     {
                         LogHelper.WriteLog("SAP-MES   SAP推工作日", "执行删除旧日历时出错，异常原因：" + sql);
@@ -316,7 +316,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     AND bms.cCmpCode='EIPAS')";
 
                                 DataTable tempTable = new DataTable();
-                                List<string> slqlist = new List<string>();
+                                List<string> stateSqlList = new List<string>();
                                 tempTable = AccHelper.GetDataTable(sql2, "BD_MachineState");
                                 if (tempTable.Rows.Count > 0)
                                 {
@@ -327,7 +327,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                         string StatFdate = Convert.ToDateTime(tempTable.Rows[m]["StopDate"].ToString()).ToString("yyyy-MM-dd") + " " + tempTable.Rows[m]["StopTime"].ToString();
                                         //先删除 在添加 
                                         sql2 = @"  DELETE BD_MachineState_dtl WHERE StateGUID='" + sGuid + @"'    ";
-                                        slqlist.Add(sql2);
+                                        stateSqlList.Add(sql2);
                                         //方法 计算状态时长
                                         CalendarEntityClass[] _CalendarEntityClass = new CalendarEntityClass[0];
                                         GetCalendar(FenreZa.PublicClass.PublicClass.CalendarCode.Mac, macCode, StatSdate, StatFdate, ref _CalendarEntityClass);
@@ -347,14 +347,14 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                                         StartTime,StopDate, StopTime, WkHours, cCmpCode, CreateUser, CreateDate)
                                                         VALUES(NEWID(),'" + sGuid + @"','" + macCode.Replace("'", "''") + @"','" + macName.Replace("'", "''") + @"','" + sStartDate + @"','" + sStartTime + @"',
                                                         '" + sStopDate + @"','" + sStopTime + @"','" + sWkHours + @"','EIPAS','SAP',GETDATE())    ";
-                                                    slqlist.Add(sql2);
+                                                    stateSqlList.Add(sql2);
 
                                                 }
                                             }
 
                                         }
                                         //更新
-                                        String UPdateSql = AccHelper.ExecComplexSQL(slqlist, true);
+                                        String UPdateSql = AccHelper.ExecComplexSQL(stateSqlList, true);
                                         if (UPdateSql != "操作成功!")
                                         {
                                             LogHelper.WriteLog("SAP-MES   SAP推工作日", "更新设备状态时长时发生异常，异常原因：" + UPdateSql);
@@ -916,8 +916,8 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                             //添加时间
                             StartDateTime = "";
                             EndDateTime = "";
-                            decimal WkHours = Convert.ToDecimal("0");
-                            decimal WkHours2s = Convert.ToDecimal("0");
+                            decimal WkHours = 0m;
+                            decimal WkHours2s = 0m;
                             if (cCalDate == dtStartTime)
                             {
                                 StartDateTime = "";
@@ -926,7 +926,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                 {
                                     if (AMST1 != "" && AMED1 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dStartDate) <= Convert.ToDateTime(AMST1) && Convert.ToDateTime(dEndDate) >= Convert.ToDateTime(AMED1))
                                         {
                                             if (StartDateTime == "")//开始时间为空
@@ -946,7 +946,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (PMST1 != "" && PMED1 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dStartDate) <= Convert.ToDateTime(PMST1) && Convert.ToDateTime(dEndDate) > Convert.ToDateTime(PMED1))
                                         {
                                             if (StartDateTime == "")//开始时间为空
@@ -966,7 +966,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (NTST1 != "" && NTED1 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dStartDate) <= Convert.ToDateTime(NTST1) && Convert.ToDateTime(dEndDate) >= Convert.ToDateTime(NTED1))
                                         {
                                             if (StartDateTime == "")//开始时间为空
@@ -986,7 +986,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (OVST1 != "" && OVED1 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dStartDate) <= Convert.ToDateTime(OVST1) && Convert.ToDateTime(dEndDate) >= Convert.ToDateTime(OVED1))
                                         {
                                             if (StartDateTime == "")//开始时间为空
@@ -1012,7 +1012,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                 {
                                     if (AMST2 != "" && AMED2 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
 
                                         if (Convert.ToDateTime(dStartDate) <= Convert.ToDateTime(AMST2) && Convert.ToDateTime(dEndDate) >= Convert.ToDateTime(AMED2))
                                         {
@@ -1033,7 +1033,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (PMST2 != "" && PMED2 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dStartDate) <= Convert.ToDateTime(PMST2) && Convert.ToDateTime(dEndDate) >= Convert.ToDateTime(PMED2))
                                         {
                                             if (StartDateTime == "")//开始时间为空
@@ -1053,7 +1053,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (NTST2 != "" && NTED2 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dStartDate) <= Convert.ToDateTime(NTST2) && Convert.ToDateTime(dEndDate) >= Convert.ToDateTime(NTED2))
                                         {
                                             if (StartDateTime == "")//开始时间为空
@@ -1073,7 +1073,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (OVST2 != "" && OVED2 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dStartDate) <= Convert.ToDateTime(OVST2) && Convert.ToDateTime(dEndDate) >= Convert.ToDateTime(OVED2))
                                         {
                                             if (StartDateTime == "")//开始时间为空
@@ -1099,7 +1099,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                 {
                                     if (AMST3 != "" && AMED3 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dStartDate) <= Convert.ToDateTime(AMST3) && Convert.ToDateTime(dEndDate) >= Convert.ToDateTime(AMED3))
                                         {
                                             if (StartDateTime == "")//开始时间为空
@@ -1119,7 +1119,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (PMST3 != "" && PMED3 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dStartDate) <= Convert.ToDateTime(PMST3) && Convert.ToDateTime(dEndDate) >= Convert.ToDateTime(PMED3))
                                         {
                                             if (StartDateTime == "")//开始时间为空
@@ -1139,7 +1139,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (NTST3 != "" && NTED3 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dStartDate) <= Convert.ToDateTime(NTST3) && Convert.ToDateTime(dEndDate) >= Convert.ToDateTime(NTED3))
                                         {
                                             if (StartDateTime == "")//开始时间为空
@@ -1159,7 +1159,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (OVST3 != "" && OVED3 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dStartDate) <= Convert.ToDateTime(OVST3) && Convert.ToDateTime(dEndDate) >= Convert.ToDateTime(OVED3))
                                         {
                                             if (StartDateTime == "")//开始时间为空
@@ -1192,7 +1192,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                 {
                                     if (AMST1 != "" && AMED1 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
 
                                         if (Convert.ToDateTime(dEndDate) <= Convert.ToDateTime(AMST1))
                                         {
@@ -1217,7 +1217,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (PMST1 != "" && PMED1 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dEndDate) <= Convert.ToDateTime(PMST1))
                                         {
                                             if (EndDateTime == "")//结束时间为空
@@ -1241,7 +1241,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (NTST1 != "" && NTED1 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
 
                                         if (Convert.ToDateTime(dEndDate) <= Convert.ToDateTime(NTST1))
                                         {
@@ -1266,7 +1266,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (OVST1 != "" && OVED1 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
 
                                         if (Convert.ToDateTime(dEndDate) <= Convert.ToDateTime(OVST1))
                                         {
@@ -1298,7 +1298,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                 {
                                     if (AMST2 != "" && AMED2 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
 
                                         if (Convert.ToDateTime(dEndDate) <= Convert.ToDateTime(AMST2))
                                         {
@@ -1323,7 +1323,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (PMST2 != "" && PMED2 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dEndDate) <= Convert.ToDateTime(PMST2))
                                         {
                                             if (EndDateTime == "")//结束时间为空
@@ -1347,7 +1347,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (NTST2 != "" && NTED2 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
 
                                         if (Convert.ToDateTime(dEndDate) <= Convert.ToDateTime(NTST2))
                                         {
@@ -1372,7 +1372,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (OVST2 != "" && OVED2 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
 
                                         if (Convert.ToDateTime(dEndDate) <= Convert.ToDateTime(OVST2))
                                         {
@@ -1405,7 +1405,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                 {
                                     if (AMST3 != "" && AMED3 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
 
                                         if (Convert.ToDateTime(dEndDate) <= Convert.ToDateTime(AMST3))
                                         {
@@ -1430,7 +1430,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (PMST3 != "" && PMED3 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
                                         if (Convert.ToDateTime(dEndDate) <= Convert.ToDateTime(PMST3))
                                         {
                                             if (EndDateTime == "")//结束时间为空
@@ -1454,7 +1454,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (NTST3 != "" && NTED3 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
 
                                         if (Convert.ToDateTime(dEndDate) <= Convert.ToDateTime(NTST3))
                                         {
@@ -1479,7 +1479,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                     }
                                     if (OVST3 != "" && OVED3 != "")
                                     {
-                                        WkHours2s = Convert.ToDecimal("0");
+                                        WkHours2s = 0m;
 
                                         if (Convert.ToDateTime(dEndDate) <= Convert.ToDateTime(OVST3))
                                         {
@@ -1651,7 +1651,7 @@ WHERE PerDepCode='BJ' AND PerState='ZH' AND PerAbilityNum>0";
                                 WkHours = wkhouse;
                             }
 
-                            if (WkHours > Convert.ToDecimal("0"))
+                            if (WkHours > 0m)
                             {
                                 _CalendarEntityClass[i] = new CalendarEntityClass
                                 {

@@ -179,7 +179,7 @@ WHERE WOCode IN (SELECT WOCode FROM MO_WorkOrder mwo WHERE mwo.MoCode=" + helper
                     if (mo_route != null)
                     {
                         DataTable deleteroutedt = new DataTable("DELETEROUTE");
-                        DataColumn deletedc = deleteroutedt.Columns.Add("RouteCode", System.Type.GetType("System.String"));
+                        DataColumn deletedc = deleteroutedt.Columns.Add("RouteCode", typeof(string));
                         if (headdt.Rows[0]["MesState"].ToString() == "0")
                         {
                             string OpSeqStr1 = string.Empty;
@@ -737,9 +737,9 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                 else
                 {
                     DataTable deleteroutedt = new DataTable("NULLROUTE");
-                    DataColumn deletedc = deleteroutedt.Columns.Add("RouteCode", System.Type.GetType("System.String"));
+                    DataColumn deletedc = deleteroutedt.Columns.Add("RouteCode", typeof(string));
                     DataTable nulldeleteroutedt = new DataTable("DELETEROUTE");
-                    DataColumn deletedc1 = nulldeleteroutedt.Columns.Add("RouteCode1", System.Type.GetType("System.String"));
+                    DataColumn deletedc1 = nulldeleteroutedt.Columns.Add("RouteCode1", typeof(string));
                     string guid = DataHelper.GetGuid();
 
                     #region  新增订单主表数据

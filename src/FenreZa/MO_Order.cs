@@ -226,7 +226,7 @@ namespace FenreZa
                     if (mo_route != null)
                     {
                         DataTable dtLink = new DataTable("DELETEROUTE");
-                        DataColumn lColumn = dtLink.Columns.Add("RouteCode", Type.GetType("System.String"));
+                        DataColumn lColumn = dtLink.Columns.Add("RouteCode", typeof(string));
                         //订单未下达MES时，先清除不存在的工序
                         str3 = "SELECT  1  FROM MO_HEAD WITH (NOLOCK) WHERE MoCode=" + sqlHelper.Param(strAUFNR) + " and MesState='0' ";
                         DataRow stateInit = sqlHelper.GetDataRow(str3, "MO_ROUTE");
@@ -854,10 +854,10 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
                 else//订单不存在则新增
                 {
                     DataTable dtLink = new DataTable("NULLROUTE");
-                    DataColumn lColumn = dtLink.Columns.Add("RouteCode", Type.GetType("System.String"));
+                    DataColumn lColumn = dtLink.Columns.Add("RouteCode", typeof(string));
 
                     DataTable dtLinkDelete = new DataTable("DELETEROUTE");
-                    DataColumn lColumnMo = dtLinkDelete.Columns.Add("RouteCode1", Type.GetType("System.String"));
+                    DataColumn lColumnMo = dtLinkDelete.Columns.Add("RouteCode1", typeof(string));
                     //插入表头sql
                     string HEADGUID = DataHelper.GetGuid(); //生产订单guid
 

@@ -55,10 +55,10 @@ namespace FenreZa
                     string messg = rowSet.Row[0].messg;
 
                     DataTable RETABLE = new DataTable("RETABLE");
-                    RETABLE.Columns.Add("MOCode", System.Type.GetType("System.String"));
-                    RETABLE.Columns.Add("OpSeq", System.Type.GetType("System.String"));
-                    RETABLE.Columns.Add("reloge", System.Type.GetType("System.String"));
-                    RETABLE.Columns.Add("remsg", System.Type.GetType("System.String"));
+                    RETABLE.Columns.Add("MOCode", typeof(string));
+                    RETABLE.Columns.Add("OpSeq", typeof(string));
+                    RETABLE.Columns.Add("reloge", typeof(string));
+                    RETABLE.Columns.Add("remsg", typeof(string));
 
                     //解析xml
                     XmlDocument xmldoc = new XmlDocument();

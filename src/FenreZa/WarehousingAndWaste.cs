@@ -89,9 +89,9 @@ namespace FenreZa
                     try
                     {
                         DataTable dt = new DataTable("dtReceive");
-                        dt.Columns.Add("GUID", Type.GetType("System.String"));
-                        dt.Columns.Add("OFLAG", Type.GetType("System.String"));
-                        dt.Columns.Add("MESSG", Type.GetType("System.String"));
+                        dt.Columns.Add("GUID", typeof(string));
+                        dt.Columns.Add("OFLAG", typeof(string));
+                        dt.Columns.Add("MESSG", typeof(string));
 
 
                         System.Xml.XmlDocument doc = new System.Xml.XmlDocument();

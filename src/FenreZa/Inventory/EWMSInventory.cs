@@ -61,15 +61,15 @@ namespace FenreZa.Inventory
                     XmlNodeList nodelist = doc.GetElementsByTagName("InventoryOutList");
                     XmlNodeList nodelistItem = nodelist[0].ChildNodes;
                     DataTable dt = new DataTable("dtReceive");
-                    dt.Columns.Add("Location", Type.GetType("System.String"));
-                    dt.Columns.Add("Plant", Type.GetType("System.String"));
-                    dt.Columns.Add("MaterialCode", Type.GetType("System.String"));
-                    dt.Columns.Add("LockQuantity", Type.GetType("System.String"));
-                    dt.Columns.Add("Quantity", Type.GetType("System.String"));
-                    dt.Columns.Add("SalesOrderNo", Type.GetType("System.String"));
-                    dt.Columns.Add("SalesItemNo", Type.GetType("System.String"));
-                    dt.Columns.Add("LogGroup", Type.GetType("System.String"));
-                    dt.Columns.Add("WOCode", Type.GetType("System.String"));
+                    dt.Columns.Add("Location", typeof(string));
+                    dt.Columns.Add("Plant", typeof(string));
+                    dt.Columns.Add("MaterialCode", typeof(string));
+                    dt.Columns.Add("LockQuantity", typeof(string));
+                    dt.Columns.Add("Quantity", typeof(string));
+                    dt.Columns.Add("SalesOrderNo", typeof(string));
+                    dt.Columns.Add("SalesItemNo", typeof(string));
+                    dt.Columns.Add("LogGroup", typeof(string));
+                    dt.Columns.Add("WOCode", typeof(string));
                     foreach (XmlNode node in nodelistItem)
                     {
                         string Plant = node.ChildNodes[0].InnerText;
