@@ -13,7 +13,6 @@ using FenreZa.Inventory;
 using FenreZa.ProductionOrder;
 using FenreZa.SCADA;
 using FenreZa.Stock;
-using static FenreZa.ProductionOrder.GivePoOrder;
 
 namespace FenreZa
 {
@@ -535,8 +534,7 @@ namespace FenreZa
         [WebMethod(Description = "    MES-SAP    MES工单锁定时获取NC程序")]
         public string GetNCProgram(string WOCode,string cInvCode,string SoCode,string SoSortSeq)
         {
-            string _transaction = "GetNCProgram";
-            LogHelper.WriteLog(_transaction, "开始获取NC程序：" + WOCode + ", " + cInvCode + ", " + SoCode + ", " + SoSortSeq);
+            LogHelper.WriteLog("GetNCProgram", "开始获取NC程序：" + WOCode + ", " + cInvCode + ", " + SoCode + ", " + SoSortSeq);
             MII_WindchillNCProgram WindchillNCProgram = new MII_WindchillNCProgram();
             return WindchillNCProgram.GetNCProgram(WOCode, cInvCode, SoCode, SoSortSeq);
         }

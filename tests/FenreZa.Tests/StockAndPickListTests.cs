@@ -4,9 +4,9 @@ using Xunit;
 
 namespace FenreZa.Tests
 {
-    public class WarehouseBTests
+    public class StockAndPickListTests
     {
-        public WarehouseBTests()
+        public StockAndPickListTests()
         {
             TestMii.Start();
         }

@@ -3,9 +3,9 @@ using Xunit;
 
 namespace FenreZa.Tests
 {
-    public class WarehouseATests
+    public class FeedingAndPickingTests
     {
-        public WarehouseATests()
+        public FeedingAndPickingTests()
         {
             TestMii.Start();
         }
