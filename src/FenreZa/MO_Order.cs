@@ -405,7 +405,7 @@ namespace FenreZa
 
                                 //委外供应商
                                 string SRMCode = mo_route[i].LIFNR;
-                                string SRMName = (mo_route[i].NAME1 ?? "").Replace("'", "''");
+                                string SRMName = mo_route[i].NAME1 ?? "";
                                 //CO11N采购申请号
                                 string PuRequestCode = mo_route[i].BANFN;
                                 //CO11N采购申请行号
@@ -935,7 +935,7 @@ SELECT pbi.PickBackCode as DepotPickingCode,pbi.PickMoCode AS MoCode,pbi.PickMoR
 
 
                                 string SRMCode = mo_route[i].LIFNR; //委外供应商
-                                string SRMName = (mo_route[i].NAME1 ?? "").Replace("'", "''");
+                                string SRMName = mo_route[i].NAME1 ?? "";
                                 string PuRequestCode = mo_route[i].BANFN; //采购申请号
                                 string PuReauestOpSeq = mo_route[i].BNFPO; //采购申请行号
                                 string ReworkQuotaCode = (mo_route[i].USR01 == null || mo_route[i].USR01 == "") ? "0" : mo_route[i].USR01;//返工产能定额

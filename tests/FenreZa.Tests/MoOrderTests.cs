@@ -43,8 +43,11 @@ namespace FenreZa.Tests
         {
             Seed("MO-N-1");
             string oflag = "", messg = "";
-            new MesWebService().GetMoOrder(Head("MO-N-1"), Routes("MO-N-1"), Boms("MO-N-1"), ref oflag, ref messg);
+            RouteClass[] newRoutes = Routes("MO-N-1");
+            newRoutes[1].NAME1 = "O'Neil机加";
+            new MesWebService().GetMoOrder(Head("MO-N-1"), newRoutes, Boms("MO-N-1"), ref oflag, ref messg);
             Assert.Equal("S", oflag);
+            Assert.Equal("O'Neil机加", TestDb.Value("SELECT SRMName FROM MO_ROUTE WHERE MoCode='MO-N-1' AND OpSeq='0020'"));
             Assert.Equal("JJ|底座|2", TestDb.Value("SELECT [Type] + '|' + cInvName + '|' + CONVERT(varchar(10), CONVERT(INT, Qty)) FROM MO_HEAD WHERE MoCode='MO-N-1'"));
             Assert.Equal("2", TestDb.Value("SELECT COUNT(*) FROM MO_ROUTE WHERE MoCode='MO-N-1'"));
             Assert.Equal("MOMO-N-10020|钢板", TestDb.Value("SELECT MoCodeOpSeq + '|' + cInvNames FROM MO_BOM WHERE MoCode='MO-N-1' AND MoResSeq='0002'"));
